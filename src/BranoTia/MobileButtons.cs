@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace BranoTia {
+	/// <summary>
+	/// Declares no members of its own.
+	/// </summary>
+	public class MobileButtons : MonoBehaviour
+	{
+	}
+}

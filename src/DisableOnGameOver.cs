@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Hides this object when the game-over event fires.
+/// </summary>
+public class DisableOnGameOver : MonoBehaviour
+{
+    void Awake()
+    {
+        GameEvents.eventGameOver.AddListener(OnGameOver);
+    }
+
+    void OnGameOver()
+    {
+        this.gameObject.SetActive(false);
+    }
+}

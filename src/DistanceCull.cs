@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour, so attaching it changes nothing.
+/// </summary>
+public class DistanceCull : MonoBehaviour
+{
+
+}

@@ -1,0 +1,122 @@
+using UnityEngine;
+using I2.Loc;
+using System.Diagnostics;
+using System.Reflection;
+
+/// <summary>
+/// Keeps one instance across scene loads and wraps I2 term lookups.
+/// </summary>
+public class LocalizationManager : MonoBehaviour
+{
+    public static LocalizationManager Instance;
+
+
+    private void Awake()
+    {
+        if(!Instance)
+        {
+            Instance = this;
+            DontDestroyOnLoad(gameObject);
+        } 
+        else
+        {
+            Destroy(gameObject);
+        }
+    }
+
+
+
+    /// <summary>
+    /// Returns null for a missing or empty term, so callers must allow for null.
+    /// </summary>
+    public string GetLocalizedText(string termKey, bool fixRTL = true, bool doTitleCase = false, bool ignoreAllCaps = true)
+    {
+        var result = I2.Loc.LocalizationManager.GetTermTranslation(termKey, fixRTL);
+
+        if (string.IsNullOrEmpty(result))
+        {
+            // The caller's frame, line and type are gathered but not used; the method still
+            // returns null.
+            StackFrame frame = new StackFrame(1);
+
+            var method = frame.GetMethod();
+
+            var lineNumber = new StackTrace(true).GetFrame(0).GetFileLineNumber();
+
+
+            string type = method.ReflectedType.Name;
+
+            return null;
+        }
+        else
+        {
+            // Title casing happens only on request, and then only when ignoreAllCaps is false.
+            if (doTitleCase) { result = ToTitleCase(result, ignoreAllCaps); }
+            if (!string.IsNullOrEmpty(result))
+            {
+                return result;
+            }
+        }
+
+        return null;
+    }
+
+    /// <summary>
+    /// Words of three characters or fewer are left out of the result altogether, not just left
+    /// uncapitalized.
+    /// </summary>
+    public string ToTitleCase(string value, bool ignoreAllCaps)
+    {
+        bool setToCap = true;
+        string newString = null;
+        string[] split = value.Split(' ');
+
+        int i = 0;
+        foreach (string s in split)
+        {
+            if (s.Length > 3)
+            {
+                setToCap = true;
+                string endBinding = s.Substring(s.Length - 1, 1);
+
+                // Words that start with "[" or end with "]" keep their case, as do words already
+                // in upper case.
+                if (s.Substring(0, 1) != "[" && endBinding != "]" && !ignoreAllCaps && s != s.ToUpper())
+                {
+                    foreach (char c in s)
+                    {
+                        if (setToCap)
+                        {
+                            newString += char.ToUpper(c);
+                            setToCap = false;
+                        }
+                        else
+                        {
+                            newString += char.ToLower(c);
+                        }
+                    }
+                } else
+                {
+                    newString += s;
+                }
+
+                // A space follows every kept word except the last one; if the last word is
+                // dropped, the result keeps a trailing space.
+                if (i < split.Length - 1)
+                {
+                    newString += " ";
+                }
+            }
+            i++;
+
+            
+
+        }
+
+   
+        
+        // Null when every word is three characters or fewer.
+        return newString;
+    }
+
+}

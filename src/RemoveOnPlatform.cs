@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class RemoveOnPlatform : MonoBehaviour
+{
+    public bool removeOnAndroid = false;
+    public bool removeOnIOS = false;
+    public bool removeOnStandalone = false;
+
+    [Space(5)]
+    public bool destroyInsteadOfDeactivate = false;
+
+    private void Awake()
+    {
+        bool removeComponents = false;
+
+        if (removeOnStandalone) removeComponents = true;
+
+        // Destroy removes the object at the end of the frame. SetActive(false) keeps it in the
+        // scene so it can be reactivated later.
+        if (removeComponents && destroyInsteadOfDeactivate) Destroy(gameObject);
+        else if (removeComponents) gameObject.SetActive(false);
+    }
+}

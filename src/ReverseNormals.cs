@@ -1,0 +1,29 @@
+using UnityEngine;
+
+[RequireComponent (typeof (MeshFilter))]
+public class ReverseNormals : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+		MeshFilter filter = GetComponent(typeof(MeshFilter)) as MeshFilter;
+		if(filter) {
+			// .mesh returns this object's own copy, so the shared mesh asset stays unchanged.
+			Mesh mesh = filter.mesh;
+			Vector3[] normals = mesh.normals;
+			for (int i=0;i<normals.Length;i++)
+				normals[i] = -normals[i];
+			mesh.normals = normals;
+			
+			for (int m=0;m<mesh.subMeshCount;m++){
+				int[] triangles = mesh.GetTriangles(m);
+				// Swapping two indices per triangle reverses its winding. With the flipped
+				// normals, culling then shows the inner faces.
+				for (int i=0;i<triangles.Length;i+=3) {
+					int temp = triangles[i + 0];
+					triangles[i + 0] = triangles[i + 1];
+					triangles[i + 1] = temp;
+				}
+				mesh.SetTriangles(triangles, m);
+			}
+		}
+	}	
+}

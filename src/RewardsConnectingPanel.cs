@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder component.
+/// </summary>
+public class RewardsConnectingPanel : MonoBehaviour
+{
+	private void Start()
+	{
+		
+	}
+
+	private void Update()
+	{
+		
+	}
+}

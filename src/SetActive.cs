@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class SetActive : MonoBehaviour
+{
+    public GameObject obj;
+    /// <summary>
+    /// True, so the first call shows obj.
+    /// </summary>
+    private bool flag = true;
+    public void ActivateObject()
+    {
+        // Ignores obj's current active state.
+        obj.SetActive(flag);
+        flag = !flag;
+    }
+}

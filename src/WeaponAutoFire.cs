@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// It has no members, so adding it to an object changes nothing at runtime.
+/// </summary>
+public class WeaponAutoFire : MonoBehaviour
+{
+}
