@@ -59,15 +59,15 @@ public class SimpleCountdownTimer : MonoBehaviour
     ////////////////////////////////////////////////////////////
     public string RemainingTimeString(string timeFormat)
     {
-        // timeFormat takes {0} minutes, {1} seconds and {2} as the first digit of the
-        // milliseconds. For example, 75.36 s with "{0}:{1}.{2}" gives "01:15.3". Minutes wrap at
+        // timeFormat takes {0} minutes, {1} seconds and {2} tenths of a second. For
+        // example, 75.36 s with "{0}:{1}.{2}" gives "01:15.3". Minutes wrap at
         // 60 because TimeSpan.Minutes excludes hours.
         System.TimeSpan t = System.TimeSpan.FromSeconds(timer.secondsRemaining);
 
         return string.Format(timeFormat,
         t.Minutes.ToString("00"),
         t.Seconds.ToString("00"),
-        t.Milliseconds.ToString("00").Substring(0, 1));
+        (t.Milliseconds / 100).ToString());
     }
     ////////////////////////////////////////////////////////////
     ///////////////////////////////////////////////////////////////////////

@@ -1,0 +1,25 @@
+// The host's part of the start: declares the game's scenes, loads scene 0 and runs frames
+// until Application.Quit or --seconds N of game time, printing the log.
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Example
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            float seconds = 5f;
+            int i = Array.IndexOf(args, "--seconds");
+            if (i >= 0 && i + 1 < args.Length) seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
+            Engine.Reset();
+            Scenes.Declare();
+            SceneManager.LoadScene(0);
+            Engine.Run(seconds);
+            Console.WriteLine(Engine.quitRequested ? "Quit after " + Time.unscaledTime.ToString("0.0") + " s." : "Ran " + seconds + " s.");
+            return 0;
+        }
+    }
+}

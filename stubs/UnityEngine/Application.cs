@@ -1,0 +1,28 @@
+// Stand-in for UnityEngine.Application (the engine is not available here): a headless player.
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+
+    public static class Application
+    {
+        internal static string s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin");
+
+        public static string persistentDataPath { get { Directory.CreateDirectory(s_PersistentDataPath); return s_PersistentDataPath; } }
+        public static string dataPath => System.AppContext.BaseDirectory;
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+        public static bool isMobilePlatform => false;
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static string version { get; set; } = "1.0";
+        public static string productName { get; set; } = "Game";
+        public static string companyName { get; set; } = "";
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+
+        public static void Quit() => Engine.Quit();
+        public static void Quit(int exitCode) => Engine.Quit();
+        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+    }
+}
