@@ -11,10 +11,16 @@ namespace UnityEngine
     public class Component : Object
     {
         [ThreadStatic] internal static GameObject s_Constructing;
+        [ThreadStatic] internal static Type s_ConstructingType;
         internal GameObject m_GameObject;
         internal bool m_Awoken, m_OnEnableCalled, m_Started;
 
-        public Component() { m_GameObject = s_Constructing; s_Constructing = null; }
+        public Component()
+        {
+            if (GetType() != s_ConstructingType) return;
+            m_GameObject = s_Constructing;
+            s_Constructing = null; s_ConstructingType = null;
+        }
 
         internal override bool IsAlive => !m_Destroyed && !ReferenceEquals(m_GameObject, null) && !m_GameObject.m_Destroyed;
 

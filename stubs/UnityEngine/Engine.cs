@@ -155,10 +155,10 @@ namespace UnityEngine
 
         internal static Component Construct(Type type, GameObject go)
         {
-            Component.s_Constructing = go;
+            Component.s_Constructing = go; Component.s_ConstructingType = type;
             try { return (Component)Activator.CreateInstance(type, true); }
             catch (TargetInvocationException e) { throw e.InnerException ?? e; }
-            finally { Component.s_Constructing = null; }
+            finally { Component.s_Constructing = null; Component.s_ConstructingType = null; }
         }
 
         internal static SceneData SceneForNewObject() => s_PrefabDepth > 0 ? s_AssetScene : s_BuildScene ?? s_ActiveScene;
