@@ -1,4 +1,3 @@
-using CSFramework;
 using UnityEngine;
 
 public class BGMWatcher : MonoBehaviour

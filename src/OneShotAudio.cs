@@ -36,13 +36,13 @@ public class OneShotAudio : MonoBehaviour
     }
 
     /// <summary>
-    /// Needs a clip on the source; it stops 0.01 s short of the clip's length and then waits one
-    /// extra frame.
+    /// Needs a clip on the source; it stops 0.01 s short of the clip's length, or when the source
+    /// stops, and then waits one extra frame.
     /// </summary>
     IEnumerator WaitForAudioFinish()
     {
         // Wait until the audio has finished playing (this is ugly but doesn't seem like there's any better way to do it right)
-        while (audioSource.time < (audioSource.clip.length - 0.01f))
+        while (audioSource.isPlaying && audioSource.time < (audioSource.clip.length - 0.01f))
 
             yield return null;
 

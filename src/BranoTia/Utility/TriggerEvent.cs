@@ -1,0 +1,5 @@
+using UnityEngine;
+
+namespace BranoTia.Utility {
+	public delegate void TriggerEvent(Collider other);
+}
