@@ -14,6 +14,12 @@ public class WorldTests : TestBase
         void WarningBoundaryMaintained() => heard.Add("maintained");
     }
 
+    class FogProbe : MonoBehaviour
+    {
+        public bool fogInRender = true;
+        void OnPostRender() => fogInRender = RenderSettings.fog;
+    }
+
     static GameObject Box(string name, Vector3 position, Vector3 size)
     {
         var go = new GameObject(name);
@@ -212,5 +218,15 @@ public class WorldTests : TestBase
         Engine.Frame();
         Assert.False(hidden.gameObject.activeSelf);
         Assert.True(gone == null);
+    }
+
+    [Fact]
+    public void FogIsOffOnlyWhileThisCameraRenders()
+    {
+        RenderSettings.fog = true;
+        var probe = Make<FogProbe>(p => { p.gameObject.AddComponent<Camera>(); p.gameObject.AddComponent<DisableFogOnRender>(); });
+        Engine.Frame();
+        Assert.False(probe.fogInRender);
+        Assert.True(RenderSettings.fog);
     }
 }

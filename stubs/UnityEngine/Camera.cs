@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Camera and Screen (the engine is not available here): nothing is drawn; a plain perspective projection.
+// Stand-in for UnityEngine.Camera and Screen (the engine is not available here): nothing is drawn, but each enabled camera sends OnPreRender and OnPostRender after LateUpdate; a plain perspective projection.
 using System.Linq;
 
 namespace UnityEngine
@@ -36,6 +36,13 @@ namespace UnityEngine
         public int cullingMask = -1;
         public int targetDisplay;
         public RenderTexture targetTexture { get; set; }
+
+        static Camera() => Engine.OnGUIBegin(() =>
+        {
+            foreach (var cam in allCameras.OrderBy(c => c.depth))
+                foreach (var message in new[] { "OnPreRender", "OnPostRender" })
+                    foreach (var b in cam.GetComponents<MonoBehaviour>()) if (b.isActiveAndEnabled) Engine.Call(b, message);
+        });
 
         public static Camera main => Engine.FindObjects(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
         public static Camera[] allCameras => Engine.FindObjects(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled).ToArray();
