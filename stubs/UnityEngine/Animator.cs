@@ -15,7 +15,7 @@ namespace UnityEngine
     {
         readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
         readonly Dictionary<int, string> m_States = new Dictionary<int, string>();
-        public Dictionary<string, string> stateTags = new Dictionary<string, string>();
+        public readonly Dictionary<string, string> stateTags = new Dictionary<string, string>();
 
         static Animator()
         {

@@ -19,14 +19,12 @@ namespace UnityEngine
         public static Shader Find(string name) => new Shader { name = name };
     }
 
-    public class Texture : Object { }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         public Texture2D(int width, int height) { }
     }
 
-    public class RenderTexture : Texture { }
+    public class RenderTexture : Object { }
 
     public sealed class Sprite : Object
     {
@@ -40,18 +38,16 @@ namespace UnityEngine
         readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         readonly Dictionary<string, (Vector2 offset, Vector2 scale)> m_Textures = new Dictionary<string, (Vector2, Vector2)>();
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
-        public Material(Material source)
+        internal Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             globalIlluminationFlags = source.globalIlluminationFlags;
             m_Colors = new Dictionary<string, Color>(source.m_Colors);
             m_Textures = new Dictionary<string, (Vector2, Vector2)>(source.m_Textures);
         }
 
-        public Shader shader { get; set; }
         public MaterialGlobalIlluminationFlags globalIlluminationFlags { get; set; }
 
         public Color GetColor(string name) => m_Colors.TryGetValue(name, out var c) ? c : Color.clear;
