@@ -114,7 +114,7 @@ public class CanvasGroupTransition : MonoBehaviour
 
             yield return null;
 
-            time += deltaTime / transitionTime; // Increment the tick counter.
+            time += deltaTime; // Increment the tick counter.
         }
 
         // Sets the exact end value, since every sample inside the loop stays short of 1.

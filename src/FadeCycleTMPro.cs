@@ -41,7 +41,7 @@ public class FadeCycleTMPro : MonoBehaviour
             }
 
             yield return null;
-            time += Time.deltaTime / cycleTime;
+            time += Time.deltaTime;
         }
     }
 }

@@ -36,7 +36,7 @@ public class GraphicColorTransition : MonoBehaviour
         // those of its active children. The null checks below cover a missing Graphic.
         if (graphics.Count < 1)
         {
-            graphics.Add(GetComponent<Graphic>());
+            this.graphics.Add(GetComponent<Graphic>());
 
             Graphic[] graphics = GetComponentsInChildren<Graphic>();
 
@@ -141,14 +141,14 @@ public class GraphicColorTransition : MonoBehaviour
                     eventTransitionComplete.Invoke();
                 }
             }
-            else if (!endlessLoop)
+            else if (time >= transitionTime)
             {
                 break;
             }
 
             yield return null;
 
-            time += deltaTime / transitionTime;
+            time += deltaTime;
         }
 
         for (int i = 0; i < graphics.Count; i++)
@@ -164,7 +164,7 @@ public class GraphicColorTransition : MonoBehaviour
     }
 
     /// <summary>
-    /// Clearing endlessLoop makes the next pass leave the loop and set the end colour.
+    /// Clearing endlessLoop makes the running lap the last one; it ends on the end colour.
     /// </summary>
     public void Stop()
     {

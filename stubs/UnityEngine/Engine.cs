@@ -551,7 +551,7 @@ namespace UnityEngine
             {
                 clone = CloneTree(srcGo, map, parent == null ? SceneForNewObject() : parent.root.gameObject.m_Scene);
                 foreach (var pair in map.ToArray())
-                    if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, c.GetType(), map);
+                    if (pair.Key is Component c && c.GetType() != typeof(Transform)) CopyFields(c, pair.Value, c.GetType(), map);
                 clone.name = srcGo.name + "(Clone)";
                 var t = clone.transform;
                 var st = srcGo.transform;

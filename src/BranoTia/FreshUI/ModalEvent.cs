@@ -1,0 +1,4 @@
+namespace BranoTia.FreshUI
+{
+	public delegate void ModalEvent(UIObject obj);
+}

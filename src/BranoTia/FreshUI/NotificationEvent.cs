@@ -1,0 +1,4 @@
+namespace BranoTia.FreshUI
+{
+	public delegate void NotificationEvent(Notification notification);
+}

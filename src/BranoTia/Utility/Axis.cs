@@ -1,0 +1,3 @@
+namespace BranoTia.Utility {
+	public enum Axis { Horizontal = 0, Vertical = 1 }
+}
