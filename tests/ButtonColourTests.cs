@@ -1,0 +1,115 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using SolvoNix;
+using Xunit;
+using static UiHelpers;
+
+public class ButtonColourTests : TestBase
+{
+    static Button Tinted(Button b)
+    {
+        var colors = ColorBlock.defaultColorBlock;
+        colors.normalColor = Color.green;
+        colors.highlightedColor = Color.yellow;
+        colors.disabledColor = Color.red;
+        b.colors = colors;
+        return b;
+    }
+
+    [Fact]
+    public void LabelsAndImagesFollowTheButtonsNormalAndDisabledTint()
+    {
+        Button button = null;
+        Graphic graphic = null, image = null, tmp = null, label = null;
+        Engine.Build(() =>
+        {
+            button = Tinted(Ui<Button>("Button"));
+            graphic = Ui<Image>("Graphic", button);
+            graphic.gameObject.AddComponent<GraphicUseButtonColor>();
+            image = Ui<Image>("Image", button);
+            image.gameObject.AddComponent<ImageUseButtonColor>().Set("sourceButton", button);
+            tmp = Ui<TextMeshProUGUI>("Tmp", button);
+            tmp.gameObject.AddComponent<TMProUseButtonColor>().Set("sourceButton", button);
+            label = Ui<Text>("Label", button);
+            button.gameObject.AddComponent<WatchRewardAdButton>().Set("labelText", label);
+        });
+        Engine.Frame();
+        Assert.All(new[] { graphic, image, tmp, label }, g => Assert.Equal(Color.green, g.color));
+        button.interactable = false;
+        Engine.Frame();
+        Assert.All(new[] { graphic, image, tmp, label }, g => Assert.Equal(Color.red, g.color));
+    }
+
+    [Fact]
+    public void TextMatchesTheButtonStateItIsToldAndDisabledWhileTheButtonIs()
+    {
+        var button = Tinted(Make<Button>());
+        var match = Make<MatchButtonColor>(m => m.Set("m_Button", button));
+        var text = match.GetComponent<Text>();
+        match.SetButtonState("over");
+        Engine.Frame();
+        Assert.Equal(Color.yellow, text.color);
+        button.interactable = false;
+        Engine.Frame();
+        Assert.Equal(Color.red, text.color);
+        Assert.Equal(MatchButtonColor.ButtonStates.Disabled, match.ButtonState);
+    }
+
+    [Fact]
+    public void MultiImageButtonTintsAllItsGraphicsWithThePressedColour()
+    {
+        Image child = null;
+        var button = Make<MultiImageButton>(b =>
+        {
+            b.targetGraphic = b.gameObject.AddComponent<Image>();
+            child = Ui<Image>("Icon", b);
+        });
+        button.OnPointerDown(new PointerEventData());
+        Engine.Run(0.2f);
+        Assert.Equal(button.colors.pressedColor, child.canvasRenderer.GetColor());
+        Assert.Equal(button.colors.pressedColor, button.targetGraphic.canvasRenderer.GetColor());
+    }
+
+    [Fact]
+    public void GraphicTakesItsSourcesAlphaOrItsWholeColour()
+    {
+        var source = Make<Image>(i => i.color = new Color(1f, 0f, 0f, 0.4f));
+        var target = Make<Image>(i =>
+        {
+            i.color = Color.blue;
+            i.gameObject.AddComponent<GraphicUseGraphicColor>().Set("sourceGraphic", source).Set("alphaOnly", true);
+        });
+        Engine.Frame();
+        Assert.Equal(new Color(0f, 0f, 1f, 0.4f), target.color);
+        target.GetComponent<GraphicUseGraphicColor>().Set("alphaOnly", false).Set("blendColors", false);
+        Engine.Frame();
+        Assert.Equal(source.color, target.color);
+    }
+
+    [Fact]
+    public void ImageColourFollowsItsFillAlongTheGradient()
+    {
+        var image = Make<Image>(i =>
+        {
+            i.fillAmount = 0.25f;
+            i.gameObject.AddComponent<ImageFillGradient>().gradient = Gradient(Color.black, Color.white);
+        });
+        Engine.Frame();
+        Assert.Equal(new Color(0.25f, 0.25f, 0.25f, 1f), image.color);
+    }
+
+    [Fact]
+    public void ShadowTextMirrorsItsMasterInTheShadowColour()
+    {
+        var master = Make<Text>(t => { t.text = "Score"; t.alignment = TextAnchor.MiddleCenter; });
+        var shadow = Make<ShadowText>(s => s.Set("MasterText", master));
+        shadow.GetComponent<Shadow>().effectColor = Color.black;
+        Engine.Frame();
+        var text = shadow.GetComponent<Text>();
+        Assert.Equal("Score", text.text);
+        Assert.Equal(TextAnchor.MiddleCenter, text.alignment);
+        Assert.Equal(Color.black, text.color);
+    }
+}
