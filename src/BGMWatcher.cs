@@ -1,3 +1,4 @@
+using CSFramework;
 using UnityEngine;
 
 public class BGMWatcher : MonoBehaviour

@@ -49,7 +49,7 @@ public class GameManager : BranoTia.GameManager
 	public static int CurrentScore { get; set; }
 
 	[SerializeField]
-	protected SplashScreen _splashScreen;
+	protected SolvoNix.SplashScreen _splashScreen;
 
 	[SerializeField]
 	protected LevelData[] levels;

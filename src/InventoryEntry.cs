@@ -1,5 +1,4 @@
 using SolvoNix.Actors;
-using Photon.Pun;
 using System.Collections;
 using UnityEngine;
 
@@ -74,7 +73,7 @@ public class InventoryEntry
 
         if (itemType != ItemType.Weapon)
         {  
-            GameEvents.eventActorUseItem(actor, this);
+            GameEvents.eventActorUseItem.Invoke(actor, this);
         }
 
         // Weapons also start the cooldown even though no use event fires for them.

@@ -1,4 +1,3 @@
-using BayatGames.SaveGameFree;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

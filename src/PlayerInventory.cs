@@ -1,5 +1,4 @@
 using Combu;
-using SolvoNix.Games;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -145,7 +145,7 @@ public class PlayerStore : MonoBehaviour
     /// </summary>
     public bool InventoryHasRoom(InventoryItemData purchaseItem, int quantity)
     {
-        Inventory inventory = LocalGame.playerManager.inventory;
+        PlayerInventory inventory = LocalGame.playerManager.inventory;
 
         for (int x = 0; x < inventory.playerInventoryItems.Count; x++)
         {

@@ -105,8 +105,6 @@ public class UserManager : SocialManagerScene
     [HideInInspector]
     public bool isLogoutPending = false;
 
-    public string userName;
-    public string passWord;
     public string emailAddress;
 
     [HideInInspector] public UnityEvent

@@ -51,6 +51,7 @@ namespace SolvoNix
 			// Awake replaces the queue, which discards anything queued before it.
 			OSMQueue = new List<OSMInstance>();
 			_osmPrefab = OSMPrefab;
+			LocalGame.osmMachine = this;
 
 			NotificationEvents.eventSpawnOSM.AddListener(NewOSM);
 		}

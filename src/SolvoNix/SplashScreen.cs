@@ -40,6 +40,17 @@ namespace SolvoNix
 			CallbackTrigger.ProcessCallbacks(startupCalls);
 		}
 
+		/// <summary>
+		/// Plays the whole splash: fades in after startDelay, holds for DisplayTime, then fades out;
+		/// a DisplayTime below 0 keeps it shown.
+		/// </summary>
+		public void Begin()
+		{
+			FadeInDelay(startDelay);
+			if (DisplayTime >= 0)
+				FadeOutDelay(startDelay + fadeInTime + DisplayTime);
+		}
+
 		public void FadeIn()
 		{
 			StartCoroutine(FadeObjects(fadeInTime, fadeInGradient, fadeInCompleteCalls));

@@ -111,6 +111,7 @@ namespace UnityEngine
     {
         internal Collision(Collider other) { collider = other; }
         public Collider collider { get; }
+        public GameObject gameObject => collider.gameObject;
     }
 
     public static class Physics

@@ -6,8 +6,8 @@ using System.Linq;
 namespace UnityEngine
 {
     [Flags] public enum MaterialGlobalIlluminationFlags { None = 0, RealtimeEmissive = 1 }
-    public enum FontStyle { Bold = 1 }
-    public enum TextAnchor { MiddleCenter = 4 }
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public sealed class SleepTimeout
     {

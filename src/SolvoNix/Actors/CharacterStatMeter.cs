@@ -141,7 +141,7 @@ public class CharacterStatMeter : MonoBehaviour
         // had.
         if (actor.character.health < actor.character.maxHealth || !useWorldSpace)
         {
-            if (actor.readinessState != Actors.LucidActor.ReadinessState.Inactive)
+            if (actor.readinessState != Actors.LucidActor.ReadinessStates.Inactive)
                 StartCoroutine(CanvasGroupFadeIn(true, fadeInTime));
             else
                 StartCoroutine(CanvasGroupFadeIn(false, fadeOutTime));

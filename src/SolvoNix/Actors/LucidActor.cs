@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Rendering;
 
 namespace SolvoNix.Actors
 {
@@ -836,7 +835,10 @@ namespace SolvoNix.Actors
             Dead,
             Distracted,
             Alert,
-            Aggro
+            Aggro,
+            NotReady,
+            Inactive,
+            Idle
         }
 
         public enum ActionStates

@@ -120,7 +120,7 @@ namespace SolvoNix.Actors
 
         public void QueueVisualScanning(float delay)
         {
-            Invoke("BeginVisualScanning", delay);
+            Invoke("ScanForVisibleActors", delay);
         }
 
         /// <summary>

@@ -94,7 +94,7 @@ namespace SolvoNix.Actors
         {
             // Ignores self damage, disabled or inactive handlers, and actors that are not ready
             // yet.
-            if (!enabled || !gameObject.activeSelf || damageInfo == null || damageInfo.sourceActor == actor || actor.readinessState == LucidActor.ReadinessState.NotReady)
+            if (!enabled || !gameObject.activeSelf || damageInfo == null || damageInfo.sourceActor == actor || actor.readinessState == LucidActor.ReadinessStates.NotReady)
             {
                 return;
             }

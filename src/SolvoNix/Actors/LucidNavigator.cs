@@ -143,7 +143,7 @@ namespace SolvoNix.Actors
 
         public void UpdateDirection()
         {
-            if (!actor.activeTargetInfo.transform || actor.readinessState == LucidActor.ReadinessState.NotReady)
+            if (!actor.activeTargetInfo.transform || actor.readinessState == LucidActor.ReadinessStates.NotReady)
             {
                 return;
             }

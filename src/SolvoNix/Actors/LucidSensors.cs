@@ -97,7 +97,7 @@ namespace SolvoNix.Actors
         {
             // Returns null when the actor is not ready or already has a combat target. Callers
             // must handle null.
-            if (actor.readinessState == LucidActor.ReadinessState.NotReady || actor.combatant.targetInfo.transform != null)
+            if (actor.readinessState == LucidActor.ReadinessStates.NotReady || actor.combatant.targetInfo.transform != null)
             {
                 return null;
             }
@@ -107,7 +107,7 @@ namespace SolvoNix.Actors
             foreach (Collider collider in colliders)
             {
                 LucidActor source = collider.GetComponent<LucidActor>();
-                if (source && source != actor && source.readinessState != LucidActor.ReadinessState.NotReady)
+                if (source && source != actor && source.readinessState != LucidActor.ReadinessStates.NotReady)
                 {
                     if (!visibleActors.Contains(source) && HasLineOfSight(source.transform, actorLayers))
                     {

@@ -1,0 +1,86 @@
+using CSFramework;
+using UnityEngine;
+
+namespace BranoTia
+{
+	/// <summary>
+	/// Base of the game's GameManager: follows the game state and runs the slot machine's spins,
+	/// which GameEvents.eventSpinSlotReel queues one at a time.
+	/// </summary>
+	public class GameManager : MonoBehaviour
+	{
+		public GameState currentGameState { get; protected set; } = GameState.RUNNING;
+
+		public GameObject casinoGame { get; set; }
+
+		public SlotGame slotsGame => casinoGame ? casinoGame.GetComponentInChildren<SlotGame>(true) : null;
+
+		public int currentRound => slotsGame ? slotsGame.slot.gameInfo.roundsCompleted : 0;
+
+		protected int _queuedSpins;
+
+		protected virtual void Awake()
+		{
+			GameEvents.eventChangeGameState.AddListener(OnChangeGameState);
+			GameEvents.eventSpinSlotReel.AddListener(OnSpinSlotReel);
+		}
+
+		protected virtual void Start()
+		{
+		}
+
+		protected virtual void OnDestroy()
+		{
+			GameEvents.eventChangeGameState.RemoveListener(OnChangeGameState);
+			GameEvents.eventSpinSlotReel.RemoveListener(OnSpinSlotReel);
+		}
+
+		/// <summary>
+		/// Resets the per-level state before a level is set up.
+		/// </summary>
+		public void Initialize()
+		{
+			currentGameState = GameState.RUNNING;
+			_queuedSpins = 0;
+		}
+
+		/// <summary>
+		/// Spins the slot once per queued spin, one every PlayerManager.slotReelQueueTick seconds,
+		/// with the bet the player cached.
+		/// </summary>
+		public void ProcessSlotsQueue()
+		{
+			StopCoroutine("RunSlotsQueue");
+			StartCoroutine("RunSlotsQueue");
+		}
+
+		private System.Collections.IEnumerator RunSlotsQueue()
+		{
+			while (true)
+			{
+				float tick = LocalGame.playerManager ? LocalGame.playerManager.slotReelQueueTick : 0.5f;
+				yield return new WaitForSeconds(tick);
+
+				if (_queuedSpins > 0 && currentGameState == GameState.RUNNING && slotsGame)
+				{
+					_queuedSpins--;
+					CustomSlot slot = slotsGame.slot;
+					if (LocalGame.playerManager)
+						LocalGame.playerManager.ApplySlotsBet(slot, slot.betList);
+					slot.Spin();
+					slotsGame.RefreshRoundInfo();
+				}
+			}
+		}
+
+		private void OnChangeGameState(GameState state)
+		{
+			currentGameState = state;
+		}
+
+		private void OnSpinSlotReel()
+		{
+			_queuedSpins++;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace BranoTia
+{
+	public enum GameState
+	{
+		RUNNING,
+		PAUSED
+	}
+}

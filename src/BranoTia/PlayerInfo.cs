@@ -1,0 +1,173 @@
+using System;
+using Combu;
+using BranoTia.SubmarineSlots.Core;
+using SolvoNix.Actors;
+using UnityEngine;
+
+namespace BranoTia
+{
+	/// <summary>
+	/// The signed-in player's casino wallet, stats and preferences, kept in the account's custom
+	/// data. It sits beside PlayerManager and registers itself there.
+	/// </summary>
+	public class PlayerInfo : MonoBehaviour
+	{
+		private const string CharacterKey = "subs_character";
+
+		public int guestCredits = 100;
+
+		public int credits { get; private set; }
+		public int score;
+		public int actionEarnings;
+		public int slotEarnings;
+		public int enemyKills;
+		public int playerAttacks;
+		public string screenName;
+		public bool enableMusic = true;
+		public bool enableActionSound = true;
+		public float viewDistance;
+		public bool hasOptedToReview;
+		public bool hasOptedOutOfFeedback;
+		public string dateOfLastFeedBackOption = string.Empty;
+		public string playerInventoryString = string.Empty;
+
+		public int currentRound => LocalGame.gameManager ? LocalGame.gameManager.currentRound : 0;
+
+		private void Start()
+		{
+			LocalGame.playerManager.SetPlayerInfo(this);
+			credits = LocalGame.playerManager.startingMoney;
+
+			GameEvents.eventPlayerScoreIncrease.AddListener(OnScoreIncrease);
+			GameEvents.eventIncreaseActionEarnings.AddListener(OnActionEarnings);
+			GameEvents.eventIncreaseSlotEarnings.AddListener(OnSlotEarnings);
+			GameEvents.eventIncreaseEnemyKills.AddListener(OnEnemyKilled);
+			GameEvents.eventPlayerAttack.AddListener(OnPlayerAttack);
+		}
+
+		private void OnDestroy()
+		{
+			GameEvents.eventPlayerScoreIncrease.RemoveListener(OnScoreIncrease);
+			GameEvents.eventIncreaseActionEarnings.RemoveListener(OnActionEarnings);
+			GameEvents.eventIncreaseSlotEarnings.RemoveListener(OnSlotEarnings);
+			GameEvents.eventIncreaseEnemyKills.RemoveListener(OnEnemyKilled);
+			GameEvents.eventPlayerAttack.RemoveListener(OnPlayerAttack);
+		}
+
+		private void OnScoreIncrease(int value) => score += value;
+		private void OnActionEarnings(int value) => actionEarnings += value;
+		private void OnSlotEarnings(int value) => slotEarnings += value;
+		private void OnEnemyKilled() => enemyKills++;
+		private void OnPlayerAttack() => playerAttacks++;
+
+		public void SetCredits(int value) => credits = value;
+		public void AddCredits(int value) => credits += value;
+		public void SubtractCredits(int value) => credits -= value;
+
+		/// <summary>
+		/// Reads the signed-in account's saved values; a value the account lacks keeps its default.
+		/// </summary>
+		public void LoadPlayerData()
+		{
+			User user = CombuManager.localUser;
+			if (user == null)
+				return;
+
+			credits = Read(user, "credits", credits);
+			score = Read(user, "score", score);
+			screenName = Read(user, "screenName", user.userName);
+			enableMusic = Read(user, "enableMusic", enableMusic);
+			enableActionSound = Read(user, "enableActionSound", enableActionSound);
+			viewDistance = Read(user, "viewDistance", viewDistance);
+			hasOptedToReview = Read(user, "hasOptedToReview", hasOptedToReview);
+			hasOptedOutOfFeedback = Read(user, "hasOptedOutOfFeedback", hasOptedOutOfFeedback);
+			dateOfLastFeedBackOption = Read(user, "dateOfLastFeedBackOption", dateOfLastFeedBackOption);
+			playerInventoryString = Read(user, "playerInventoryString", playerInventoryString);
+			SubSaveDataManager.instance?.LoadPlayerData();
+		}
+
+		public void SavePlayerData()
+		{
+			User user = CombuManager.localUser;
+			user.customData["credits"] = credits;
+			user.customData["score"] = score;
+			user.customData["screenName"] = screenName;
+			user.customData["enableMusic"] = enableMusic;
+			user.customData["enableActionSound"] = enableActionSound;
+			user.customData["viewDistance"] = viewDistance;
+			user.customData["playerInventoryString"] = playerInventoryString;
+			WriteRatingSettings(user);
+			Post(user);
+		}
+
+		public void SavePlayerCredits()
+		{
+			User user = CombuManager.localUser;
+			user.customData["credits"] = credits;
+			Post(user);
+		}
+
+		public void UpdatePlayerRatingSettings()
+		{
+			User user = CombuManager.localUser;
+			WriteRatingSettings(user);
+			Post(user);
+		}
+
+		/// <summary>
+		/// Keeps the submarine game's save (PlayerSaveData as JSON) in the account.
+		/// </summary>
+		public void SaveSerialzedData(string data)
+		{
+			User user = CombuManager.localUser;
+			user.customData[CharacterKey] = data;
+			Post(user);
+		}
+
+		/// <summary>
+		/// Stores the player's inventory on the character, and saves the player data when asked.
+		/// </summary>
+		public void SerializedAndSaveData(ActorCharacterData character, bool save)
+		{
+			character.serializedInventory = LocalGame.playerManager.inventory.SerializeInventory();
+			if (save)
+				SavePlayerData();
+		}
+
+		public void ToggleMusic(bool on)
+		{
+			enableMusic = on;
+			SubSaveDataManager.instance.SettingsData.musicOn = on;
+			SubSaveDataManager.instance.SaveSettings();
+		}
+
+		public void ToggleActionSound(bool on)
+		{
+			enableActionSound = on;
+			SubSaveDataManager.instance.SettingsData.soundFXOn = on;
+			SubSaveDataManager.instance.SaveSettings();
+		}
+
+		private void WriteRatingSettings(User user)
+		{
+			user.customData["hasOptedToReview"] = hasOptedToReview;
+			user.customData["hasOptedOutOfFeedback"] = hasOptedOutOfFeedback;
+			user.customData["dateOfLastFeedBackOption"] = dateOfLastFeedBackOption;
+		}
+
+		private static void Post(User user)
+		{
+			user.Update((success, error) =>
+			{
+				if (!success)
+					Debug.LogError("Saving player data failed: " + error);
+			});
+		}
+
+		private static T Read<T>(User user, string key, T fallback)
+		{
+			object value = user.customData[key];
+			return value == null ? fallback : (T)Convert.ChangeType(value, typeof(T));
+		}
+	}
+}

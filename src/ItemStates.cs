@@ -1,0 +1,6 @@
+public enum ItemStates
+{
+	Locked,
+	Unlocked,
+	Equipped
+}
