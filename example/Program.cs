@@ -1,7 +1,9 @@
-// The host's part of the start: declares the game's scenes, loads scene 0 and runs frames
-// until Application.Quit or --seconds N of game time, printing the log.
+// The host's part of the start: declares the game's scenes, seeds the account server's Guest
+// account, loads scene 0 and runs frames until Application.Quit or --seconds N of game time,
+// printing the log.
 using System;
 using System.Globalization;
+using Combu;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -11,12 +13,13 @@ namespace Example
     {
         public static int Main(string[] args)
         {
-            float seconds = 5f;
+            float seconds = 10f;
             int i = Array.IndexOf(args, "--seconds");
             if (i >= 0 && i + 1 < args.Length) seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
             Engine.Reset();
+            CombuServer.SeedAccount("Guest", "guest", "");
             Scenes.Declare();
-            SceneManager.LoadScene(0);
+            SceneManager.LoadScene(Scenes.Boot);
             Engine.Run(seconds);
             Console.WriteLine(Engine.quitRequested ? "Quit after " + Time.unscaledTime.ToString("0.0") + " s." : "Ran " + seconds + " s.");
             return 0;

@@ -13,6 +13,8 @@ public abstract class TestBase : IDisposable
     protected TestBase()
     {
         Engine.Reset();
+        LocalGame.Reset();
+        LocalGame.playerManager = null;
         Engine.persistentDataPath = dataPath;
     }
 
@@ -20,6 +22,26 @@ public abstract class TestBase : IDisposable
     {
         Engine.Reset();
         if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+    }
+
+    /// <summary>
+    /// Starts the game as the player does: the boot scene, its splash, until the login screen is up.
+    /// </summary>
+    protected static void BootToLogin()
+    {
+        Combu.CombuServer.SeedAccount("Guest", "guest", "");
+        Example.Scenes.Declare();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(Example.Scenes.Boot);
+        Assert.True(Engine.RunUntil(() => LocalGame.userManager, 20f));
+        Engine.Frame();
+    }
+
+    /// <summary>Boots, then signs in as the guest, as the guest button does.</summary>
+    protected static void LogInAsGuest()
+    {
+        BootToLogin();
+        LocalGame.userManager.LogInGuestPlayer();
+        Assert.True(Engine.RunUntil(() => Combu.CombuManager.localUser.authenticated, 5f));
     }
 
     /// <summary>Makes an object whose components wake after <paramref name="setup"/> has set their fields, as a scene's do.</summary>
