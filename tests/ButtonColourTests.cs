@@ -10,7 +10,7 @@ public class ButtonColourTests : TestBase
 {
     static Button Tinted(Button b)
     {
-        var colors = ColorBlock.defaultColorBlock;
+        var colors = b.colors;
         colors.normalColor = Color.green;
         colors.highlightedColor = Color.yellow;
         colors.disabledColor = Color.red;

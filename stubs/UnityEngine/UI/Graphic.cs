@@ -16,39 +16,29 @@ namespace UnityEngine.UI
 
         protected virtual void OnPopulateMesh(VertexHelper vh) { }
 
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) =>
-            CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
+        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
         {
             var renderer = canvasRenderer;
-            if (renderer == null || (!useRGB && !useAlpha)) return;
+            if (renderer == null) return;
             if (m_Fade != null) StopCoroutine(m_Fade);
             m_Fade = null;
             var start = renderer.GetColor();
+            if (!useAlpha) targetColor.a = start.a;
             if (start.Equals(targetColor)) return;
-            if (!gameObject.activeInHierarchy) { Tint(renderer, start, targetColor, 1f, useAlpha, useRGB); return; }
-            m_Fade = StartCoroutine(Fade(renderer, start, targetColor, duration, ignoreTimeScale, useAlpha, useRGB));
+            if (!gameObject.activeInHierarchy) renderer.SetColor(targetColor);
+            else m_Fade = StartCoroutine(Fade(renderer, start, targetColor, duration, ignoreTimeScale));
         }
 
-        static IEnumerator Fade(CanvasRenderer renderer, Color start, Color target, float duration, bool unscaled, bool useAlpha, bool useRGB)
+        static IEnumerator Fade(CanvasRenderer renderer, Color start, Color target, float duration, bool unscaled)
         {
             float elapsed = 0f;
             while (elapsed < duration)
             {
                 elapsed += unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
-                Tint(renderer, start, target, Mathf.Clamp01(elapsed / duration), useAlpha, useRGB);
+                renderer.SetColor(Color.Lerp(start, target, elapsed / duration));
                 yield return null;
             }
-            Tint(renderer, start, target, 1f, useAlpha, useRGB);
-        }
-
-        static void Tint(CanvasRenderer renderer, Color start, Color target, float t, bool useAlpha, bool useRGB)
-        {
-            var c = Color.Lerp(start, target, t);
-            if (!useRGB) { c.r = start.r; c.g = start.g; c.b = start.b; }
-            if (!useAlpha) c.a = start.a;
-            renderer.SetColor(c);
+            renderer.SetColor(target);
         }
     }
 
@@ -64,7 +54,7 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         string m_Text = "";
-        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
         public int fontSize { get; set; } = 14;
         public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
         public Font font { get; set; }

@@ -11,7 +11,7 @@ namespace UnityEngine.UI
         public Color normalColor, highlightedColor, pressedColor, disabledColor;
         public float colorMultiplier, fadeDuration;
 
-        public static ColorBlock defaultColorBlock => new ColorBlock
+        internal static ColorBlock defaultColorBlock => new ColorBlock
         {
             normalColor = Color.white,
             highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f),
