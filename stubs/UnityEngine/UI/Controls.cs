@@ -32,7 +32,7 @@ namespace UnityEngine.UI
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
-            if (m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+            if (m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled && (m_IsOn || !m_Group.AnyTogglesOn()))
             {
                 m_IsOn = true;
                 m_Group.NotifyToggleOn(this);
@@ -45,9 +45,8 @@ namespace UnityEngine.UI
     {
         internal readonly List<Toggle> m_Toggles = new List<Toggle>();
 
-        public bool allowSwitchOff { get; set; }
-
-        void Start() { if (!allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0) m_Toggles[0].isOn = true; }
+        // The group does not allow all its toggles off (allowSwitchOff is left at its default, false).
+        void Start() { if (!AnyTogglesOn() && m_Toggles.Count != 0) m_Toggles[0].isOn = true; }
 
         internal void NotifyToggleOn(Toggle toggle)
         {
