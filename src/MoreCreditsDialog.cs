@@ -7,7 +7,6 @@ using Combu.LeaderBoards.Enums;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 
 /// <summary>
