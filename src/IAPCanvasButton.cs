@@ -29,7 +29,7 @@ public class IAPCanvasButton : MonoBehaviour
 
     public void OnButtonDown()
     {
-        GameEvents.eventSpawnIAPCanvas();
+        GameEvents.eventSpawnIAPCanvas.Invoke();
     }
 
     public void OnBackButtonDown()
@@ -48,6 +48,6 @@ public class IAPCanvasButton : MonoBehaviour
             yield return null;
         }
 
-        GameEvents.eventDespawnIAPCanvas();
+        GameEvents.eventDespawnIAPCanvas.Invoke();
     }
 }

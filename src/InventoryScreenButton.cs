@@ -7,7 +7,7 @@ public class InventoryScreenButton : MonoBehaviour
         // The event fires only once a UI manager is registered.
         if (LocalGame.uiManager)
         {
-            GameEvents.eventShowInventoryCanvas();
+            GameEvents.eventShowInventoryCanvas.Invoke();
         }
     }
 }

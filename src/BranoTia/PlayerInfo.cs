@@ -13,6 +13,7 @@ namespace BranoTia
 	public class PlayerInfo : MonoBehaviour
 	{
 		private const string CharacterKey = "subs_character";
+		private const string InventoryKey = "serializedInventory";
 
 		public int guestCredits = 100;
 
@@ -43,6 +44,7 @@ namespace BranoTia
 			GameEvents.eventIncreaseSlotEarnings.AddListener(OnSlotEarnings);
 			GameEvents.eventIncreaseEnemyKills.AddListener(OnEnemyKilled);
 			GameEvents.eventPlayerAttack.AddListener(OnPlayerAttack);
+			ActorEvents.eventRegisterPlayer.AddListener(OnRegisterPlayer);
 		}
 
 		private void OnDestroy()
@@ -52,6 +54,7 @@ namespace BranoTia
 			GameEvents.eventIncreaseSlotEarnings.RemoveListener(OnSlotEarnings);
 			GameEvents.eventIncreaseEnemyKills.RemoveListener(OnEnemyKilled);
 			GameEvents.eventPlayerAttack.RemoveListener(OnPlayerAttack);
+			ActorEvents.eventRegisterPlayer.RemoveListener(OnRegisterPlayer);
 		}
 
 		private void OnScoreIncrease(int value) => score += value;
@@ -131,7 +134,24 @@ namespace BranoTia
 		{
 			character.serializedInventory = LocalGame.playerManager.inventory.SerializeInventory();
 			if (save)
+			{
+				CombuManager.localUser.customData[InventoryKey] = character.serializedInventory;
 				SavePlayerData();
+			}
+		}
+
+		/// <summary>
+		/// Gives the new player character the inventory saved in the account, loads the player's
+		/// inventory (where the scene has one) from it and tells the store.
+		/// </summary>
+		private void OnRegisterPlayer(LucidActor actor)
+		{
+			if (!LocalGame.playerManager.inventory)
+				return;
+
+			actor.character.serializedInventory = Read(CombuManager.localUser, InventoryKey, actor.character.serializedInventory);
+			LocalGame.playerManager.inventory.LoadPlayerInventory();
+			GameEvents.eventPlayerCharacterDataLoaded.Invoke(actor.character);
 		}
 
 		public void ToggleMusic(bool on)

@@ -53,6 +53,7 @@ namespace SolvoNix
 			_osmPrefab = OSMPrefab;
 			LocalGame.osmMachine = this;
 
+			NotificationEvents.eventSpawnOSM.RemoveListener(NewOSM);
 			NotificationEvents.eventSpawnOSM.AddListener(NewOSM);
 		}
 

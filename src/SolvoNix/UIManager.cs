@@ -98,7 +98,11 @@ namespace SolvoNix
 			// Listeners are added here but never removed, so each manager that wakes adds its own
 			// set to the shared static events.
 			GameEvents.eventSpawnAdCanvas.AddListener (SpawnAdCanvas);
+			GameEvents.eventDespawnAdCanvas.AddListener (DespawnAdCanvas);
 			GameEvents.eventSpawnIAPCanvas.AddListener (SpawnIAPCanvas);
+			GameEvents.eventDespawnIAPCanvas.AddListener (DespawnIAPCanvas);
+			GameEvents.eventSpawnPrivacyPolicy.AddListener (SpawnPrivacyCanvas);
+			GameEvents.eventDespawnPrivacyPolicy.AddListener (DespawnPrivacyCanvas);
 			GameEvents.eventSpawnInventoryCanvas.AddListener (SpawnInventoryCanvas);
 			GameEvents.eventSpawnMainMenuScreen.AddListener (SpawnMainMenu);
 			GameEvents.eventSpawnGameOverScreen.AddListener (SpawnGameOverScreen);

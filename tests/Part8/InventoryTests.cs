@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using SolvoNix;
+using SolvoNix.Actors;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static ShopKit;
+
+public class InventoryTests : TestBase
+{
+    [Fact]
+    public void TheInventoryIsSavedInTheCharacterAndLoadedBackWhenThePlayerNextStarts()
+    {
+        LogInAsGuest();
+        var torpedoes = Torpedoes();
+        Store(torpedoes);
+        var diver = Player();
+        Click(ButtonOf(torpedoes));
+        LocalGame.playerManager.inventory.SavePlayerInventory();
+        Assert.Contains("\"name\":\"Torpedoes\"", diver.character.serializedInventory);
+        Engine.Run(0.2f);
+
+        Engine.Reset();
+        Engine.persistentDataPath = dataPath;
+        LocalGame.Reset();
+        LocalGame.playerManager = null;
+        LogInAsGuest();
+        torpedoes = Torpedoes();
+        Store(torpedoes);
+        Player();
+        Assert.Equal(10, LocalGame.playerManager.inventory.GetInventoryEntry(torpedoes).quantity);
+        Assert.Equal("10/30", ButtonOf(torpedoes).quantityValue.text);
+    }
+
+    [Fact]
+    public void UsingAnItemTellsTheGameThenWaitsHalfASecondOfRealTime()
+    {
+        BootToLogin();
+        var (torpedoes, launcher) = (Torpedoes(), Launcher());
+        Store(torpedoes, launcher);
+        var diver = Player();
+        var inventory = LocalGame.playerManager.inventory;
+        var used = new List<(LucidActor, InventoryEntry)>();
+        UnityEngine.Events.UnityAction<LucidActor, InventoryEntry> onUse = (a, e) => used.Add((a, e));
+        GameEvents.eventActorUseItem.AddListener(onUse);
+        var ammo = inventory.AddItemToInventory(torpedoes);
+        ammo.UseItem(diver);
+        ammo.UseItem(diver);
+        inventory.AddItemToInventory(launcher).UseItem(diver);
+        Time.timeScale = 0f;
+        Engine.Run(0.55f);
+        ammo.UseItem(diver);
+        GameEvents.eventActorUseItem.RemoveListener(onUse);
+        Assert.Equal(new[] { (diver, ammo), (diver, ammo) }, used);
+    }
+
+    [Fact]
+    public void TheInventoryButtonOpensTheStoreCanvasAndPausesTheGame()
+    {
+        BootToLogin();
+        Store(Torpedoes());
+        Engine.Build(() => new GameObject("UIManager").AddComponent<UIManager>());
+        var canvas = LocalGame.inventoryManager;
+        canvas.ToggleCanvas();
+        Assert.False(canvas.gameObject.activeSelf);
+        var button = new GameObject("Inventory", typeof(Button)).AddComponent<InventoryScreenButton>();
+        button.GetComponent<Button>().onClick.AddListener(button.OnClick);
+        button.GetComponent<Button>().onClick.Invoke();
+        Assert.True(canvas.gameObject.activeSelf);
+        Assert.Equal(BranoTia.GameState.PAUSED, LocalGame.gameManager.currentGameState);
+        canvas.ToggleCanvas();
+        canvas.DisplayCreditPurchaseScreen();
+        Assert.True(canvas.gameObject.activeSelf);
+    }
+}
