@@ -128,7 +128,8 @@ namespace BranoTia
 		}
 
 		/// <summary>
-		/// Stores the player's inventory on the character, and saves the player data when asked.
+		/// Stores the player's inventory on the character and, when asked, saves it with the player
+		/// data in the account.
 		/// </summary>
 		public void SerializedAndSaveData(ActorCharacterData character, bool save)
 		{
