@@ -14,6 +14,7 @@ public class SlotScoreWatcher : MonoBehaviour
 	void Start ()
     {
         myText = GetComponent<Text>();
+        StartCoroutine(WatchSlotsScore(1f));
 	}
 
     IEnumerator WatchSlotsScore(float tick)

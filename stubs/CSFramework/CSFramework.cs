@@ -1,4 +1,4 @@
-// Stand-in for the CSFramework slot-machine asset (not available here): a slot that takes a bet and paylines and counts its rounds.
+// Stand-in for the CSFramework slot-machine asset (not available here): a slot that takes a bet and paylines, spins against its money and counts its rounds.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,6 +8,7 @@ namespace CSFramework
     public class GameInfo
     {
         public int roundsCompleted;
+        public int balance;
     }
 
     public class LineManager
@@ -31,16 +32,35 @@ namespace CSFramework
     public class CustomSlot : MonoBehaviour
     {
         public List<int> betList = new List<int> { 1, 2, 5, 10 };
+        public int startingBalance;
+        public int reels = 3, symbols = 4, linePayout = 10;
         public int bet { get; private set; } = 1;
         public readonly LineManager lineManager = new LineManager();
         public readonly GameInfo gameInfo = new GameInfo();
+
+        void Awake() => gameInfo.balance = startingBalance;
 
         public void SetBet(int value) => bet = value;
 
         public void Spin()
         {
+            int cost = bet * lineManager.activeLines;
+            if (cost > gameInfo.balance)
+            {
+                Debug.Log("Slot: not enough money for a bet of " + cost);
+                return;
+            }
+            gameInfo.balance -= cost;
+            int won = 0;
+            for (int line = 0; line < lineManager.activeLines; line++)
+            {
+                int first = Random.Range(0, symbols), same = 1;
+                for (int r = 1; r < reels; r++) if (Random.Range(0, symbols) == first) same++;
+                if (same == reels) won += bet * linePayout;
+            }
+            gameInfo.balance += won;
             gameInfo.roundsCompleted++;
-            Debug.Log("Slot spin " + gameInfo.roundsCompleted + ": bet " + bet + " on " + lineManager.activeLines + " lines");
+            Debug.Log("Slot spin " + gameInfo.roundsCompleted + ": bet " + bet + " on " + lineManager.activeLines + " lines, won " + won);
         }
     }
 
@@ -50,9 +70,12 @@ namespace CSFramework
         public Text textMoney;
         public Text textRound;
 
+        void Start() => RefreshRoundInfo();
+
         public void RefreshRoundInfo()
         {
             if (textRound) textRound.text = slot.gameInfo.roundsCompleted.ToString();
+            if (textMoney) textMoney.text = slot.gameInfo.balance.ToString("N0");
         }
     }
 }
