@@ -96,6 +96,7 @@ public class _3DSlotsWrapper : MonoBehaviour
     public void Initialize()
     {
         // initialize the slots engine
+        SceneManager.SetActiveScene(gameObject.scene);
         LDSlots = new GameObject();
         LDSlots.name = "_3DSlots";
         LDSlots.AddComponent<_3DSlots>();

@@ -8,6 +8,13 @@ public abstract class CasinoTestBase : TestBase
 {
     protected CasinoKit.Casino casino;
 
+    public override void Dispose()
+    {
+        var exceptions = Engine.log.FindAll(l => l.Contains("Exception"));
+        base.Dispose();
+        Xunit.Assert.Empty(exceptions);
+    }
+
     protected PlayerInfo info => LocalGame.playerManager.playerInfo;
 
     protected void StartCasino(bool multiDisplay = false)
@@ -15,11 +22,13 @@ public abstract class CasinoTestBase : TestBase
         Engine.Build(() =>
         {
             AddPlayerManager();
-            SceneKit.Add<GameManager>("_GameManager");
+            AddGameManager(new GameObject("_GameManager"));
             casino = CasinoKit.AddCasino(Vector3.zero, multiDisplay);
         });
         Engine.Run(0.1f);
     }
+
+    protected static void AddGameManager(GameObject go) => SceneKit.Set(go.AddComponent<GameManager>(), "levels", Scenes.Levels());
 
     protected static void AddPlayerManager()
     {

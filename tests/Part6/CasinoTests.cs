@@ -3,6 +3,7 @@ using Example;
 using SolvoNix.Actors;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using ZaldaLor;
@@ -12,7 +13,7 @@ public class CasinoTests : CasinoTestBase
     [Fact]
     public void SlotEngineStartsWithItsManagerActionCanvasAndCasinoGame()
     {
-        var managerPrefab = Engine.Prefab("GameManager", g => g.AddComponent<GameManager>());
+        var managerPrefab = Engine.Prefab("GameManager", AddGameManager);
         Engine.Build(() => CasinoKit.AddCasino(Vector3.zero, gameManagerPrefab: managerPrefab));
         Engine.Run(0.1f);
         Assert.Equal("_GameManager", LocalGame.gameManager.name);
@@ -33,12 +34,25 @@ public class CasinoTests : CasinoTestBase
         {
             cabinet = new GameObject("Cabinet");
             SceneKit.Add<CustomSlot>("Slot", cabinet.transform);
-            SceneKit.Add<GameManager>("_GameManager");
+            AddGameManager(new GameObject("_GameManager"));
             CasinoKit.AddCasino(Vector3.zero);
         });
         Engine.Run(0.1f);
         Assert.Same(cabinet, LocalGame.gameManager.casinoGame);
         Assert.Same(cabinet, _3DSlots.casinoGame);
+    }
+
+    [Fact]
+    public void ALevelsCasinoOutlivesTheSceneItWasLoadedBeside()
+    {
+        Engine.AddScene(5, "Menu", () => { AddPlayerManager(); AddGameManager(new GameObject("_GameManager")); });
+        Engine.AddScene(6, "Level", () => CasinoKit.AddCasino(Vector3.zero));
+        SceneManager.LoadScene(5);
+        Engine.Frame();
+        _ = GameManager.GotoScene(6);
+        Engine.Run(2f);
+        Assert.Equal("Level", SceneManager.GetActiveScene().name);
+        Assert.True(_3DSlots.instance && LocalGame.gameManager.casinoGame && Find<ActionHUDScreen>());
     }
 
     [Fact]
