@@ -33,7 +33,7 @@ namespace CSFramework
     {
         public List<int> betList = new List<int> { 1, 2, 5, 10 };
         public int startingBalance;
-        public int reels = 3, symbols = 4, linePayout = 10;
+        const int Reels = 3, Symbols = 4, LinePayout = 10;
         public int bet { get; private set; } = 1;
         public readonly LineManager lineManager = new LineManager();
         public readonly GameInfo gameInfo = new GameInfo();
@@ -54,9 +54,9 @@ namespace CSFramework
             int won = 0;
             for (int line = 0; line < lineManager.activeLines; line++)
             {
-                int first = Random.Range(0, symbols), same = 1;
-                for (int r = 1; r < reels; r++) if (Random.Range(0, symbols) == first) same++;
-                if (same == reels) won += bet * linePayout;
+                int first = Random.Range(0, Symbols), same = 1;
+                for (int r = 1; r < Reels; r++) if (Random.Range(0, Symbols) == first) same++;
+                if (same == Reels) won += bet * LinePayout;
             }
             gameInfo.balance += won;
             gameInfo.roundsCompleted++;
