@@ -45,8 +45,9 @@ namespace UnityEngine.UI
     {
         internal readonly List<Toggle> m_Toggles = new List<Toggle>();
 
-        // The group does not allow all its toggles off (allowSwitchOff is left at its default, false).
-        void Start() { if (!AnyTogglesOn() && m_Toggles.Count != 0) m_Toggles[0].isOn = true; }
+        public bool allowSwitchOff;
+
+        void Start() { if (!allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0) m_Toggles[0].isOn = true; }
 
         internal void NotifyToggleOn(Toggle toggle)
         {
