@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.Networking;
-using JsonFx.Serialization;
 using Combu;
 using Combu.AccountManagement.Enums;
 using Combu.Extensions;

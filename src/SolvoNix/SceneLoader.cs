@@ -232,7 +232,7 @@ namespace SolvoNix
 
 				yield return null;
 
-				time += Time.unscaledDeltaTime / fadeTime;
+				time += Time.unscaledDeltaTime;
 			}
 
 			canvasGroup.alpha = 1;
@@ -262,7 +262,7 @@ namespace SolvoNix
 
 				yield return null;
 
-				time += Time.unscaledDeltaTime / fadeTime;
+				time += Time.unscaledDeltaTime;
 			}
 
 			canvasGroup.alpha = fadeInCurve.Evaluate(1);
