@@ -1,6 +1,6 @@
 // The host's part of the start: declares the game's scenes, seeds the account server's Guest
 // account, loads scene 0 and runs frames until Application.Quit or --seconds N of game time,
-// printing the log.
+// printing the log; then the game is closed as its window would be (PlayerPrefs are written).
 using System;
 using System.Globalization;
 using Combu;
@@ -22,6 +22,7 @@ namespace Example
             SceneManager.LoadScene(Scenes.Boot);
             Engine.Run(seconds);
             Console.WriteLine(Engine.quitRequested ? "Quit after " + Time.unscaledTime.ToString("0.0") + " s." : "Ran " + seconds + " s.");
+            Application.Quit();
             return 0;
         }
     }

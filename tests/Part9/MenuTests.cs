@@ -1,0 +1,168 @@
+using System.Linq;
+using BranoTia;
+using ControlFreak2;
+using SolvoNix;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests : TestBase
+{
+    static UIManager ToMenu()
+    {
+        LogInAsGuest();
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 5f));
+        Engine.Run(0.1f);
+        return LocalGame.uiManager;
+    }
+
+    static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+    static PlayerInfo Info => LocalGame.playerManager.playerInfo;
+
+    static float Mixer(string channel)
+    {
+        LocalGame.gameManager.Mixer.GetFloat(channel, out float volume);
+        return volume;
+    }
+
+    [Fact]
+    public void TheMenuSceneUiManagerSpawnsTheMainMenu()
+    {
+        var ui = ToMenu();
+        Assert.Equal("MainMenu(Clone)", ui.mainMenu.name);
+        Assert.Equal(SceneLoader.instance.gameObject, ui.sceneLoaderInstance);
+        Assert.Single(Object.FindObjectsOfType<MainMenu>());
+    }
+
+    [Fact]
+    public void CancelReopensTheMainMenuPausedAndTheCursorIsLockedOnlyWhileRunning()
+    {
+        ToMenu();
+        Input.SetButton("Cancel", true);
+        Engine.Frame();
+        Engine.Frame();
+        Input.SetButton("Cancel", false);
+        Engine.Frame();
+        Assert.Equal("MainMenu", Object.FindObjectsOfType<MainMenu>().Single().name);
+        Assert.Equal(GameState.PAUSED, LocalGame.gameManager.currentGameState);
+        Assert.Equal((CursorLockMode.None, true), (CFCursor.lockState, CFCursor.visible));
+        LocalGame.gameManager.Initialize();
+        Engine.Frame();
+        Assert.Equal((CursorLockMode.Locked, false), (CFCursor.lockState, CFCursor.visible));
+        Application.Quit();
+        Assert.True(CFCursor.visible);
+    }
+
+    [Fact]
+    public void GameOverSpawnsTheGameOverScreen()
+    {
+        var ui = ToMenu();
+        GameEvents.eventGameOver.Invoke();
+        Assert.Equal("GameOverScreen(Clone)", ui.gameOverScreenInstance.name);
+    }
+
+    [Fact]
+    public void LogoutDespawnsAllAndTheNextMenuBringsBackAPlayerManager()
+    {
+        var ui = ToMenu();
+        GameEvents.eventGameOver.Invoke();
+        var screen = ui.gameOverScreenInstance;
+        LocalGame.userManager.UserLogout();
+        Engine.Frame();
+        Assert.False(screen);
+        Assert.Null(LocalGame.uiManager);
+        Assert.Empty(Object.FindObjectsOfType<MainMenu>());
+        Assert.False(GameManager.Instance);
+        Assert.False(LocalGame.playerManager);
+        Assert.True(Engine.RunUntil(() => LocalGame.userManager, 2f));
+        Assert.Equal("Login", SceneManager.GetActiveScene().name);
+        Engine.Frame();
+        LocalGame.userManager.LogInGuestPlayer();
+        Assert.True(Engine.RunUntil(() => LocalGame.uiManager && LocalGame.uiManager.playerManagerInstance, 5f));
+        Assert.Equal(LocalGame.playerManager.gameObject, LocalGame.uiManager.playerManagerInstance);
+    }
+
+    [Fact]
+    public void ContinueHidesTheMenuAtOnceAndRemovesItAfterItsClick()
+    {
+        var ui = ToMenu();
+        Find<Button>("Continue").onClick.Invoke();
+        Assert.False(ui.mainMenu.MainMenuCanvas.enabled);
+        Assert.False(Find<Canvas>("Panel").enabled);
+        Engine.Run(0.1f);
+        Assert.True(ui.mainMenu);
+        Engine.Run(0.15f);
+        Assert.False(ui.mainMenu);
+    }
+
+    [Fact]
+    public void PlayClicksAndAnimates()
+    {
+        ToMenu();
+        Find<Button>("Play").onClick.Invoke();
+        Assert.True(Find<AudioSource>("Play").isPlaying);
+        Assert.True(Find<Animator>("Play").enabled);
+    }
+
+    [Fact]
+    public void NewGameHidesTheMenuAndLoadsTheLevelSelect()
+    {
+        var ui = ToMenu();
+        Engine.AddScene(5, "LevelSelect", () => { });
+        Find<Button>("NewGame").onClick.Invoke();
+        Assert.False(ui.mainMenu.gameObject.activeSelf);
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 5, 2f));
+    }
+
+    [Fact]
+    public void TheMusicAndActionSoundTogglesMuteTheirChannelsAndAreKept()
+    {
+        ToMenu();
+        Assert.True(Find<Toggle>("Music").isOn);
+        Find<Toggle>("Music").isOn = false;
+        Assert.False(Info.enableMusic);
+        Assert.True(Mixer("Music Volume") < -100f);
+        Find<Toggle>("ActionSound").isOn = false;
+        Assert.False(Info.enableActionSound);
+        Assert.True(Mixer("Action Volume") < -100f);
+        Assert.Equal("false", PlayerPrefs.GetString("MusicOn"));
+        Assert.Equal("false", PlayerPrefs.GetString("ActionSoundOn"));
+    }
+
+    [Fact]
+    public void TheViewDistanceSliderSetsThePlayersViewDistance()
+    {
+        ToMenu();
+        Assert.Equal(500f, Info.viewDistance);
+        Find<Slider>("ViewDistance").value = 750;
+        Assert.Equal(750f, Info.viewDistance);
+        Assert.Equal(750f, PlayerPrefs.GetFloat("ViewDistance"));
+    }
+
+    static T Bind<T, TBinder>(string key, string defaultValue) where T : Selectable where TBinder : Component =>
+        Make<T>(c => c.gameObject.AddComponent<TBinder>().Set("selectable", c).Set("prefsKeyName", key).Set("defaultValue", defaultValue));
+
+    static (Toggle, Slider, Scrollbar, Dropdown, InputField) Controls() => (
+        Bind<Toggle, GameSettingControl>("Subtitles", "true"), Bind<Slider, GameSettingsControl>("Brightness", "0.5"),
+        Bind<Scrollbar, GameSettingControl>("Sensitivity", "0.25"), Bind<Dropdown, GameSettingsControl>("Quality", "2"),
+        Bind<InputField, GameSettingControl>("Callsign", "Nemo"));
+
+    static (bool, float, float, int, string) Values((Toggle t, Slider s, Scrollbar b, Dropdown d, InputField f) c) =>
+        (c.t.isOn, c.s.value, c.b.value, c.d.value, c.f.text);
+
+    [Fact]
+    public void SettingControlsStartAtTheirDefaultSaveEachChangeAndRestoreIt()
+    {
+        var (toggle, slider, bar, list, field) = Controls();
+        Assert.Equal((true, 0.5f, 0.25f, 2, "Nemo"), Values((toggle, slider, bar, list, field)));
+        Assert.False(PlayerPrefs.HasKey("Subtitles"));
+        (toggle.isOn, slider.value, bar.value, list.value, field.text) = (false, 0.8f, 0.75f, 1, "Ahab");
+        Assert.Equal("false", PlayerPrefs.GetString("Subtitles"));
+        PlayerPrefs.Save();
+        Engine.Reset();
+        Engine.persistentDataPath = dataPath;
+        Assert.Equal((false, 0.8f, 0.75f, 1, "Ahab"), Values(Controls()));
+    }
+}
