@@ -9,7 +9,7 @@ namespace BranoTia
 	/// </summary>
 	public class GameManager : MonoBehaviour
 	{
-		public GameState currentGameState { get; protected set; } = GameState.RUNNING;
+		public GameState currentGameState { get; protected set; } = GameState.PAUSED;
 
 		public GameObject casinoGame { get; set; }
 

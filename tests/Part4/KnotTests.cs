@@ -95,10 +95,11 @@ public class KnotTests : TestBase
     public void GameStateFollowsTheStateChangeEvent()
     {
         BootToLogin();
-        GameEvents.eventChangeGameState.Invoke(GameState.PAUSED);
         Assert.Equal(GameState.PAUSED, LocalGame.gameManager.currentGameState);
         LocalGame.gameManager.Initialize();
         Assert.Equal(GameState.RUNNING, LocalGame.gameManager.currentGameState);
+        GameEvents.eventChangeGameState.Invoke(GameState.PAUSED);
+        Assert.Equal(GameState.PAUSED, LocalGame.gameManager.currentGameState);
     }
 
     [Fact]
@@ -110,11 +111,16 @@ public class KnotTests : TestBase
         game.slot = new GameObject("Slot").AddComponent<CustomSlot>();
         game.slot.transform.SetParent(casino.transform);
         LocalGame.gameManager.casinoGame = casino;
+        LocalGame.gameManager.Initialize();
         LocalGame.gameManager.ProcessSlotsQueue();
         GameEvents.eventSpinSlotReel.Invoke();
         GameEvents.eventSpinSlotReel.Invoke();
         Engine.Run(0.6f);
         Assert.Equal(1, LocalGame.gameManager.currentRound);
+        GameEvents.eventChangeGameState.Invoke(GameState.PAUSED);
+        Engine.Run(0.6f);
+        Assert.Equal(1, game.slot.gameInfo.roundsCompleted);
+        GameEvents.eventChangeGameState.Invoke(GameState.RUNNING);
         Engine.Run(0.6f);
         Assert.Equal(2, game.slot.gameInfo.roundsCompleted);
         Assert.Equal(game.slot.betList[0], game.slot.bet);

@@ -25,6 +25,7 @@ public abstract class CasinoTestBase : TestBase
             AddGameManager(new GameObject("_GameManager"));
             casino = CasinoKit.AddCasino(Vector3.zero, multiDisplay);
         });
+        LocalGame.gameManager.Initialize();
         Engine.Run(0.1f);
     }
 
