@@ -20,6 +20,8 @@ namespace Example
             Engine.AddScene(Boot, "Boot", BuildBoot);
             Engine.AddScene(Login, "Login", BuildLogin);
             Engine.AddScene(Menu, "Menu", BuildMenu);
+            Engine.AddScene(SubmarineScenes.LevelSelect, "LevelSelect", SubmarineScenes.BuildLevelSelect);
+            Engine.AddScene(SubmarineScenes.Level, "Level", SubmarineScenes.BuildLevel);
         }
 
         /// <summary>

@@ -110,6 +110,18 @@ public class DamageReceiver : MonoBehaviour
 
 	public void Die(HealthInfo healthInfo)
 	{
+		foreach (GameObject prefab in deathspawnPrefabs)
+			Instantiate(prefab, transform.position, transform.rotation);
 
+		GameManager.CurrentScore += scoreValue;
+
+		if (spinSlotsOnDeath)
+			GameEvents.eventSpinSlotReel.Invoke();
+
+		SimpleEnemy enemy = GetComponent<SimpleEnemy>();
+		if (enemy)
+			enemy.Kill();
+		else
+			Destroy(gameObject);
 	}
 }

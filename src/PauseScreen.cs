@@ -1,6 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using BranoTia.Extensions;
 using BranoTia.FreshUI;
 using BranoTia.SubmarineSlots.Components;
 using BranoTia.SubmarineSlots.Core;

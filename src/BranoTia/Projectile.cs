@@ -103,12 +103,12 @@ namespace BranoTia {
 			tracerStartPos =  transform.position + transform.forward * -1;
 			Instantiate(audioEffect);
 
-			// With an aim point the tracer heads there; without one it falls back to forward
-			// scaled by 100. A raycast hit below may replace either.
+			// With an aim point the tracer heads there; without one it falls back to 100 units
+			// ahead. A raycast hit below may replace either.
 			if (aimPoint) {
 				tracerEndPos = aimPoint.position;
 			} else {
-				tracerEndPos = transform.forward * 100;
+				tracerEndPos = transform.position + transform.forward * 100;
 			}
 
 			// Define the raycast (the layers it can hit and it's distance it can "see")

@@ -141,6 +141,9 @@ namespace DG.Tweening
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) =>
             new Tweener(target, () => target.alpha, v => target.alpha = v, endValue, duration);
 
+        public static Tweener DOFade(this AudioSource target, float endValue, float duration) =>
+            new Tweener(target, () => target.volume, v => target.volume = v, endValue, duration);
+
         public static Tweener DOFillAmount(this Image target, float endValue, float duration) =>
             new Tweener(target, () => target.fillAmount, v => target.fillAmount = v, Mathf.Clamp01(endValue), duration);
 

@@ -7,7 +7,7 @@ namespace BranoTia.Utility
      /// <summary>
      /// Int values go through the float overload, so both share the same thresholds and suffixes.
      /// </summary>
-     public static string FriendlyNumber(int i)
+     public static string FriendlyNumber(this int i)
      {
        return FriendlyNumber((float)i);
      }
@@ -21,15 +21,15 @@ namespace BranoTia.Utility
         }
         else if (f < 1000000f)
         {
-            return string.Format("{0}K", f.ToString("N0"));
+            return string.Format("{0}K", (f / 1000f).ToString("0.#"));
         }
         else if (f < 1000000000f)
         {
-            return string.Format("{0}M", f.ToString("N0"));
+            return string.Format("{0}M", (f / 1000000f).ToString("0.#"));
         }
         else 
         {
-            return string.Format("{0}B", f.ToString("N0"));
+            return string.Format("{0}B", (f / 1000000000f).ToString("0.#"));
         }
      }
 

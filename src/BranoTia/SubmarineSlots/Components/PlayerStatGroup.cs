@@ -48,7 +48,7 @@ namespace BranoTia.SubmarineSlots.Components
 		{
 			var data = SubSaveDataManager.instance.playerData;
 
-			if( _creditsMeter != null ) _creditsMeter.SetValue(LocalGame.playerManager.currentCredits);
+			if( _creditsMeter != null ) _creditsMeter.SetValue(data.Credits);
 			if( _torpedoesMeter != null ) _torpedoesMeter.SetValue( data.TorpedoCount );
 			if( _strengthMeter != null ) _strengthMeter.SetValue( data.SubStrength );
 			if( _targettingMeter != null ) _targettingMeter.SetValue( data.SubTargetting );

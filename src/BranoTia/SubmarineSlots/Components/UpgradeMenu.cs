@@ -10,8 +10,7 @@ namespace BranoTia.SubmarineSlots.Components
 {
 
 /// <summary>
-/// Upgrade levels live in SubSaveDataManager.playerData; credits are charged through
-/// LocalGame.playerManager.
+/// Upgrade levels and the credits that pay for them live in SubSaveDataManager.playerData.
 /// </summary>
 [RequireComponent(typeof(CanvasGroup))]
 public class UpgradeMenu : UIView
@@ -87,8 +86,8 @@ public class UpgradeMenu : UIView
     /// </summary>
     private bool ChargeCredits(int count)
     {
-        if (LocalGame.playerManager.currentCredits < count) { return false; }
-        LocalGame.playerManager.playerInfo.SubtractCredits(count);
+        if (SubSaveDataManager.instance.playerData.Credits < count) { return false; }
+        SubSaveDataManager.instance.playerData.Credits -= count;
         return true;
     }
 
@@ -105,7 +104,7 @@ public class UpgradeMenu : UIView
 
         // Checked before opening the dialog so a purchase that cannot be paid for never asks for
         // confirmation.
-        if (LocalGame.playerManager.currentCredits < cost)
+        if (data.Credits < cost)
         {
             NotEnoughtCredits();
             return false;

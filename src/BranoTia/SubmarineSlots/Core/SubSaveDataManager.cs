@@ -31,12 +31,18 @@ namespace BranoTia.SubmarineSlots.Core
 			LoadPlayerData();
 		}
 
+		private Combu.User _loadedFor;
+
 		/// <summary>
 		/// Reads the player data of the signed-in account, or starts new data; the per-level lists
-		/// grow to the number of levels.
+		/// grow to the number of levels. While the same account stays signed in, the data in hand
+		/// is kept, with the credits that kills earned since the last save.
 		/// </summary>
 		public void LoadPlayerData()
 		{
+			if (playerData != null && _loadedFor == Combu.CombuManager.localUser)
+				return;
+			_loadedFor = Combu.CombuManager.localUser;
 			PlayerSaveData data = LoadData<PlayerSaveData>(PlayerDataKey) ?? new PlayerSaveData(LevelCount);
 			if (data.LevelScore.Length < LevelCount)
 			{

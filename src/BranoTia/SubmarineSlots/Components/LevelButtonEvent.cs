@@ -1,0 +1,4 @@
+namespace BranoTia.SubmarineSlots.Components
+{
+	public delegate void LevelButtonEvent(LevelButton button);
+}

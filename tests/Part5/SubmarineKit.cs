@@ -1,0 +1,64 @@
+// Shared set-up for Part 5's tests: the start run to the level select and into a level, clicks by name.
+using System;
+using System.Reflection;
+using BranoTia.SubmarineSlots.Core;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public abstract class SubmarineTestBase : TestBase
+{
+    protected SubmarineTestBase()
+    {
+        // SimpleEnemy.OnKilled is static: the GameManagers of earlier tests' worlds still listen.
+        typeof(SimpleEnemy).GetField("OnKilled", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+    }
+
+    protected static string Scene => SceneManager.GetActiveScene().name;
+    protected static PlayerSaveData Save => SubSaveDataManager.instance.playerData;
+    protected static string Saved => (string)Combu.CombuManager.localUser.customData["subs_character"];
+    protected static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+    protected static string Text(Component c, string child) => c.transform.Find(child).GetComponent<TMP_Text>().text;
+
+    protected static void Click(string button, Component under = null) =>
+        (under ? under.transform.Find(button).gameObject : GameObject.Find(button)).GetComponent<Button>().onClick.Invoke();
+
+    /// <summary>Signs in as the guest, sets the save up, then New Game in the menu, until the level select is up.</summary>
+    protected static MainMenuScreen ToLevelSelect(Action<PlayerSaveData> save = null)
+    {
+        LogInAsGuest();
+        Assert.True(Engine.RunUntil(() => Scene == "Menu", 10f));
+        save?.Invoke(Save);
+        Click("NewGame");
+        Assert.True(Engine.RunUntil(() => Scene == "LevelSelect", 10f));
+        Engine.Frame();
+        return Find<MainMenuScreen>();
+    }
+
+    /// <summary>From the level select, Play: until the selected level runs.</summary>
+    protected static Player PlayLevel(Action<PlayerSaveData> save = null)
+    {
+        ToLevelSelect(save);
+        Click("Play");
+        Assert.True(Engine.RunUntil(() => GameManager.CurrentLevel != null && Player.Instance && Player.Instance.IsRunning, 30f));
+        return Player.Instance;
+    }
+
+    /// <summary>One of the level's enemies, <paramref name="ahead"/> units in front of the submarine.</summary>
+    protected static GameObject Enemy(float ahead)
+    {
+        var player = Player.Instance.transform;
+        return Object.Instantiate(GameManager.CurrentLevel.SpawnerSettings.Prefabs[0], player.position + player.forward * ahead, Quaternion.identity);
+    }
+
+    /// <summary>An enemy rams the submarine: until the game-over screen is up.</summary>
+    protected static GameOverScreen Die()
+    {
+        Enemy(0f);
+        Assert.True(Engine.RunUntil(() => Find<GameOverScreen>(), 2f));
+        return Find<GameOverScreen>();
+    }
+}
