@@ -76,7 +76,7 @@ public class LevelSelectTests : SubmarineTestBase
         Assert.Equal("Confirm Purchase", modal.Title);
         Assert.Contains("Would you like to upgrade Submarine Speed for 1 credits?", modal.GetComponentsInChildren<TMP_Text>().Select(t => t.text));
         modal.GetObject("Upgrade").button.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => Save.SubSpeed == 2, 2f));
+        Assert.True(Until(() => Save.SubSpeed == 2, 2f));
         Assert.Equal(4, Save.Credits);
         Assert.Contains("\"SubSpeed\": 2", Saved);
         Assert.Equal("Submarine Speed Upgraded", Find<Notification>().Message);
@@ -101,7 +101,7 @@ public class LevelSelectTests : SubmarineTestBase
         Click("_torpedoSpeedButton");
         Engine.Frame();
         Find<Modal>().GetObject("Cancel").button.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => GameObject.Find("_cancelSound").GetComponent<AudioSource>().isPlaying, 2f));
+        Assert.True(Until(() => GameObject.Find("_cancelSound").GetComponent<AudioSource>().isPlaying, 2f));
         Assert.Equal((5, 1), (Save.Credits, Save.TorpedoSpeed));
     }
 }

@@ -1,6 +1,7 @@
 // Shared set-up for Part 5's tests: the start run to the level select and into a level, clicks by name.
 using System;
 using System.Reflection;
+using System.Threading;
 using BranoTia.SubmarineSlots.Core;
 using TMPro;
 using UnityEngine;
@@ -26,14 +27,30 @@ public abstract class SubmarineTestBase : TestBase
     protected static void Click(string button, Component under = null) =>
         (under ? under.transform.Find(button).gameObject : GameObject.Find(button)).GetComponent<Button>().onClick.Invoke();
 
+    /// <summary>
+    /// Runs frames until done, a millisecond apart: scene loads, the level select's start and the
+    /// dialogs wait with Task.Delay, in real time.
+    /// </summary>
+    protected static bool Until(Func<bool> done, float seconds = 10f)
+    {
+        float end = Time.unscaledTime + seconds;
+        while (!done())
+        {
+            if (Time.unscaledTime >= end) return false;
+            Engine.Frame();
+            Thread.Sleep(1);
+        }
+        return true;
+    }
+
     /// <summary>Signs in as the guest, sets the save up, then New Game in the menu, until the level select is up.</summary>
     protected static MainMenuScreen ToLevelSelect(Action<PlayerSaveData> save = null)
     {
         LogInAsGuest();
-        Assert.True(Engine.RunUntil(() => Scene == "Menu", 10f));
+        Assert.True(Until(() => Scene == "Menu"));
         save?.Invoke(Save);
         Click("NewGame");
-        Assert.True(Engine.RunUntil(() => Scene == "LevelSelect", 10f));
+        Assert.True(Until(() => Scene == "LevelSelect"));
         Engine.Frame();
         return Find<MainMenuScreen>();
     }
@@ -43,7 +60,7 @@ public abstract class SubmarineTestBase : TestBase
     {
         ToLevelSelect(save);
         Click("Play");
-        Assert.True(Engine.RunUntil(() => GameManager.CurrentLevel != null && Player.Instance && Player.Instance.IsRunning, 30f));
+        Assert.True(Until(() => GameManager.CurrentLevel != null && Player.Instance && Player.Instance.IsRunning, 30f));
         return Player.Instance;
     }
 
