@@ -50,6 +50,7 @@ namespace Example
 
             var player = Add<PlayerManager>("PlayerManager");
             player.gameObject.AddComponent<PlayerInfo>();
+            player.gameObject.AddComponent<PlayerInventory>();
 
             var game = Add<GameManager>("_GameManager");
             var mixer = new AudioMixer { name = "Mixer" };
@@ -58,6 +59,7 @@ namespace Example
             Set(game, "_ambientMixerGroup", new AudioMixerGroup { name = "Ambient" });
             Set(game, "_musicMixerGroup", new AudioMixerGroup { name = "Music" });
             Set(game, "levels", Levels());
+            Set(game, "_gameOverPrefab", SubmarineScenes.GameOverPrefab());
 
             var splash = Ui<SplashScreen>("Splash", Ui<Canvas>("SplashCanvas", null).transform);
             splash.fadeObjects.Add(splash.gameObject.AddComponent<Image>());
@@ -72,6 +74,8 @@ namespace Example
         public static LevelData[] Levels()
         {
             var levels = new List<LevelData>();
+            var enemy = SubmarineScenes.EnemyPrefab();
+            var terrain = SubmarineScenes.TerrainPrefabs();
             foreach (var (name, cost) in new[] { ("Shallows", 0), ("Reef", 100), ("Trench", 500) })
             {
                 var level = ScriptableObject.CreateInstance<LevelData>();
@@ -80,8 +84,8 @@ namespace Example
                 level.AmbientSounds = new[] { AudioClip.Create(name + " Ambience", 44100, 1, 44100, false) };
                 level.MusicTrack = AudioClip.Create(name + " Music", 44100 * 60, 1, 44100, false);
                 level.SpawnerSettings = ScriptableObject.CreateInstance<SpawnerSettings>();
-                level.SpawnerSettings.Prefabs = new GameObject[0];
-                level.TerrainPrefabs = new GameObject[0];
+                level.SpawnerSettings.Prefabs = new[] { enemy };
+                level.TerrainPrefabs = terrain;
                 levels.Add(level);
             }
             return levels.ToArray();

@@ -52,21 +52,10 @@ namespace Example
 
         /// <summary>
         /// The level: LevelManager with the submarine, spawner, terrain and light, the HUD and the
-        /// pause screen. The boot scene's level data have no enemies or terrain, nor GameManager a
-        /// game-over screen; the level gives them its prefabs.
+        /// pause screen, and the casino whose slot the kills spin.
         /// </summary>
         public static void BuildLevel()
         {
-            var game = GameManager.Instance;
-            GameObject[] terrain = null;
-            GameObject enemy = null;
-            foreach (var data in game.Levels)
-            {
-                if (data.TerrainPrefabs.Length == 0) data.TerrainPrefabs = terrain ??= new[] { Engine.Prefab("Rocks"), Engine.Prefab("Wreck") };
-                if (data.SpawnerSettings.Prefabs.Length == 0) data.SpawnerSettings.Prefabs = new[] { enemy ??= EnemyPrefab() };
-            }
-            if (!game.GameOverPrefab) Set(game, "_gameOverPrefab", GameOverPrefab());
-
             var player = Submarine();
             var level = Add<LevelManager>("LevelManager");
             Set(level, "_player", player);
@@ -83,7 +72,10 @@ namespace Example
             var fire = Ui<FireWeaponButton>("Fire", hud.transform);
             fire.gameObject.AddComponent<Button>().onClick.AddListener(fire.FireWeaponShooter);
             Click(hud.transform, "Pause", PauseScreen().DoShow);
+            CasinoKit.AddCasino(new Vector3(0f, -500f, 0f));
         }
+
+        public static GameObject[] TerrainPrefabs() => new[] { Engine.Prefab("Rocks"), Engine.Prefab("Wreck") };
 
         static Player Submarine()
         {
@@ -112,7 +104,7 @@ namespace Example
             return player;
         }
 
-        static GameObject EnemyPrefab() => Engine.Prefab("Enemy", g =>
+        public static GameObject EnemyPrefab() => Engine.Prefab("Enemy", g =>
         {
             g.layer = EnemyLayer;
             g.AddComponent<SimpleEnemy>().speed = 25f;
@@ -124,7 +116,7 @@ namespace Example
             health.healthBarPrefab = Engine.Prefab("HealthBar", b => b.AddComponent<ImageAccessor>().image = b.AddComponent<Image>());
         });
 
-        static GameObject GameOverPrefab() => Engine.Prefab("GameOver", g =>
+        public static GameObject GameOverPrefab() => Engine.Prefab("GameOver", g =>
         {
             var screen = g.AddComponent<GameOverScreen>();
             g.GetComponent<Rigidbody>().useGravity = false;

@@ -82,6 +82,8 @@ public class LevelTests : SubmarineTestBase
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
         Assert.Equal(100, GameManager.CurrentScore);
         Assert.Equal((1, 1, 1), (Save.Credits, Save.LifetimeCredits, spins));
+        Engine.Run(1.1f);
+        Assert.Equal(1, LocalGame.gameManager.currentRound);
     }
 
     [Fact]
