@@ -1,12 +1,15 @@
 // The scenes of the build, made from the project's classes with blank placeholder art: 0 the boot,
 // 3 the login, 4 the menu.
+using System;
 using System.Collections.Generic;
 using BranoTia;
 using BranoTia.SubmarineSlots.ScriptableObjects;
 using SolvoNix;
 using SolvoNix.Audio;
+using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Example.SceneKit;
 
@@ -92,20 +95,151 @@ namespace Example
         }
 
         /// <summary>
-        /// The login screen: UserManager with its panels and fields, the account screen's filler.
+        /// The login screen, and the account's screens that stay over the menu once the player is in
+        /// (UserManager keeps its object across loads): the login, registration and password panels,
+        /// the account screen, the leaderboard, news, custom data, friends, achievements and mail,
+        /// dialogs, quit, the language selector and the loyalty points' rewards screen.
         /// </summary>
         public static void BuildLogin()
         {
-            var canvas = Ui<Canvas>("LoginCanvas", null);
-            var users = Ui<UserManager>("UserManager", canvas.transform);
+            var users = Ui<UserManager>("UserManager", null);
+            users.gameObject.AddComponent<Canvas>();
+            var root = users.transform;
             users.leaderboardFields = new LeaderboardFields();
-            FillUi(users, users.transform);
-            users.leaderboardFields.leaderboardEntryContainer = users.leaderboardEntryContainer;
+
+            var board = Ui<MainMenuCanvas>("Leaderboard", root);
+            ((RectTransform)board.transform).sizeDelta = new Vector2(600f, 700f);
+            users.loadingText = board.leaderboardLoadingText = Ui<Text>("Loading", board.transform).gameObject;
+            users.leaderboardEntryContainer = Ui<RectTransform>("Entries", board.transform).gameObject;
+            var stamp = Ui<LeaderboardEntry>("EntryStamp", users.leaderboardEntryContainer.transform);
+            FillUi(stamp, stamp.transform);
+            stamp.gameObject.SetActive(false);
+            users.LeaderboardEntryStamp = stamp.gameObject;
+            (users.firstPlaceIcon, users.secondPlaceIcon, users.thirdPlaceIcon) = (Art("First"), Art("Second"), Art("Third"));
+
+            var reset = Ui<RectTransform>("ResetPasswordPanel", root);
+            users.ResetPasswordPanel = reset.gameObject;
+            users.RequestCodeButton = Btn("RequestCode", reset, users.RequestCode).gameObject;
+            users.ChangePasswordButton = Btn("ChangePassword", reset, users.ChangePassword).gameObject;
+            users.NewPassword = Ui<InputField>("NewPassword", reset);
+            users.Code = Ui<InputField>("Code", reset);
+            users.ChangePasswordUsername = Ui<InputField>("ChangePasswordUsername", reset);
+            foreach (var hidden in new Component[] { users.NewPassword, users.Code, users.ChangePasswordButton.transform })
+                hidden.gameObject.SetActive(false);
+
+            FillUi(users, root);
             users.registerPanel.SetActive(false);
             users.accountPanel.SetActive(false);
-            users.ResetPasswordPanel.SetActive(false);
+            reset.gameObject.SetActive(false);
+            users.AutoLoginToggle.onValueChanged.AddListener(_ => users.SetAutoToggle());
+            Ui<TextMeshProUGUI>("ConnectionStatus", users.loginPanel.transform).gameObject.AddComponent<UserConnectionStatus>();
+            Btn("Register", users.registerPanel.transform, users.UserRegister);
+            foreach (var (name, click) in new (string, UnityAction)[]
+            {
+                ("Login", users.UserLogin), ("Guest", users.LogInGuestPlayer), ("ShowRegister", users.ShowUserRegistration),
+                ("ForgotPassword", users.OnResetPasswordButtonDown), ("News", users.NewsLoad),
+                ("CustomLoad", users.CustomDataLoad), ("CustomPost", users.CustomDataPost), ("Friends", users.UserFriends),
+                ("AddFriend", users.UserFriendsAdd), ("RemoveFriend", users.UserFriendsRemove),
+                ("Achievements", users.AchievementsLoad), ("PostProgress", users.AchievementsPost),
+                ("Mail", users.MessagesLoad), ("SendMail", users.MessagesPost), ("PostScore", users.LeaderboardsPost),
+            })
+                Btn(name, root, click);
+            Btn("ShowLeaderboard", root, users.ClearLeaderboardScores).onClick.AddListener(() => board.ShowLeaderboard(1));
+
             var account = Ui<PopulateAccountInfo>("AccountInfo", users.accountPanel.transform);
-            FillUi(account, account.transform);
+            Set(account, "updateAccountButton", users.updateUserButton);
+            users.updateUserButton.onClick.AddListener(users.UpdatePlayerAccountInfo);
+            AccountButton("MyAccount", root, false);
+            AccountButton("AccountBack", users.accountPanel.transform, true);
+            Btn("Logout", users.accountPanel.transform, users.OnLogoutButtonDown);
+            Btn("ChangeUser", users.accountPanel.transform, () => users.ShowPreLogin(false));
+            Ui<QuitGameButton>("Quit", root);
+
+            var dialogs = Ui<MessageDialogManager>("Dialogs", root);
+            Set(dialogs, "messageDialogCanvasPrefab", Engine.Prefab("MessageDialogCanvas", DialogCanvas));
+
+            var language = Ui<Dropdown>("Language", root);
+            var actions = language.gameObject.AddComponent<LanguageSelectorActions>();
+            language.onValueChanged.AddListener(_ => actions.LocalizeHintText());
+            language.onValueChanged.AddListener(_ => actions.LocalizeSlotsText());
+
+            var rewards = Ui<VGRewardsManager>("Rewards", root);
+            rewards.rewardsFlyNoticeDelay = 1f;
+            rewards.rewardsFlyNoticePrefab = Engine.Prefab("RewardsFlyNotice", g =>
+            {
+                g.AddComponent<TextMeshProUGUI>().text = "+§" + rewards.rewardpointsPerGame;
+                g.AddComponent<DestroyOnTimer>().delayTime = 2f;
+            });
+            var screen = rewards.gameObject.AddComponent<VGRewardsUIController>();
+            var details = Ui<VGRewardDetails>("Details", rewards.transform);
+            FillUi(details, details.transform);
+            Set(screen, "_detailsPanel", details.gameObject);
+            Set(screen, "_rewardDetails", details);
+            var balance = Ui<VellanexMonitor>("Vellanex", rewards.transform);
+            balance.audioClips = new[] { AudioClip.Create("Points", 22050, 1, 44100, false) };
+            Set(screen, "_vellanex", balance.gameObject);
+            screen.purchaseButton = Ui<RewardPurchaseMonitor>("Purchase", details.transform).GetComponent<Button>();
+            screen.cancelButton = Ui<Button>("Cancel", details.transform);
+            FillUi(screen, rewards.transform);
+            screen.rewardsOptInToggle.onValueChanged.AddListener(_ => screen.OnRewardsOptInToggleChange(screen.rewardsOptInToggle));
+            var catalogue = screen.transform.Find("_rewardsPanel");
+            foreach (var (title, price, about) in new[] { ("Golden Hull", 150, "A gold-plated hull for your submarine."), ("Reef Pass", 500, "Opens the reef level for good.") })
+            {
+                var reward = ScriptableObject.CreateInstance<VGRewardObject>();
+                (reward.name, reward.rewardTitle, reward.rewardPrice, reward.rewardDescription) = (title, title, price, about);
+                reward.rewardImages.Add(Art(title));
+                var tile = Ui<VGReward>(title, catalogue);
+                FillUi(tile, tile.transform);
+                Set(tile, "rewardObject", reward);
+            }
+            foreach (var part in new[] { screen.rewardsTitle, screen.vellanex, catalogue.gameObject, details.gameObject })
+                part.SetActive(false);
+            Btn("OpenRewards", root, () => screen.ShowRewardsScreen(true));
+            Btn("CloseRewards", rewards.transform, () => screen.ShowRewardsScreen(false));
+
+            static Sprite Art(string name)
+            {
+                var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.zero);
+                sprite.name = name;
+                return sprite;
+            }
+
+            static Button Btn(string name, Transform parent, UnityAction click)
+            {
+                var button = Ui<Button>(name, parent);
+                button.onClick.AddListener(click);
+                return button;
+            }
+
+            static void AccountButton(string name, Transform parent, bool back)
+            {
+                var button = Ui<Button>(name, parent).gameObject.AddComponent<MyAccountButton>();
+                button.isBackButton = back;
+                button.EventOnAccountButtonClick = new UnityEvent();
+                button.EventOnBackButtonClick = new UnityEvent();
+            }
+
+            // The message dialog prefab: Yes and No record the answer and, as OK does, close the dialog
+            // (a call set in the editor with its delay, which each copy keeps for itself).
+            static void DialogCanvas(GameObject g)
+            {
+                g.AddComponent<Canvas>();
+                var dialog = g.AddComponent<MessageDialog>();
+                var panel = Ui<RectTransform>("Panel", g.transform);
+                dialog.DialogWrapperPanel = panel.gameObject;
+                foreach (var part in new[] { "InfoIcon", "AlertIcon", "WarningIcon", "QuestionIcon", "MessageControls", "QuestionControls" })
+                    Set(dialog, part, Ui<RectTransform>(part, panel).gameObject);
+                Set(dialog, "messageTitle", Ui<Text>("Title", panel));
+                Set(dialog, "messageBody", Ui<Text>("Body", panel));
+                Set(dialog, "DialogHintToggle", Ui<Toggle>("Hint", panel));
+                var close = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), dialog, ((Action<MessageDialog>)CloseDialog).Method);
+                Btn("OK", panel.Find("MessageControls"), close);
+                Btn("Yes", panel.Find("QuestionControls"), dialog.YesButtonClick).onClick.AddListener(close);
+                Btn("No", panel.Find("QuestionControls"), dialog.NoButtonClick).onClick.AddListener(close);
+                panel.gameObject.SetActive(false);
+            }
+
+            static void CloseDialog(MessageDialog dialog) => dialog.Destroy(0.25f);
         }
 
         /// <summary>

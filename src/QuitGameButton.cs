@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.Advertisements;
 
 [RequireComponent(typeof(Button))]
 public class QuitGameButton : MonoBehaviour {

@@ -31,7 +31,7 @@ public class SocialManagerScene : MonoBehaviour
 	/// Signs in; success raises GameEvents.eventUserLoggedIn, failure shows the error and raises
 	/// eventUserLoginFail.
 	/// </summary>
-	protected void UserLogin()
+	public void UserLogin()
 	{
 		string name = string.IsNullOrEmpty(userName) ? LoginUsername.text : userName;
 		string password = string.IsNullOrEmpty(passWord) ? LoginPassword.text : passWord;

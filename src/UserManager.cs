@@ -233,6 +233,11 @@ public class UserManager : SocialManagerScene
         StartGame();
     }
 
+    public void OnLogoutButtonDown()
+    {
+        StartCoroutine(LogOutPlayer());
+    }
+
     public IEnumerator LogOutPlayer(bool registerNewPlayer = false)
     {
         var d = MessageDialogManager.Instance.NewMessageDialog(
@@ -389,8 +394,8 @@ public class UserManager : SocialManagerScene
 
     public void ShowMyAccount()
     {
-        GetComponentInChildren<PopulateAccountInfo>().Populate();
         accountPanel.SetActive(true);
+        GetComponentInChildren<PopulateAccountInfo>().Populate();
         privacyPolicyButton.SetActive(true);
     }
 
@@ -531,7 +536,7 @@ public class UserManager : SocialManagerScene
             textNews.text = "";
             for(int i = 0; i < news.Length; i++) {
                 if(i > 0) textNews.text += "\n\n";
-                textNews.text += string.Format("{0} - {1}\n{2}", news[i].subject, news[i].date.ToString("q MMMM yyyy"), news[i].message);
+                textNews.text += string.Format("{0} - {1}\n{2}", news[i].subject, news[i].date.ToString("d MMMM yyyy"), news[i].message);
             }
         });
     }
@@ -644,7 +649,7 @@ public class UserManager : SocialManagerScene
 
     public void ClearLeaderboardScores()
     {
-        foreach (Transform t in leaderboardFields.leaderboardEntryContainer.transform)
+        foreach (Transform t in leaderboardEntryContainer.transform)
         {
             if (t.gameObject.activeSelf)
             {
@@ -782,7 +787,7 @@ public class UserManager : SocialManagerScene
                 textMail.text += string.Format("<color=#EB96F2>id:{0}</color> <color=#6DD67D>{1}</color> <color=#B1B5B2>[{2}]</color> <color=#83E8FC>{3}</color> {4}", 
                     messages[i].id, 
                     messages[i].fromUser.userName, 
-                    messages[i].sendDate.ToString("q MMM yyyy"), 
+                    messages[i].sendDate.ToString("d MMM yyyy"), 
                     messages[i].subject, 
                     messages[i].message);
             }

@@ -132,13 +132,12 @@ public class UserRatingPrompter : MonoBehaviour
     {
         if (hasOptedOutOfFeedback) { return; }
 
-        // The local hasOptedOutOfFeedback is not updated here, only the player info copy.
         if (daysSinceLastFeedBackOption >= feedbackThresholdDays)
         {
-            LocalGame.playerManager.playerInfo.hasOptedOutOfFeedback = true;
+            LocalGame.playerManager.playerInfo.hasOptedOutOfFeedback = hasOptedOutOfFeedback = true;
         }
 
-        LocalGame.playerManager.playerInfo.dateOfLastFeedBackOption = ConstructDateString(System.DateTime.Now);
+        LocalGame.playerManager.playerInfo.dateOfLastFeedBackOption = dateOfLastFeedBackOption = ConstructDateString(System.DateTime.Now);
         LocalGame.playerManager.playerInfo.UpdatePlayerRatingSettings();
     }
 

@@ -86,6 +86,7 @@ namespace BranoTia
 			hasOptedOutOfFeedback = Read(user, "hasOptedOutOfFeedback", hasOptedOutOfFeedback);
 			dateOfLastFeedBackOption = Read(user, "dateOfLastFeedBackOption", dateOfLastFeedBackOption);
 			playerInventoryString = Read(user, "playerInventoryString", playerInventoryString);
+			LocalGame.playerManager.SetCurrentVellanex(Read(user, "vellanex", 0));
 			SubSaveDataManager.instance?.LoadPlayerData();
 		}
 
@@ -99,6 +100,7 @@ namespace BranoTia
 			user.customData["enableActionSound"] = enableActionSound;
 			user.customData["viewDistance"] = viewDistance;
 			user.customData["playerInventoryString"] = playerInventoryString;
+			user.customData["vellanex"] = LocalGame.playerManager.currentVellanex;
 			WriteRatingSettings(user);
 			Post(user);
 		}

@@ -1,0 +1,54 @@
+// Shared set-up for Part 7's tests: the start's login scene, its buttons and dialogs, a signed-in player.
+using System.Linq;
+using Combu;
+using CSFramework;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public abstract class Part7Test : TestBase
+{
+    protected static UserManager Users => LocalGame.userManager;
+
+    /// <summary>Clicks the button at this path under the user manager's object, which must be showing.</summary>
+    protected static void Click(string path)
+    {
+        var t = Users.transform.Find(path);
+        Assert.True(t.gameObject.activeInHierarchy, path + " is hidden");
+        t.GetComponent<Button>().onClick.Invoke();
+    }
+
+    /// <summary>Lets the account server's reply arrive and show.</summary>
+    protected static void Wait() => Engine.Run(0.1f);
+
+    protected static bool InScene(string name) => Engine.RunUntil(() => Users && SceneManager.GetActiveScene().name == name, 10f);
+
+    /// <summary>Boots and logs in with a name and password, as the player types them, into the menu.</summary>
+    protected static void LogIn(string name = "alice", string password = "pw")
+    {
+        CombuServer.SeedAccount(name, password, name + "@example.com");
+        BootToLogin();
+        (Users.LoginUsername.text, Users.LoginPassword.text) = (name, password);
+        Click("Login");
+        Assert.True(InScene("Menu"));
+    }
+
+    protected static MessageDialog Dialog() => Object.FindObjectsOfType<MessageDialog>().LastOrDefault();
+
+    protected static void Answer(string button) =>
+        Dialog().transform.Find("Panel/QuestionControls/" + button).GetComponent<Button>().onClick.Invoke();
+
+    /// <summary>The casino's slot machine, with the rounds the player has played on it.</summary>
+    protected static SlotGame Casino(int rounds)
+    {
+        var game = new GameObject("Casino").AddComponent<SlotGame>();
+        game.slot = game.gameObject.AddComponent<CustomSlot>();
+        game.slot.gameInfo.roundsCompleted = rounds;
+        LocalGame.gameManager.casinoGame = game.gameObject;
+        return game;
+    }
+
+    protected static void NoErrors() =>
+        Assert.DoesNotContain(Engine.log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+}
