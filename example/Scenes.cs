@@ -134,10 +134,13 @@ namespace Example
             users.AutoLoginToggle.onValueChanged.AddListener(_ => users.SetAutoToggle());
             Ui<TextMeshProUGUI>("ConnectionStatus", users.loginPanel.transform).gameObject.AddComponent<UserConnectionStatus>();
             Btn("Register", users.registerPanel.transform, users.UserRegister);
+            Btn("Login", users.loginPanel.transform, users.UserLogin);
+            Btn("ForgotPassword", users.loginPanel.transform, users.OnResetPasswordButtonDown);
+            Btn("Guest", users.preLoginPanel.transform, users.LogInGuestPlayer);
+            Btn("ShowRegister", users.preLoginPanel.transform, users.ShowUserRegistration);
             foreach (var (name, click) in new (string, UnityAction)[]
             {
-                ("Login", users.UserLogin), ("Guest", users.LogInGuestPlayer), ("ShowRegister", users.ShowUserRegistration),
-                ("ForgotPassword", users.OnResetPasswordButtonDown), ("News", users.NewsLoad),
+                ("News", users.NewsLoad),
                 ("CustomLoad", users.CustomDataLoad), ("CustomPost", users.CustomDataPost), ("Friends", users.UserFriends),
                 ("AddFriend", users.UserFriendsAdd), ("RemoveFriend", users.UserFriendsRemove),
                 ("Achievements", users.AchievementsLoad), ("PostProgress", users.AchievementsPost),

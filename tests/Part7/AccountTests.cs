@@ -23,7 +23,7 @@ public class AccountTests : Part7Test
         CombuServer.SeedAccount("alice", "pw", "");
         BootToLogin();
         (Users.LoginUsername.text, Users.LoginPassword.text) = ("alice", "wrong");
-        Click("Login");
+        Click("loginPanel/Login");
         Wait();
         Assert.Equal("Wrong name or password", Users.transform.Find("loginPanel/ConnectionStatus").GetComponent<TextMeshProUGUI>().text);
         Assert.False(CombuManager.localUser.authenticated);
@@ -35,7 +35,7 @@ public class AccountTests : Part7Test
         CombuServer.SeedAccount("alice", "pw", "");
         BootToLogin();
         (Users.LoginUsername.text, Users.LoginPassword.text, Users.AutoLoginToggle.isOn) = ("alice", "pw", true);
-        Click("Login");
+        Click("loginPanel/Login");
         Assert.True(InScene("Menu"));
         Application.Quit();
 
@@ -53,7 +53,7 @@ public class AccountTests : Part7Test
     public void GuestPlaysWithoutALoginSavedAndIsOfferedANewAccount()
     {
         BootToLogin();
-        Click("Guest");
+        Click("preLoginPanel/Guest");
         Assert.True(InScene("Menu"));
         Assert.True(Users.PlayerIsGuest());
         Assert.Equal("", PlayerPrefs.GetString("PlayerName"));
@@ -65,13 +65,13 @@ public class AccountTests : Part7Test
     public void RegistrationCreatesTheAccountAndFillsInTheLogin()
     {
         BootToLogin();
-        Click("ShowRegister");
+        Click("preLoginPanel/ShowRegister");
         (Users.registerUsername.text, Users.registerPassword.text, Users.confirmPassword.text, Users.registerEmail.text) = ("bob", "pw", "pw", "bob@example.com");
         Click("registerPanel/Register");
         Wait();
         Assert.Equal("Your account has been created. You can log in now.", Users.RegisterStatusText.text);
         Assert.False(Users.registerPanel.activeSelf);
-        Click("Login");
+        Click("loginPanel/Login");
         Assert.True(InScene("Menu"));
         Assert.Equal("bob", CombuManager.localUser.userName);
     }
@@ -80,7 +80,7 @@ public class AccountTests : Part7Test
     public void RegistrationSaysWhatIsMissingOrMismatched()
     {
         BootToLogin();
-        Click("ShowRegister");
+        Click("preLoginPanel/ShowRegister");
         foreach (var (name, pass, confirm, email, hint) in new[]
         {
             ("", "pw", "pw", "b@x", "Enter a user name."), ("bob", "pw", "", "b@x", "Enter a password and confirm it."),
@@ -100,7 +100,7 @@ public class AccountTests : Part7Test
         CombuServer.SeedAccount("alice", "old", "alice@example.com");
         BootToLogin();
         Users.LoginUsername.text = "alice";
-        Click("ForgotPassword");
+        Click("loginPanel/ForgotPassword");
         Click("ResetPasswordPanel/RequestCode");
         Wait();
         Users.Code.text = CombuServer.outbox.Single().body.Split(' ').Last();
@@ -108,7 +108,7 @@ public class AccountTests : Part7Test
         Click("ResetPasswordPanel/ChangePassword");
         Wait();
         Assert.Equal("Your password has been changed. You can log in now.", Users.LoginStatusText.text);
-        Click("Login");
+        Click("loginPanel/Login");
         Assert.True(InScene("Menu"));
     }
 
