@@ -134,7 +134,8 @@ namespace Example
             users.AutoLoginToggle.onValueChanged.AddListener(_ => users.SetAutoToggle());
             Ui<TextMeshProUGUI>("ConnectionStatus", users.loginPanel.transform).gameObject.AddComponent<UserConnectionStatus>();
             Btn("Register", users.registerPanel.transform, users.UserRegister);
-            Btn("Login", users.loginPanel.transform, users.UserLogin);
+            users._LoginButton.transform.SetParent(users.loginPanel.transform, false);
+            users._LoginButton.onClick.AddListener(users.UserLogin);
             Btn("ForgotPassword", users.loginPanel.transform, users.OnResetPasswordButtonDown);
             Btn("Guest", users.preLoginPanel.transform, users.LogInGuestPlayer);
             Btn("ShowRegister", users.preLoginPanel.transform, users.ShowUserRegistration);

@@ -23,7 +23,7 @@ public class AccountTests : Part7Test
         CombuServer.SeedAccount("alice", "pw", "");
         BootToLogin();
         (Users.LoginUsername.text, Users.LoginPassword.text) = ("alice", "wrong");
-        Click("loginPanel/Login");
+        Click("loginPanel/_LoginButton");
         Wait();
         Assert.Equal("Wrong name or password", Users.transform.Find("loginPanel/ConnectionStatus").GetComponent<TextMeshProUGUI>().text);
         Assert.False(CombuManager.localUser.authenticated);
@@ -35,7 +35,7 @@ public class AccountTests : Part7Test
         CombuServer.SeedAccount("alice", "pw", "");
         BootToLogin();
         (Users.LoginUsername.text, Users.LoginPassword.text, Users.AutoLoginToggle.isOn) = ("alice", "pw", true);
-        Click("loginPanel/Login");
+        Click("loginPanel/_LoginButton");
         Assert.True(InScene("Menu"));
         Application.Quit();
 
@@ -71,7 +71,7 @@ public class AccountTests : Part7Test
         Wait();
         Assert.Equal("Your account has been created. You can log in now.", Users.RegisterStatusText.text);
         Assert.False(Users.registerPanel.activeSelf);
-        Click("loginPanel/Login");
+        Click("loginPanel/_LoginButton");
         Assert.True(InScene("Menu"));
         Assert.Equal("bob", CombuManager.localUser.userName);
     }
@@ -108,7 +108,7 @@ public class AccountTests : Part7Test
         Click("ResetPasswordPanel/ChangePassword");
         Wait();
         Assert.Equal("Your password has been changed. You can log in now.", Users.LoginStatusText.text);
-        Click("loginPanel/Login");
+        Click("loginPanel/_LoginButton");
         Assert.True(InScene("Menu"));
     }
 

@@ -30,7 +30,7 @@ public abstract class Part7Test : TestBase
         CombuServer.SeedAccount(name, password, name + "@example.com");
         BootToLogin();
         (Users.LoginUsername.text, Users.LoginPassword.text) = (name, password);
-        Click("loginPanel/Login");
+        Click("loginPanel/_LoginButton");
         Assert.True(InScene("Menu"));
     }
 

@@ -104,7 +104,7 @@ public class RatingAndLanguageTests : Part7Test
         var slot = Casino(3);
         slot.textRound = new GameObject("Round").AddComponent<Text>();
         (Users.LoginUsername.text, Users.LoginPassword.text) = ("alice", "wrong");
-        Click("loginPanel/Login");
+        Click("loginPanel/_LoginButton");
         Wait();
         Users.transform.Find("Language").GetComponent<Dropdown>().value = 1;
         Engine.Run(0.1f);
