@@ -54,6 +54,10 @@ namespace Example
             var player = Add<PlayerManager>("PlayerManager");
             player.gameObject.AddComponent<PlayerInfo>();
             player.gameObject.AddComponent<PlayerInventory>();
+            player.gameObject.AddComponent<PlayerController>();
+            var character = player.gameObject.AddComponent<SolvoNix.Actors.LucidActor>();
+            character.isPlayerCharacter = true;
+            character.characterDefinition = ScriptableObject.CreateInstance<SolvoNix.Actors.ActorCharacterData>();
 
             var game = Add<GameManager>("_GameManager");
             var mixer = new AudioMixer { name = "Mixer" };

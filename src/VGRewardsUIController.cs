@@ -40,7 +40,7 @@ public class VGRewardsUIController : MonoBehaviour
 	{
 		// Sync is skipped while the toggle is being changed, so the old saved value cannot flip it
 		// back.
-		if (!isChangingOptIn && LocalGame.playerManager.actor && LocalGame.playerManager.actor.character)
+		if (!isChangingOptIn && LocalGame.playerManager.actor.character)
 		{
 			rewardsOptInToggle.isOn = LocalGame.playerManager.vgrewardsOptIn;
 		}
