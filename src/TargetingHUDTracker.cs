@@ -32,6 +32,7 @@ public class TargetingHUDTracker : MonoBehaviour
             Debug.LogError("Could not locate TargetingHUD");
             return;
         }
+        fireDistance = targetingHUD.fireDistance;
 
         // Re-enabling keeps the existing reticle instead of cloning a second one.
         if (reticleInstance)

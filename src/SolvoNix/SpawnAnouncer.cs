@@ -27,7 +27,7 @@ namespace SolvoNix
         public void OnSpawn (GameObject spawn)
         {
             // anounceText is a format string; {0} receives the spawned prefab's name.
-            GameEvents.eventSpawnOSM.Invoke (string.Format(anounceText, spawn.name), Color.red);
+            NotificationEvents.eventSpawnOSM.Invoke (string.Format(anounceText, spawn.name), Color.red);
 
             // announce event
             if (audioSource)

@@ -116,7 +116,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        const int DefaultRaycastLayers = ~4, AllLayers = ~0;
+        public const int DefaultRaycastLayers = ~4, AllLayers = ~0;
         static readonly Dictionary<(Collider, Collider), bool> s_Contacts = new Dictionary<(Collider, Collider), bool>();
 
         static Physics()

@@ -28,7 +28,7 @@ namespace SolvoNix.Actors
             string text = string.Empty;
 
             // do nothing if no damage
-            if (damageInfo.type == DamageType.None)
+            if (damageInfo.type == DamageInfo.DamageType.None)
                 return;
 
             // add to total damage

@@ -3,8 +3,8 @@ using UnityEngine;
 namespace SolvoNix.Actors
 {
     /// <summary>
-    /// Health is read back right after the damage call, so destruction handlers run in the same
-    /// call once health drops below 1.
+    /// Called by the character's TakeDamage before it subtracts the hit, so destruction handlers
+    /// run in the same call once this hit leaves health below 1.
     /// </summary>
     [RequireComponent(typeof(LucidActor))]
     public class ITakeDamage : MonoBehaviour, I_Damagable
@@ -17,13 +17,11 @@ namespace SolvoNix.Actors
         }
         public void OnAttackReceived(DamageInfo damageInfo)
         {
-            actor.character.TakeDamage(damageInfo);
-
-            if(actor.character.health < 1)
+            if(actor.character.health - Mathf.Abs(damageInfo.damage) < 1)
             {
-                // Every IDestructible on this object is told, each getting the damage source's
+                // Every I_Destructible on this object is told, each getting the damage source's
                 // actor.
-                foreach (IDestructible damageHandler in GetComponents<IDestructible>())
+                foreach (I_Destructible damageHandler in GetComponents<I_Destructible>())
                     damageHandler.OnDestruction(damageInfo.sourceActor);
             }
 
