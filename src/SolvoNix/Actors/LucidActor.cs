@@ -627,6 +627,7 @@ namespace SolvoNix.Actors
             if (!isPlayerCharacter)
             {
                 ResetTargets();
+                readinessState = ReadinessStates.Dead;
                 // Physics is frozen and colliders are disabled so the body neither falls nor
                 // blocks others. GetComponentsInChildren includes the root, so root colliders are
                 // disabled twice.

@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.Linq;
+using SolvoNix.Actors;
+using UnityEngine;
+using Xunit;
+using static Arena;
+using States = SolvoNix.Actors.LucidActor.ReadinessStates;
+
+public class ActorTests : ArenaTest
+{
+    [Fact]
+    public void NpcWakesNamedWithItsOwnDataScaledByDifficulty()
+    {
+        GameDifficulty.instance.currentDifficulty = GameDifficulty.DifficultyLevels.Unforgiving;
+        var hero = Hero();
+        var orc = Orc(new Vector3(0, 0, 5), a => { a.characterDefinition.maxHealth = 101; a.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false; });
+        Engine.Frame();
+        Assert.Equal($"Orc (id:{orc.gameObject.GetInstanceID()})", orc.name);
+        Assert.NotSame(orc.characterDefinition, orc.character);
+        Assert.Equal(202, orc.character.health);
+        Assert.Same(orc.transform, orc.effectTargetPoints.head);
+        Assert.Same(hero, orc.activeTargetInfo.actor);
+        Engine.Run(1.1f);
+        Assert.True(orc.navigator.navMeshAgent.enabled);
+    }
+
+    [Fact]
+    public void NpcSpotsAnEnemyInViewAndAlertsItsAllies()
+    {
+        var hero = Hero(new Vector3(0, 0, 8));
+        var orc = Orc(Vector3.zero);
+        var ally = Orc(new Vector3(3, 0, 0), a => a.transform.rotation = Quaternion.Euler(0, 180, 0));
+        Engine.Run(0.5f);
+        Assert.Same(hero, orc.combatant.targetInfo.actor);
+        Assert.Equal(States.Aggro, orc.readinessState);
+        Assert.Contains($"{orc.name}: Spotted an enemy, '{hero.name}'!", Engine.log);
+        Assert.Same(hero, ally.combatant.targetInfo.actor);
+        Assert.Equal(States.Aggro, ally.readinessState);
+    }
+
+    [Fact]
+    public void NpcAttacksWithItsAbilityAndItsArrowHitsTheHero()
+    {
+        var spark = Engine.Prefab("Spark");
+        var arrow = Engine.Prefab("Arrow", g =>
+        {
+            g.transform.localScale = Vector3.one * 0.2f;
+            g.AddComponent<Rigidbody>();
+            g.AddComponent<Collider>();
+            g.AddComponent<LucidProjectile>().impactEffect = spark;
+            g.AddComponent<LucidDamageDealer>().damageType = DamageInfo.DamageType.Piercing;
+        });
+        var bite = Asset<ActorAbility>("Bite", b =>
+        {
+            (b.damageType, b.damageMin, b.damageMax) = (DamageInfo.DamageType.Piercing, 20, 21);
+            b.animationTriggers.Add(Param("Attack1"));
+            b.activeAbilityEffects.Add(new ActorAbility.SpecialEffect { prefabObject = arrow, effectTransform = ActorAbility.EffectTransforms.Source_Mainhand });
+        });
+        var hero = Hero(new Vector3(0, 0, 2), a => a.characterDefinition.resistance = 0.5f);
+        var orc = Orc(Vector3.zero, a =>
+        {
+            (a.characterDefinition.criticalChance, a.characterDefinition.criticalMultiplier) = (1, 3);
+            a.effectTargetPoints.mainHand = a.Child("Hand", new Vector3(0, 0, 0.8f)).transform;
+            a.GetComponent<LucidAudio>().attackSounds = Sounds();
+            a.GetComponent<LucidCombatant>().combatAbilities.Add(new LucidCombatant.CombatAbility { ability = bite });
+        });
+        Assert.True(Engine.RunUntil(() => bite.cooldown > 0, 1));
+        Assert.Same(orc, bite.owner);
+        Assert.True(orc.GetComponent<Animator>().GetBool("Attack1"));
+        Assert.True(orc.audio.IsPlaying);
+        Engine.Frame();
+        Assert.Equal(40, bite.damageInfo.damage);
+        Assert.Same(hero.damageHandler, bite.damageInfo.targetHandler);
+
+        orc.SendMessage("AnimationEventAbilityActivate");
+        Engine.Run(0.05f);
+        var shot = GameObject.Find("Arrow(Clone)");
+        Assert.Same(orc, shot.GetComponent<LucidProjectile>().damageInfo.sourceActor);
+        Assert.True(shot.GetComponent<Rigidbody>().velocity.z > 0);
+        Engine.Run(0.5f);
+        Assert.True(shot == null);
+        Assert.NotNull(GameObject.Find("Spark(Clone)"));
+        Assert.True(hero.character.health < 100);
+        Assert.InRange(bite.cooldown, 0.3f, 0.6f);
+    }
+
+    [Fact]
+    public void AlertNpcWalksToItsPostOnTheNavMeshAndHidesItsMeshWhenFar()
+    {
+        Hero(new Vector3(0, 0, -100));
+        var post = new GameObject("Post").transform;
+        post.position = new Vector3(0, 2, 20);
+        var orc = Orc(Vector3.zero, a =>
+        {
+            a.maxRenderDistance = 50;
+            a.Child("Body").AddComponent<SkinnedMeshRenderer>();
+            var animator = a.GetComponent<Animator>();
+            animator.stateTags["Walk"] = "Locomotion";
+            animator.Play("Walk", 0, 0);
+        });
+        orc.navigator.SetTarget(new TargetInfo { transform = post });
+        Engine.Run(1);
+        var agent = orc.navigator.navMeshAgent;
+        Assert.Equal(post.position, agent.destination);
+        Assert.Equal(orc.navigator.walkSpeed, agent.speed);
+        Assert.Equal(agent.speed, orc.animator.GetFloat("Speed"));
+        Assert.Equal(orc.interactDistance, agent.stoppingDistance);
+        Assert.True(orc.transform.position.y > 0.1f);
+        Assert.True(orc.animator.GetFloat(orc.animator.moveSpeedHash) > 0);
+        Assert.False(orc.GetComponentInChildren<SkinnedMeshRenderer>().enabled);
+    }
+}

@@ -1,0 +1,115 @@
+// Part 10's shared set-up: an arena with the difficulty and a main camera, actors rigged as their prefabs are, assets and prefabs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SolvoNix;
+using SolvoNix.Actors;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Opens the arena and fails a test whose run logged an error or an exception.</summary>
+public abstract class ArenaTest : TestBase
+{
+    protected ArenaTest() => Arena.Open();
+
+    public override void Dispose()
+    {
+        var errors = Engine.log.Where(l => l.StartsWith("Error") || l.StartsWith("Exception")).ToList();
+        base.Dispose();
+        Assert.Empty(errors);
+    }
+}
+
+static class Arena
+{
+    public static FactionDefinition Orcs, Humans;
+
+    public static void Open(GameDifficulty.DifficultyLevels level = GameDifficulty.DifficultyLevels.Normal)
+    {
+        Orcs = Asset<FactionDefinition>("Orcs");
+        Humans = Asset<FactionDefinition>("Humans");
+        Engine.Build(() =>
+        {
+            new GameObject("Difficulty").AddComponent<GameDifficulty>().currentDifficulty = level;
+            new GameObject("Camera", typeof(Camera)).tag = "MainCamera";
+        });
+    }
+
+    public static T Asset<T>(string name, Action<T> set = null) where T : ScriptableObject
+    {
+        var a = ScriptableObject.CreateInstance<T>();
+        a.name = name;
+        set?.Invoke(a);
+        return a;
+    }
+
+    public static T Add<T>(this Component c, Action<T> set = null) where T : Component
+    {
+        var added = c.gameObject.AddComponent<T>();
+        set?.Invoke(added);
+        return added;
+    }
+
+    public static GameObject Child(this Component c, string name, Vector3 at = default)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(c.transform, false);
+        go.transform.localPosition = at;
+        return go;
+    }
+
+    public static LucidActor Hero(Vector3 at = default, Action<LucidActor> set = null) => Make("Hero", at, true, set);
+    public static LucidActor Orc(Vector3 at, Action<LucidActor> set = null) => Make("Orc", at, false, set);
+
+    static LucidActor Make(string name, Vector3 at, bool player, Action<LucidActor> set)
+    {
+        LucidActor actor = null;
+        Engine.Build(() =>
+        {
+            var go = new GameObject(name);
+            go.transform.position = at;
+            actor = Rig(go, player);
+            set?.Invoke(actor);
+        });
+        return actor;
+    }
+
+    public static GameObject OrcPrefab(Action<LucidActor> set = null) => Engine.Prefab("Orc", g => set?.Invoke(Rig(g, false)));
+
+    public static ActorFaction Standing(FactionDefinition f, int value) => new ActorFaction { faction = f, value = value };
+
+    static LucidActor Rig(GameObject go, bool player)
+    {
+        if (player) { go.tag = "Player"; go.AddComponent<PlayerController>(); }
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<Collider>();
+        go.AddComponent<Animator>();
+        go.AddComponent<LucidAnimator>();
+        go.AddComponent<LucidAudio>();
+        var actor = go.AddComponent<LucidActor>();
+        actor.isPlayerCharacter = player;
+        actor.characterDefinition = Asset<ActorCharacterData>(go.name, d => d.health = d.maxHealth = 100);
+        go.AddComponent<LucidDamageHandler>();
+        var factions = go.AddComponent<LucidFactions>();
+        factions.primaryFaction = Standing(player ? Humans : Orcs, 0);
+        factions.otherFactions = new List<ActorFaction> { Standing(Humans, player ? 50 : -50), Standing(Orcs, player ? -50 : 50) };
+        if (player) return actor;
+        var combatant = go.AddComponent<LucidCombatant>();
+        combatant.visibleEnemyActors = new List<LucidActor>();
+        combatant.visibleFriendlyActors = new List<LucidActor>();
+        go.AddComponent<LucidNavigator>();
+        var sensors = go.AddComponent<LucidSensors>();
+        sensors.visualMidpoint = go.transform;
+        sensors.actorLayers = 1;
+        return actor;
+    }
+
+    public static SolvoNix.Audio.AudioClipPlaylist Sounds() => Asset<SolvoNix.Audio.AudioClipPlaylist>("Sounds", p =>
+        p.clips = new List<AudioClip> { AudioClip.Create("Clip", 44100, 1, 44100, false) });
+
+    public static DamageInfo Hit(float damage, LucidActor source, LucidActor target, bool crit = false) =>
+        new DamageInfo(damage, source, target.damageHandler, DamageInfo.DamageType.Piercing, crit);
+
+    public static AnimatorParameter Param(string name, AnimatorParameter.ParameterTypes type = AnimatorParameter.ParameterTypes.Trigger, float value = 0f) =>
+        new AnimatorParameter { parameterName = name, parameterType = type, floatValue = value };
+}
