@@ -106,7 +106,7 @@ public class GameTimeWatcher : MonoBehaviour
                         // does not blink yet.
                         if (timerProgress < warningFlashThreshold)
                         {
-                            blinks[i].doBlink = true;
+                            if (!blinks[i].doBlink) blinks[i].Enable();
                         }
                         else
                         {

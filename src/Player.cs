@@ -53,6 +53,7 @@ public class Player : MonoBehaviour
 			return;
 
 		weapon.aimPoint = target;
+		GameEvents.eventPlayerTargetChanged.Invoke(target);
 		weapon.FireWeapon();
 	}
 

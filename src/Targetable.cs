@@ -29,13 +29,17 @@ public class Targetable : MonoBehaviour, ITargetable
     public void ActivateTarget(Transform transform)
     {
         if(transform == this.transform)
+        {
+            isActiveTarget = true;
             StartCoroutine(ProcessVisuals());
+        }
         else
             DeactiveTarget();
     }
 
     public void DeactiveTarget()
     {
+        isActiveTarget = false;
         StopCoroutine(ProcessVisuals());
     }
 
@@ -46,7 +50,7 @@ public class Targetable : MonoBehaviour, ITargetable
         while(isActiveTarget)
         {
             DynamicGI.SetEmissive(renderer, activeGradient.Evaluate(delta));
-            delta += Time.deltaTime * activeFlashSpeed > 1f ? 0f : delta += Time.deltaTime * activeFlashSpeed;
+            delta = delta + Time.deltaTime * activeFlashSpeed > 1f ? 0f : delta + Time.deltaTime * activeFlashSpeed;
             yield return null;
         }
 

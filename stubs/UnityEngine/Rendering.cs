@@ -63,6 +63,7 @@ namespace UnityEngine
     {
         Material m_Material;
         bool m_OwnMaterial;
+        internal Color m_Emissive = Color.black;
 
         public bool enabled { get; set; } = true;
         public Material sharedMaterial { get => m_Material; set { m_Material = value; m_OwnMaterial = false; } }
@@ -151,7 +152,10 @@ namespace UnityEngine
 
     public static class DynamicGI
     {
-        public static void SetEmissive(Renderer renderer, Color color) { }
+        public static void SetEmissive(Renderer renderer, Color color) => renderer.m_Emissive = color;
+
+        // Host's part: the emissive colour last given to a renderer.
+        public static Color GetEmissive(Renderer renderer) => renderer.m_Emissive;
     }
 
     public class Display

@@ -109,4 +109,50 @@ public class ActorTests : ArenaTest
         Assert.True(orc.animator.GetFloat(orc.animator.moveSpeedHash) > 0);
         Assert.False(orc.GetComponentInChildren<SkinnedMeshRenderer>().enabled);
     }
+
+    [Fact]
+    public void HeroRegistersWithThePlayerManagerAndItsNewLevelClearsTheNpcs()
+    {
+        Engine.Build(() => new GameObject("PlayerManager").AddComponent<PlayerManager>().Add<BranoTia.PlayerInfo>());
+        var orc = Orc(new Vector3(0, 0, 5));
+        var hero = Hero(default, a => a.invokeNewLevelEventOnStart = true);
+        Engine.Frame();
+        Assert.Same(hero, LocalGame.playerManager.actor);
+        Assert.NotSame(hero.characterDefinition, hero.character);
+        Assert.True(orc == null);
+    }
+
+    [Fact]
+    public void NpcPicksUpItsTargetInHandThenLetsItGo()
+    {
+        var hero = Hero(new Vector3(0, 0, 1), a => { a.Add<UnityEngine.AI.NavMeshObstacle>(); a.Add<CharacterController>(); });
+        var orc = Orc(Vector3.zero, a => a.effectTargetPoints.mainHand = a.Child("Hand", new Vector3(0.5f, 1, 0)).transform);
+        Engine.Frame();
+        orc.combatant.SetTarget(new TargetInfo { actor = hero });
+        orc.SendMessage("PickUpTarget", 2);
+        Assert.Same(orc.effectTargetPoints.mainHand, hero.transform.parent);
+        Assert.Equal(Vector3.zero, hero.transform.localPosition);
+        Assert.False(hero.GetComponent<CharacterController>().enabled);
+        orc.combatant.ResetTarget();
+        Assert.Null(hero.transform.parent);
+        Assert.True(hero.GetComponent<CharacterController>().enabled && hero.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled);
+    }
+
+    [Fact]
+    public void HelpersFindFactionsLayersAndDirectionsAndRunTheGlobalCooldown()
+    {
+        Hero(new Vector3(0, 0, -50));
+        var orc = Orc(Vector3.zero);
+        var standings = orc.factions.otherFactions;
+        Assert.Same(standings[1], LucidFactions.GetFactionFromList(standings, "Orcs"));
+        Assert.Equal(1, LucidFactions.IndexOf(standings, Orcs));
+        Assert.Equal(-50, LucidFactions.GetValueFromList(standings, "Humans"));
+        Assert.True(orc.IsLayerInMask(8, 1 << 8));
+        Assert.True(LucidSensors.DirectionFromAngle(orc.transform, 90) == Vector3.right);
+        orc.combatant.TriggerGlobalCooldown();
+        Engine.Frame();
+        Assert.True(orc.combatant.currentGlobalCooldown > 0.9f);
+        Engine.Run(1.1f);
+        Assert.Equal(0, orc.combatant.currentGlobalCooldown);
+    }
 }

@@ -58,6 +58,34 @@ static class Arena
         return go;
     }
 
+    public static GameObject Child(this GameObject g, string name, Vector3 at = default) => g.transform.Child(name, at);
+
+    /// <summary>An on-screen message machine whose messages appear under the returned canvas.</summary>
+    public static Canvas Messages()
+    {
+        var line = Engine.Prefab("Message", g => { g.AddComponent<TMPro.TextMeshProUGUI>(); g.AddComponent<OnScreenMessage>(); });
+        Canvas canvas = null;
+        Engine.Build(() => canvas = new GameObject("Hud").AddComponent<Canvas>().Add<OSMMachine>(m => (m.OSMPrefab, m.targetCanvas) = (line, m.GetComponent<Canvas>())).GetComponent<Canvas>());
+        return canvas;
+    }
+
+    public static string[] Shown(Canvas canvas) => canvas.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text).ToArray();
+
+    /// <summary>The submarine's shell: a tracer that hits what its ray meets, with its sound, flash and impact.</summary>
+    public static GameObject Shell() => Engine.Prefab("Shell", g =>
+    {
+        var shell = g.AddComponent<BranoTia.Projectile>();
+        shell.audioEffect = Engine.Prefab("Bang", b => b.AddComponent<OneShotAudio>().audioClipPlaylist = Sounds()).GetComponent<OneShotAudio>();
+        (shell.muzzleFlashPrefab, shell.stoneImpactPrefab, shell.layerMask) = (Engine.Prefab("Flash"), Engine.Prefab("Impact"), 1);
+    });
+
+    public static WeaponShooter Gun(this Component owner, Vector3 at, PlayerManager handler = null)
+    {
+        var gun = owner.Child("Gun").AddComponent<WeaponShooter>();
+        (gun.projectilePrefab, gun.muzzlePoint, gun.playerHandler) = (Shell(), gun.Child("Muzzle", at).transform, handler);
+        return gun;
+    }
+
     public static LucidActor Hero(Vector3 at = default, Action<LucidActor> set = null) => Make("Hero", at, true, set);
     public static LucidActor Orc(Vector3 at, Action<LucidActor> set = null) => Make("Orc", at, false, set);
 

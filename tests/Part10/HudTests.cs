@@ -1,0 +1,123 @@
+using BranoTia;
+using SolvoNix;
+using SolvoNix.Actors;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+using static Arena;
+
+public class HudTests : ArenaTest
+{
+    [Fact]
+    public void HealthMeterShowsThePlayersHealthAndEasesItsBar()
+    {
+        var hero = Hero();
+        TextMeshProUGUI label = null;
+        Image bar = null;
+        Engine.Build(() =>
+        {
+            var meter = new GameObject("Hud").AddComponent<Canvas>().Child("Health").AddComponent<CharacterStatMeter>();
+            label = meter.Child("Label").AddComponent<TextMeshProUGUI>();
+            bar = meter.Child("Bar").AddComponent<Image>();
+            (meter.autoFindPlayer, meter.useWorldSpace, meter.sourceStat) = (true, false, ActorCharacterData.CharacterStats.Health);
+            (meter.textFieldType, meter.textMeshProField) = (CharacterStatMeter.TextFieldType.TextMeshPro, label);
+            (meter.progressMeterType, meter.progressMeterImage) = (CharacterStatMeter.ProgressMeterType.Image, bar);
+        });
+        Engine.Frame();
+        hero.character.health = 50;
+        Engine.Run(0.1f);
+        Assert.Equal("50% (50/100)", label.text);
+        Assert.InRange(bar.fillAmount, 0.6f, 0.9f);
+        Engine.Run(0.2f);
+        Assert.Equal(0.5f, bar.fillAmount);
+    }
+
+    [Fact]
+    public void RoundTimerShowsTheTimeLeftDrainsItsGaugeAndBlinksWhenLow()
+    {
+        TextMeshProUGUI time = null;
+        Image gauge = null, warning = null;
+        Engine.Build(() =>
+        {
+            var hud = new GameObject("Hud").AddComponent<Canvas>();
+            var timer = hud.Add<LucidTimer>(t => t.quickTimerSeconds = 10);
+            time = hud.Child("Time").AddComponent<TextMeshProUGUI>();
+            gauge = hud.Child("Gauge").AddComponent<Image>();
+            warning = hud.Child("Warning").AddComponent<Image>();
+            warning.Add<BlinkComponent>(b => (b.target, b.onTime, b.offTime) = (warning, 0.2f, 0.2f));
+            var colours = UiHelpers.Gradient(Color.green, Color.red);
+            hud.Add<GameTimeWatcher>(w => (w.targetTimer, w.gaugeText, w.timeGauge, w.textGradient, w.gaugeGradient) = (timer, time, gauge, colours, colours));
+        });
+        Engine.Run(5);
+        Assert.Matches(@"^0:0[45]\.\d$", time.text);
+        Assert.InRange(gauge.fillAmount, 0.5f, 0.6f);
+        Assert.True(warning.enabled);
+        Engine.Run(3.5f);
+        Assert.True(Engine.RunUntil(() => !warning.enabled, 0.5f));
+        Assert.True(Engine.RunUntil(() => warning.enabled, 0.5f));
+    }
+
+    [Fact]
+    public void BuffTicksEverySecondDrainsItsFillAndARepeatExtendsIt()
+    {
+        Engine.Build(() => new GameObject("PlayerManager").AddComponent<PlayerManager>());
+        var display = Make<BuffDisplay>();
+        var shield = Engine.Prefab("Shield", g => g.AddComponent<Image>().Add<PlayerBuff>(b =>
+            (b.buffType, b.duration, b.valuePerTick, b.timeIndicator) = (PlayerBuff.BuffTypes.SHIELD, 3, 5, b.GetComponent<Image>())));
+        int total = 0, removed = 0;
+        UnityAction<PlayerBuff, int> tick = (b, v) => total += v;
+        UnityAction<PlayerBuff> remove = b => removed++;
+        GameEvents.eventApplyBuff.AddListener(tick);
+        GameEvents.eventRemoveBuff.AddListener(remove);
+        var buff = Object.Instantiate(shield, display.transform).GetComponent<PlayerBuff>();
+        Engine.Run(1.5f);
+        Assert.Same(buff, display.HasBuff(PlayerBuff.BuffTypes.SHIELD));
+        Assert.Null(display.HasBuff(PlayerBuff.BuffTypes.SPEED));
+        Assert.InRange(buff.timeIndicator.fillAmount, 0.6f, 0.75f);
+        var repeat = Object.Instantiate(shield, display.transform);
+        Engine.Frame();
+        Assert.True(repeat == null);
+        Engine.Run(3.5f);
+        GameEvents.eventApplyBuff.RemoveListener(tick);
+        GameEvents.eventRemoveBuff.RemoveListener(remove);
+        Assert.Equal(25, total);
+        Assert.Equal(1, removed);
+        Assert.True(buff == null);
+    }
+
+    [Fact]
+    public void PickupGivesItsBuffOnceToThePlayerAndGoesAwayAfterItsSound()
+    {
+        var hud = Messages();
+        var shield = Engine.Prefab("Shield", g => g.AddComponent<Image>().Add<PlayerBuff>(b => b.valuePerTick = 5));
+        GameObject crate = null;
+        Engine.Build(() =>
+        {
+            var manager = new GameObject("PlayerManager").AddComponent<PlayerManager>();
+            var sub = manager.Child("Sub");
+            sub.tag = "Player";
+            sub.AddComponent<Rigidbody>();
+            sub.AddComponent<Collider>();
+            crate = new GameObject("Crate", typeof(Rigidbody));
+            crate.Child("Item").AddComponent<PickupItem>().Add<Renderer>();
+            var item = crate.GetComponentInChildren<PickupItem>();
+            item.GetComponent<Collider>().isTrigger = true;
+            (item.playerBuff, item.powerupName, item.pickupSound) = (shield.GetComponent<PlayerBuff>(), "Shield", AudioClip.Create("Ding", 44100, 1, 44100, false));
+        });
+        var pickup = crate.GetComponentInChildren<PickupItem>();
+        int given = 0;
+        UnityAction<PlayerBuff, int> give = (b, v) => given += v;
+        GameEvents.eventApplyBuff.AddListener(give);
+        Engine.Run(0.5f);
+        GameEvents.eventApplyBuff.RemoveListener(give);
+        Assert.Equal(5, given);
+        Assert.True(pickup.isPickedUp);
+        Assert.False(pickup.GetComponent<Collider>().enabled || pickup.GetComponent<Renderer>().enabled);
+        Assert.True(pickup.GetComponent<AudioSource>().isPlaying);
+        Assert.Contains("You collected up a Shield", Shown(hud));
+        Engine.Run(0.6f);
+        Assert.True(crate == null);
+    }
+}
