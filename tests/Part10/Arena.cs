@@ -79,9 +79,9 @@ static class Arena
         (shell.muzzleFlashPrefab, shell.stoneImpactPrefab, shell.layerMask) = (Engine.Prefab("Flash"), Engine.Prefab("Impact"), 1);
     });
 
-    public static WeaponShooter Gun(this Component owner, Vector3 at, PlayerManager handler = null)
+    public static WeaponShooter Gun(this GameObject owner, Vector3 at, PlayerManager handler = null)
     {
-        var gun = owner.Child("Gun").AddComponent<WeaponShooter>();
+        var gun = owner.AddComponent<WeaponShooter>();
         (gun.projectilePrefab, gun.muzzlePoint, gun.playerHandler) = (Shell(), gun.Child("Muzzle", at).transform, handler);
         return gun;
     }
@@ -102,7 +102,7 @@ static class Arena
         return actor;
     }
 
-    public static GameObject OrcPrefab(Action<LucidActor> set = null) => Engine.Prefab("Orc", g => set?.Invoke(Rig(g, false)));
+    public static GameObject OrcPrefab() => Engine.Prefab("Orc", g => Rig(g, false));
 
     public static ActorFaction Standing(FactionDefinition f, int value) => new ActorFaction { faction = f, value = value };
 

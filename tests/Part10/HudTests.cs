@@ -120,4 +120,14 @@ public class HudTests : ArenaTest
         Engine.Run(0.6f);
         Assert.True(crate == null);
     }
+
+    [Fact]
+    public void NextTargetButtonShowsMagentaAndWaypointsHideTheirMesh()
+    {
+        var next = Make<NextTargetButton>(b => { b.Add<Image>(); b.Add<Button>(); });
+        var waypoint = Make<LucidActorWaypoint>(w => w.Add<Renderer>());
+        Engine.Frame();
+        Assert.Equal(Color.magenta, next.GetComponent<Image>().color);
+        Assert.False(waypoint.GetComponent<Renderer>().enabled);
+    }
 }

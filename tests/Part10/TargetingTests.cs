@@ -21,7 +21,7 @@ public class TargetingTests : ArenaTest
             sub = new GameObject("Sub").AddComponent<Player>();
             (sub.transform.position, sub.speed) = (new Vector3(0, 0, -2), 0);
             sub.Add<Collider>();
-            sub.weapon = sub.Gun(Vector3.zero, manager);
+            sub.weapon = sub.Child("Gun").Gun(Vector3.zero, manager);
             var hud = new GameObject("Hud").AddComponent<Canvas>().Add<TargetingHUD>(h => h.layerMask = 1);
             template = hud.Child("Reticle");
             template.AddComponent<Image>();
@@ -59,5 +59,60 @@ public class TargetingTests : ArenaTest
         Engine.Frame();
         Assert.False(drone.GetComponent<Targetable>().isActiveTarget);
         Assert.Equal(Color.black, DynamicGI.GetEmissive(glow));
+    }
+
+    [Fact]
+    public void AutoTargetMarksTheNearestEnemyInColourAndTheMatchingButtonLocksIt()
+    {
+        var reticle = Engine.Prefab("Reticle", g =>
+        {
+            var marker = g.AddComponent<TargetMarker>();
+            (marker.innerMarker, marker.outerMarker) = (g.Child("Inner"), g.Child("Outer"));
+            marker.innerMarker.AddComponent<SpriteRenderer>();
+            marker.outerMarker.AddComponent<SpriteRenderer>();
+            marker.outerMarker.AddComponent<Animator>().enabled = false;
+            marker.outerMarker.SetActive(false);
+        });
+        AutoTarget auto = null;
+        Engine.Build(() =>
+        {
+            new GameObject("PlayerManager").AddComponent<PlayerManager>().Add<PlayerInfo>();
+            new GameObject("Input").AddComponent<InputController>();
+            var sub = new GameObject("Sub");
+            sub.Child("Source").AddComponent<AutoTargetSource>();
+            var volume = sub.Child("Volume").AddComponent<CollisionForwarder>();
+            volume.transform.localScale = Vector3.one * 20;
+            var jaws = sub.Child("Jaws", new Vector3(0, 0, -5)).AddComponent<CollisionForwarder>();
+            auto = sub.AddComponent<AutoTarget>();
+            (auto.volumeTrigger, auto.volumeForwarder, auto.attackTrigger, auto.attackForwarder) = (volume.GetComponent<Collider>(), volume, jaws.GetComponent<Collider>(), jaws);
+            (auto.useTargetingReticle, auto.targetReticlePrefab, auto.maxTargetPoolCount) = (true, reticle, 1);
+            auto.reticleColors = new[] { Color.white, Color.red, Color.blue };
+        });
+        var hero = Hero(new Vector3(0, 0, -30));
+        LucidActor Enemy(float z) => Orc(new Vector3(0, 0, z), a => { a.tag = "Enemy"; a.Child("Body").AddComponent<SkinnedMeshRenderer>(); a.Add<Targetable>(); });
+        var near = Enemy(3);
+        var far = Enemy(6);
+        auto.dragActors = new List<ActorCharacterData> { far.characterDefinition };
+        Assert.True(Engine.RunUntil(() => auto.targetReticle && auto.targetReticle.transform.parent == near.transform, 1));
+        var inner = auto.targetReticle.GetComponentInChildren<SpriteRenderer>();
+        int button = System.Array.IndexOf(auto.reticleColors, inner.color);
+        Assert.InRange(button, 1, 2);
+
+        Input.SetButton("Button" + button, true);
+        Engine.Frame();
+        Assert.Equal(new[] { near }, auto.targetPool);
+        Assert.Equal(1, LocalGame.playerManager.playerInfo.playerAttacks);
+        var outer = auto.targetReticle.GetComponent<TargetMarker>().outerMarker;
+        Assert.True(outer.activeSelf && !inner.gameObject.activeSelf && outer.GetComponent<Animator>().enabled);
+        Assert.Equal(inner.color, outer.GetComponent<SpriteRenderer>().color);
+
+        far.transform.position = new Vector3(0, 0, -5);
+        Engine.Frame();
+        Assert.Equal(new[] { far }, auto.attackPool);
+        Assert.True(far.transform.parent == auto.attackTrigger.transform && far.rigidBody.isKinematic);
+        ActorEvents.eventDamageDealt.Invoke(Hit(500, hero, near));
+        Assert.Empty(auto.targetPool);
+        auto.targetReticle.GetComponent<TargetMarker>().HideMarkers();
+        Assert.False(auto.targetReticle.activeSelf);
     }
 }
