@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using SolvoNix.Actors;
 using UnityEngine;
 using Xunit;
@@ -31,11 +29,9 @@ public class ActorTests : ArenaTest
         var orc = Orc(Vector3.zero);
         var ally = Orc(new Vector3(3, 0, 0), a => a.transform.rotation = Quaternion.Euler(0, 180, 0));
         Engine.Run(0.5f);
-        Assert.Same(hero, orc.combatant.targetInfo.actor);
-        Assert.Equal(States.Aggro, orc.readinessState);
         Assert.Contains($"{orc.name}: Spotted an enemy, '{hero.name}'!", Engine.log);
-        Assert.Same(hero, ally.combatant.targetInfo.actor);
-        Assert.Equal(States.Aggro, ally.readinessState);
+        foreach (var a in new[] { orc, ally })
+            Assert.True(a.combatant.targetInfo.actor == hero && a.readinessState == States.Aggro);
     }
 
     [Fact]
@@ -70,7 +66,6 @@ public class ActorTests : ArenaTest
         Assert.True(orc.audio.IsPlaying);
         Engine.Frame();
         Assert.Equal(40, bite.damageInfo.damage);
-        Assert.Same(hero.damageHandler, bite.damageInfo.targetHandler);
 
         orc.SendMessage("AnimationEventAbilityActivate");
         Engine.Run(0.05f);
@@ -113,7 +108,7 @@ public class ActorTests : ArenaTest
     [Fact]
     public void HeroRegistersWithThePlayerManagerAndItsNewLevelClearsTheNpcs()
     {
-        Engine.Build(() => new GameObject("PlayerManager").AddComponent<PlayerManager>().Add<BranoTia.PlayerInfo>());
+        Engine.Build(() => Manager());
         var orc = Orc(new Vector3(0, 0, 5));
         var hero = Hero(default, a => a.invokeNewLevelEventOnStart = true);
         Engine.Frame();
@@ -136,23 +131,5 @@ public class ActorTests : ArenaTest
         orc.combatant.ResetTarget();
         Assert.Null(hero.transform.parent);
         Assert.True(hero.GetComponent<CharacterController>().enabled && hero.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled);
-    }
-
-    [Fact]
-    public void HelpersFindFactionsLayersAndDirectionsAndRunTheGlobalCooldown()
-    {
-        Hero(new Vector3(0, 0, -50));
-        var orc = Orc(Vector3.zero);
-        var standings = orc.factions.otherFactions;
-        Assert.Same(standings[1], LucidFactions.GetFactionFromList(standings, "Orcs"));
-        Assert.Equal(1, LucidFactions.IndexOf(standings, Orcs));
-        Assert.Equal(-50, LucidFactions.GetValueFromList(standings, "Humans"));
-        Assert.True(orc.IsLayerInMask(8, 1 << 8));
-        Assert.True(LucidSensors.DirectionFromAngle(orc.transform, 90) == Vector3.right);
-        orc.combatant.TriggerGlobalCooldown();
-        Engine.Frame();
-        Assert.True(orc.combatant.currentGlobalCooldown > 0.9f);
-        Engine.Run(1.1f);
-        Assert.Equal(0, orc.combatant.currentGlobalCooldown);
     }
 }

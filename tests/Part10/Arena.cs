@@ -7,7 +7,7 @@ using SolvoNix.Actors;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Opens the arena and fails a test whose run logged an error or an exception.</summary>
+// Opens the arena, and fails a test whose run logged an error or an exception.
 public abstract class ArenaTest : TestBase
 {
     protected ArenaTest() => Arena.Open();
@@ -24,13 +24,13 @@ static class Arena
 {
     public static FactionDefinition Orcs, Humans;
 
-    public static void Open(GameDifficulty.DifficultyLevels level = GameDifficulty.DifficultyLevels.Normal)
+    public static void Open()
     {
         Orcs = Asset<FactionDefinition>("Orcs");
         Humans = Asset<FactionDefinition>("Humans");
         Engine.Build(() =>
         {
-            new GameObject("Difficulty").AddComponent<GameDifficulty>().currentDifficulty = level;
+            new GameObject("Difficulty").AddComponent<GameDifficulty>();
             new GameObject("Camera", typeof(Camera)).tag = "MainCamera";
         });
     }
@@ -42,6 +42,8 @@ static class Arena
         set?.Invoke(a);
         return a;
     }
+
+    public static PlayerManager Manager() => new GameObject("PlayerManager").AddComponent<PlayerManager>().Add<BranoTia.PlayerInfo>().GetComponent<PlayerManager>();
 
     public static T Add<T>(this Component c, Action<T> set = null) where T : Component
     {
@@ -60,7 +62,7 @@ static class Arena
 
     public static GameObject Child(this GameObject g, string name, Vector3 at = default) => g.transform.Child(name, at);
 
-    /// <summary>An on-screen message machine whose messages appear under the returned canvas.</summary>
+    // Messages sent to the on-screen message machine appear under the returned canvas.
     public static Canvas Messages()
     {
         var line = Engine.Prefab("Message", g => { g.AddComponent<TMPro.TextMeshProUGUI>(); g.AddComponent<OnScreenMessage>(); });
@@ -71,7 +73,7 @@ static class Arena
 
     public static string[] Shown(Canvas canvas) => canvas.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text).ToArray();
 
-    /// <summary>The submarine's shell: a tracer that hits what its ray meets, with its sound, flash and impact.</summary>
+    // The submarine's shell: a tracer that hits what its ray meets, with its sound, flash and impact.
     public static GameObject Shell() => Engine.Prefab("Shell", g =>
     {
         var shell = g.AddComponent<BranoTia.Projectile>();
@@ -104,7 +106,7 @@ static class Arena
 
     public static GameObject OrcPrefab() => Engine.Prefab("Orc", g => Rig(g, false));
 
-    public static ActorFaction Standing(FactionDefinition f, int value) => new ActorFaction { faction = f, value = value };
+    static ActorFaction Standing(FactionDefinition f, int value) => new ActorFaction { faction = f, value = value };
 
     static LucidActor Rig(GameObject go, bool player)
     {

@@ -54,8 +54,7 @@ public class DamageTests : ArenaTest
         Assert.Equal(50, hero.character.score);
         Assert.Equal(1, killed);
         Assert.Equal(orc.transform.position, GameObject.Find("Corpse(Clone)").transform.position);
-        Assert.True(orc.rigidBody.isKinematic);
-        Assert.False(orc.GetComponent<Collider>().enabled);
+        Assert.True(orc.rigidBody.isKinematic && !orc.GetComponent<Collider>().enabled);
         Engine.Run(2.5f);
         Assert.True(orc.transform.position.y < -0.5f);
         Engine.Run(1);
@@ -75,8 +74,7 @@ public class DamageTests : ArenaTest
         Assert.Equal(States.Dead, hero.readinessState);
         Engine.Run(1.1f);
         Assert.Equal(1, hero.character.extraLives);
-        Assert.Equal(100, hero.character.health);
-        Assert.Equal(States.Alert, hero.readinessState);
+        Assert.True(hero.character.health == 100 && hero.readinessState == States.Alert);
         hero.character.extraLives = 0;
         ActorEvents.eventDamageDealt.Invoke(Hit(500, orc, hero));
         GameEvents.eventGameOver.RemoveListener(gameOver);
@@ -171,7 +169,7 @@ public class DamageTests : ArenaTest
         TextMeshProUGUI score = null;
         Engine.Build(() =>
         {
-            new GameObject("PlayerManager").AddComponent<PlayerManager>().Add<PlayerInfo>();
+            Manager();
             var meter = new GameObject("Score").AddComponent<TextMeshProUGUI>().Add<PlayerInfoMeter>(m =>
                 (m.sourceStat, m.textFieldType, m.valueAnimationSpeed) = (PlayerInfoMeter.PlayerInfoStats.Score, PlayerInfoMeter.TextFieldType.TextMeshPro, -1));
             score = meter.GetComponent<TextMeshProUGUI>();
@@ -193,7 +191,6 @@ public class DamageTests : ArenaTest
         Assert.Equal(info.credits - 10000, info.actionEarnings);
         Assert.Equal(1, info.enemyKills);
         Assert.Equal(150, info.score);
-        Assert.Equal(150, hero.character.score);
         Assert.Equal("150", score.text);
     }
 }

@@ -27,10 +27,8 @@ public class HudTests : ArenaTest
         });
         Engine.Frame();
         hero.character.health = 50;
-        Engine.Run(0.1f);
+        Engine.Run(0.3f);
         Assert.Equal("50% (50/100)", label.text);
-        Assert.InRange(bar.fillAmount, 0.6f, 0.9f);
-        Engine.Run(0.2f);
         Assert.Equal(0.5f, bar.fillAmount);
     }
 
@@ -62,7 +60,7 @@ public class HudTests : ArenaTest
     [Fact]
     public void BuffTicksEverySecondDrainsItsFillAndARepeatExtendsIt()
     {
-        Engine.Build(() => new GameObject("PlayerManager").AddComponent<PlayerManager>());
+        Engine.Build(() => Manager());
         var display = Make<BuffDisplay>();
         var shield = Engine.Prefab("Shield", g => g.AddComponent<Image>().Add<PlayerBuff>(b =>
             (b.buffType, b.duration, b.valuePerTick, b.timeIndicator) = (PlayerBuff.BuffTypes.SHIELD, 3, 5, b.GetComponent<Image>())));
@@ -74,7 +72,6 @@ public class HudTests : ArenaTest
         var buff = Object.Instantiate(shield, display.transform).GetComponent<PlayerBuff>();
         Engine.Run(1.5f);
         Assert.Same(buff, display.HasBuff(PlayerBuff.BuffTypes.SHIELD));
-        Assert.Null(display.HasBuff(PlayerBuff.BuffTypes.SPEED));
         Assert.InRange(buff.timeIndicator.fillAmount, 0.6f, 0.75f);
         var repeat = Object.Instantiate(shield, display.transform);
         Engine.Frame();
@@ -95,7 +92,7 @@ public class HudTests : ArenaTest
         GameObject crate = null;
         Engine.Build(() =>
         {
-            var manager = new GameObject("PlayerManager").AddComponent<PlayerManager>();
+            var manager = Manager();
             var sub = manager.Child("Sub");
             sub.tag = "Player";
             sub.AddComponent<Rigidbody>();

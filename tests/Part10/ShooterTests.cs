@@ -43,7 +43,7 @@ public class ShooterTests : ArenaTest
             fire = new GameObject("Fire").AddComponent<Button>();
             fire.onClick.AddListener(fire.Add<FireWeaponButton>().FireWeaponShooter);
             drone = new GameObject("Drone").AddComponent<Collider>().Add<DamageReceiver>(d => (d.transform.position, d.health) = (new Vector3(0, 5, 20), 100));
-            var manager = new GameObject("PlayerManager").AddComponent<PlayerManager>();
+            var manager = Manager();
             manager.Child("Gun").Gun(new Vector3(0, 0, 1), manager).aimPoint = drone.transform;
         });
         Input.SetKey(KeyCode.Space, true);

@@ -13,17 +13,16 @@ public class TargetingTests : ArenaTest
     public void TappingAHotReticleFiresAtItsTargetWhichFlashes()
     {
         Player sub = null;
-        GameObject template = null;
         DamageReceiver drone = null;
         Engine.Build(() =>
         {
-            var manager = new GameObject("PlayerManager").AddComponent<PlayerManager>();
+            var manager = Manager();
             sub = new GameObject("Sub").AddComponent<Player>();
             (sub.transform.position, sub.speed) = (new Vector3(0, 0, -2), 0);
             sub.Add<Collider>();
             sub.weapon = sub.Child("Gun").Gun(Vector3.zero, manager);
             var hud = new GameObject("Hud").AddComponent<Canvas>().Add<TargetingHUD>(h => h.layerMask = 1);
-            template = hud.Child("Reticle");
+            var template = hud.Child("Reticle");
             template.AddComponent<Image>();
             template.AddComponent<Canvas>();
             template.AddComponent<CanvasGroup>();
@@ -76,7 +75,7 @@ public class TargetingTests : ArenaTest
         AutoTarget auto = null;
         Engine.Build(() =>
         {
-            new GameObject("PlayerManager").AddComponent<PlayerManager>().Add<PlayerInfo>();
+            Manager();
             new GameObject("Input").AddComponent<InputController>();
             var sub = new GameObject("Sub");
             sub.Child("Source").AddComponent<AutoTargetSource>();
