@@ -88,7 +88,8 @@ public class HudTests : ArenaTest
     public void PickupGivesItsBuffOnceToThePlayerAndGoesAwayAfterItsSound()
     {
         var hud = Messages();
-        var shield = Engine.Prefab("Shield", g => g.AddComponent<Image>().Add<PlayerBuff>(b => b.valuePerTick = 5));
+        var display = Make<BuffDisplay>();
+        var shield = Engine.Prefab("Shield", g => g.AddComponent<Image>().Add<PlayerBuff>(b => (b.valuePerTick, b.timeIndicator) = (5, b.GetComponent<Image>())));
         GameObject crate = null;
         Engine.Build(() =>
         {
@@ -109,7 +110,8 @@ public class HudTests : ArenaTest
         GameEvents.eventApplyBuff.AddListener(give);
         Engine.Run(0.5f);
         GameEvents.eventApplyBuff.RemoveListener(give);
-        Assert.Equal(5, given);
+        Assert.Equal(10, given);
+        Assert.NotNull(display.HasBuff(PlayerBuff.BuffTypes.HEALTH));
         Assert.True(pickup.isPickedUp);
         Assert.False(pickup.GetComponent<Collider>().enabled || pickup.GetComponent<Renderer>().enabled);
         Assert.True(pickup.GetComponent<AudioSource>().isPlaying);
