@@ -59,14 +59,7 @@ namespace Example
             character.isPlayerCharacter = true;
             character.characterDefinition = ScriptableObject.CreateInstance<SolvoNix.Actors.ActorCharacterData>();
 
-            var game = Add<GameManager>("_GameManager");
-            var mixer = new AudioMixer { name = "Mixer" };
-            Set(game, "_mixer", mixer);
-            Set(game, "_actionMixerGroup", new AudioMixerGroup { name = "Action" });
-            Set(game, "_ambientMixerGroup", new AudioMixerGroup { name = "Ambient" });
-            Set(game, "_musicMixerGroup", new AudioMixerGroup { name = "Music" });
-            Set(game, "levels", Levels());
-            Set(game, "_gameOverPrefab", SubmarineScenes.GameOverPrefab());
+            var game = AddGameManager();
 
             var splash = Ui<SplashScreen>("Splash", Ui<Canvas>("SplashCanvas", null).transform);
             splash.fadeObjects.Add(splash.gameObject.AddComponent<Image>());
@@ -75,6 +68,23 @@ namespace Example
             splash.startupCalls.Add(Call(splash, "Begin"));
             splash.fadeOutCompleteCalls.Add(Call(loader, "LoadLoginScene"));
             Set(game, "_splashScreen", splash);
+        }
+
+        /// <summary>
+        /// The persistent GameManager with its mixer and levels; a scene that holds another copy
+        /// (the login, reached again after a logout) keeps the first.
+        /// </summary>
+        public static GameManager AddGameManager()
+        {
+            var game = Add<GameManager>("_GameManager");
+            var mixer = new AudioMixer { name = "Mixer" };
+            Set(game, "_mixer", mixer);
+            Set(game, "_actionMixerGroup", new AudioMixerGroup { name = "Action" });
+            Set(game, "_ambientMixerGroup", new AudioMixerGroup { name = "Ambient" });
+            Set(game, "_musicMixerGroup", new AudioMixerGroup { name = "Music" });
+            Set(game, "levels", Levels());
+            Set(game, "_gameOverPrefab", SubmarineScenes.GameOverPrefab());
+            return game;
         }
 
         /// <summary>The submarine game's levels, each with its spawner settings.</summary>
@@ -106,6 +116,7 @@ namespace Example
         /// </summary>
         public static void BuildLogin()
         {
+            AddGameManager();
             var users = Ui<UserManager>("UserManager", null);
             users.gameObject.AddComponent<Canvas>();
             var root = users.transform;

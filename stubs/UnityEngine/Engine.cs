@@ -233,11 +233,11 @@ namespace UnityEngine
         {
             for (int pass = 0; pass < 10; pass++)
             {
-                var pending = s_Components.Where(c => !c.m_Started && c.m_Awoken && !c.m_Destroyed && c.IsEnabled && c.gameObject.activeInHierarchy).ToArray();
+                var pending = s_Components.Where(c => !c.m_Started && c.m_Awoken && !c.m_Destroyed && !c.m_DestroyPending && !c.gameObject.m_DestroyPending && c.IsEnabled && c.gameObject.activeInHierarchy).ToArray();
                 if (pending.Length == 0) return;
                 foreach (var c in pending)
                 {
-                    if (c.m_Started || c.m_Destroyed || !c.IsEnabled || !c.gameObject.activeInHierarchy) continue;
+                    if (c.m_Started || c.m_Destroyed || c.m_DestroyPending || c.gameObject.m_DestroyPending || !c.IsEnabled || !c.gameObject.activeInHierarchy) continue;
                     c.m_Started = true;
                     var m = FindMethod(c.GetType(), "Start", 0);
                     if (m == null) continue;

@@ -82,6 +82,7 @@ public class MenuTests : TestBase
         LocalGame.userManager.LogInGuestPlayer();
         Assert.True(Engine.RunUntil(() => LocalGame.uiManager && LocalGame.uiManager.playerManagerInstance, 5f));
         Assert.Equal(LocalGame.playerManager.gameObject, LocalGame.uiManager.playerManagerInstance);
+        Assert.True(GameManager.Instance && LocalGame.gameManager == GameManager.Instance);
     }
 
     [Fact]
