@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Example
@@ -36,6 +37,15 @@ namespace Example
             }
             throw new ArgumentException(target.GetType().Name + " has no field " + field);
         }
+
+        public static Button Click(Transform parent, string name, UnityAction action)
+        {
+            var button = Ui<Button>(name, parent);
+            button.onClick.AddListener(action);
+            return button;
+        }
+
+        public static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
 
         public static CallbackTrigger Call(MonoBehaviour target, string method) =>
             new CallbackTrigger { targetBehavior = target, callbackMethod = method };

@@ -134,8 +134,8 @@ namespace Example
 
             var reset = Ui<RectTransform>("ResetPasswordPanel", root);
             users.ResetPasswordPanel = reset.gameObject;
-            users.RequestCodeButton = Btn("RequestCode", reset, users.RequestCode).gameObject;
-            users.ChangePasswordButton = Btn("ChangePassword", reset, users.ChangePassword).gameObject;
+            users.RequestCodeButton = Click(reset, "RequestCode", users.RequestCode).gameObject;
+            users.ChangePasswordButton = Click(reset, "ChangePassword", users.ChangePassword).gameObject;
             users.NewPassword = Ui<InputField>("NewPassword", reset);
             users.Code = Ui<InputField>("Code", reset);
             users.ChangePasswordUsername = Ui<InputField>("ChangePasswordUsername", reset);
@@ -148,12 +148,12 @@ namespace Example
             reset.gameObject.SetActive(false);
             users.AutoLoginToggle.onValueChanged.AddListener(_ => users.SetAutoToggle());
             Ui<TextMeshProUGUI>("ConnectionStatus", users.loginPanel.transform).gameObject.AddComponent<UserConnectionStatus>();
-            Btn("Register", users.registerPanel.transform, users.UserRegister);
+            Click(users.registerPanel.transform, "Register", users.UserRegister);
             users._LoginButton.transform.SetParent(users.loginPanel.transform, false);
             users._LoginButton.onClick.AddListener(users.UserLogin);
-            Btn("ForgotPassword", users.loginPanel.transform, users.OnResetPasswordButtonDown);
-            Btn("Guest", users.preLoginPanel.transform, users.LogInGuestPlayer);
-            Btn("ShowRegister", users.preLoginPanel.transform, users.ShowUserRegistration);
+            Click(users.loginPanel.transform, "ForgotPassword", users.OnResetPasswordButtonDown);
+            Click(users.preLoginPanel.transform, "Guest", users.LogInGuestPlayer);
+            Click(users.preLoginPanel.transform, "ShowRegister", users.ShowUserRegistration);
             foreach (var (name, click) in new (string, UnityAction)[]
             {
                 ("News", users.NewsLoad),
@@ -162,16 +162,16 @@ namespace Example
                 ("Achievements", users.AchievementsLoad), ("PostProgress", users.AchievementsPost),
                 ("Mail", users.MessagesLoad), ("SendMail", users.MessagesPost), ("PostScore", users.LeaderboardsPost),
             })
-                Btn(name, root, click);
-            Btn("ShowLeaderboard", root, users.ClearLeaderboardScores).onClick.AddListener(() => board.ShowLeaderboard(1));
+                Click(root, name, click);
+            Click(root, "ShowLeaderboard", users.ClearLeaderboardScores).onClick.AddListener(() => board.ShowLeaderboard(1));
 
             var account = Ui<PopulateAccountInfo>("AccountInfo", users.accountPanel.transform);
             Set(account, "updateAccountButton", users.updateUserButton);
             users.updateUserButton.onClick.AddListener(users.UpdatePlayerAccountInfo);
             AccountButton("MyAccount", root, false);
             AccountButton("AccountBack", users.accountPanel.transform, true);
-            Btn("Logout", users.accountPanel.transform, users.OnLogoutButtonDown);
-            Btn("ChangeUser", users.accountPanel.transform, () => users.ShowPreLogin(false));
+            Click(users.accountPanel.transform, "Logout", users.OnLogoutButtonDown);
+            Click(users.accountPanel.transform, "ChangeUser", () => users.ShowPreLogin(false));
             Ui<QuitGameButton>("Quit", root);
 
             var dialogs = Ui<MessageDialogManager>("Dialogs", root);
@@ -213,21 +213,14 @@ namespace Example
             }
             foreach (var part in new[] { screen.rewardsTitle, screen.vellanex, catalogue.gameObject, details.gameObject })
                 part.SetActive(false);
-            Btn("OpenRewards", root, () => screen.ShowRewardsScreen(true));
-            Btn("CloseRewards", rewards.transform, () => screen.ShowRewardsScreen(false));
+            Click(root, "OpenRewards", () => screen.ShowRewardsScreen(true));
+            Click(rewards.transform, "CloseRewards", () => screen.ShowRewardsScreen(false));
 
             static Sprite Art(string name)
             {
                 var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.zero);
                 sprite.name = name;
                 return sprite;
-            }
-
-            static Button Btn(string name, Transform parent, UnityAction click)
-            {
-                var button = Ui<Button>(name, parent);
-                button.onClick.AddListener(click);
-                return button;
             }
 
             static void AccountButton(string name, Transform parent, bool back)
@@ -252,9 +245,9 @@ namespace Example
                 Set(dialog, "messageBody", Ui<Text>("Body", panel));
                 Set(dialog, "DialogHintToggle", Ui<Toggle>("Hint", panel));
                 var close = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), dialog, ((Action<MessageDialog>)CloseDialog).Method);
-                Btn("OK", panel.Find("MessageControls"), close);
-                Btn("Yes", panel.Find("QuestionControls"), dialog.YesButtonClick).onClick.AddListener(close);
-                Btn("No", panel.Find("QuestionControls"), dialog.NoButtonClick).onClick.AddListener(close);
+                Click(panel.Find("MessageControls"), "OK", close);
+                Click(panel.Find("QuestionControls"), "Yes", dialog.YesButtonClick).onClick.AddListener(close);
+                Click(panel.Find("QuestionControls"), "No", dialog.NoButtonClick).onClick.AddListener(close);
                 panel.gameObject.SetActive(false);
             }
 
@@ -302,6 +295,16 @@ namespace Example
             Set(fader, "m_preloadCanvas", preload.transform);
             fader.DoFadeOut = false;
             fader.NextScene = "";
+
+            var prompter = Add<UserRatingPrompter>("RateUs");
+            prompter.ratingURL = "https://store.example/rate";
+            prompter.FeedBackURL = "https://example.com/feedback";
+            prompter.rateUsStartPanel = Ui<RectTransform>("RateUsPanel", Ui<Canvas>("RateUsCanvas", null).transform).gameObject;
+            Click(prompter.rateUsStartPanel.transform, "Review", prompter.LeaveReview);
+            Click(prompter.rateUsStartPanel.transform, "Feedback", prompter.LeaveFeedBack);
+            Click(prompter.rateUsStartPanel.transform, "NoThanks", prompter.DeclineFeedback);
+            prompter.rateUsStartPanel.SetActive(false);
+            ui.OnStart.AddListener(prompter.CheckForRateUsPrompt);
         }
 
         /// <summary>
@@ -320,20 +323,18 @@ namespace Example
             newGame.onClick.AddListener(button.OnClick);
 
             var play = Ui<MainMenuPlayButton>("Play", panel.transform);
-            Click(play.gameObject.AddComponent<AudioSource>());
+            ClickSound(play.gameObject.AddComponent<AudioSource>());
             play.gameObject.AddComponent<Animator>().enabled = false;
 
             var resume = Ui<Button>("Continue", panel.transform);
             var cont = resume.gameObject.AddComponent<MainMenuContinueButton>();
-            cont.buttonActiveSound = Click(resume.gameObject.AddComponent<AudioSource>());
+            cont.buttonActiveSound = ClickSound(resume.gameObject.AddComponent<AudioSource>());
             cont.mainMenuCanvasCanvas = root;
             cont.mainMenuCanvas = panel;
             resume.onClick.AddListener(cont.OnButtonClick);
         });
 
-        static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, (int)(44100 * seconds), 2, 44100, false);
-
-        static AudioSource Click(AudioSource source)
+        static AudioSource ClickSound(AudioSource source)
         {
             source.playOnAwake = false;
             source.clip = Clip("Click", 0.2f);

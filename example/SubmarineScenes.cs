@@ -219,16 +219,7 @@ namespace Example
             return part;
         }
 
-        static Button Click(Transform parent, string name, UnityAction action)
-        {
-            var button = Ui<Button>(name, parent);
-            button.onClick.AddListener(action);
-            return button;
-        }
-
         static GameObject Effect(string name, float lifetime) => Engine.Prefab(name, g => g.AddComponent<DestroyOnTimer>().delayTime = lifetime);
-
-        static AudioClip Clip(string name, int seconds) => AudioClip.Create(name, 44100 * seconds, 1, 44100, false);
 
         static AudioClipPlaylist Playlist(string name)
         {

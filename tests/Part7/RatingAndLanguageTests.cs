@@ -9,17 +9,7 @@ public class RatingAndLanguageTests : Part7Test
     static BranoTia.PlayerInfo Info => LocalGame.playerManager.playerInfo;
 
     /// <summary>The rate-us prompter as the menu holds it once the player is in, its choices loaded.</summary>
-    static UserRatingPrompter Prompter()
-    {
-        var prompter = Make<UserRatingPrompter>(p =>
-        {
-            (p.ratingURL, p.FeedBackURL) = ("https://store.example/rate", "https://example.com/feedback");
-            p.rateUsStartPanel = new GameObject("RateUsPanel");
-            p.rateUsStartPanel.SetActive(false);
-        });
-        Engine.Frame();
-        return prompter;
-    }
+    static UserRatingPrompter Prompter() => UnityEngine.Object.FindObjectOfType<UserRatingPrompter>();
 
     static T Saved<T>(string key)
     {
@@ -77,8 +67,8 @@ public class RatingAndLanguageTests : Part7Test
         Assert.Equal(Today, Info.dateOfLastFeedBackOption);
 
         var past = DateTime.Now.AddDays(-15);
-        Info.dateOfLastFeedBackOption = past.Year + "-" + past.Month + "-" + past.Day;
         var prompter = Prompter();
+        prompter.dateOfLastFeedBackOption = past.Year + "-" + past.Month + "-" + past.Day;
         prompter.DeclineFeedback();
         prompter.CheckForRateUsPrompt();
         Assert.False(prompter.rateUsStartPanel.activeSelf);
