@@ -13,13 +13,8 @@ namespace UnityEngine
         public static string dataPath => System.AppContext.BaseDirectory;
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string version { get; set; } = "1.0";
-        public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static void Quit() => Engine.Quit();
         public static void Quit(int exitCode) => Engine.Quit();

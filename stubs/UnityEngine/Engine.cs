@@ -496,7 +496,6 @@ namespace UnityEngine
 
         internal static (string name, Action build)? Declared(int buildIndex) => s_Declared.TryGetValue(buildIndex, out var d) ? d : ((string, Action)?)null;
         internal static int BuildIndexOf(string name) => s_Declared.Where(d => d.Value.name == name || d.Value.name.EndsWith("/" + name)).Select(d => d.Key).DefaultIfEmpty(-1).First();
-        internal static int DeclaredCount => s_Declared.Count == 0 ? 0 : s_Declared.Keys.Max() + 1;
 
         internal static Scene LoadNow(int buildIndex, LoadSceneMode mode)
         {

@@ -17,9 +17,6 @@ namespace UnityEngine.SceneManagement
         public string path => m_Data == null ? null : "Assets/Scenes/" + m_Data.name + ".unity";
         public int buildIndex => m_Data?.buildIndex ?? -1;
         public bool isLoaded => m_Data != null && m_Data.isLoaded;
-        public bool IsValid() => m_Data != null;
-        public int rootCount => GetRootGameObjects().Length;
-        public GameObject[] GetRootGameObjects() { var d = m_Data; return Engine.s_Objects.Where(g => !g.m_Destroyed && g.transform.parent == null && g.m_Scene == d).ToArray(); }
 
         public bool Equals(Scene other) => m_Data == other.m_Data;
         public override bool Equals(object obj) => obj is Scene s && Equals(s);
@@ -39,10 +36,7 @@ namespace UnityEngine.SceneManagement
         internal static void RaiseLoaded(Scene s, LoadSceneMode mode) => sceneLoaded?.Invoke(s, mode);
         internal static void RaiseUnloaded(Scene s) => sceneUnloaded?.Invoke(s);
 
-        public static int sceneCount => Engine.s_Loaded.Count;
-        public static int sceneCountInBuildSettings => Engine.DeclaredCount;
         public static Scene GetActiveScene() => new Scene(Engine.s_ActiveScene);
-        public static Scene GetSceneAt(int index) => new Scene(Engine.s_Loaded[index]);
         public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(Engine.s_Loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
         public static Scene GetSceneByName(string name) => new Scene(Engine.s_Loaded.FirstOrDefault(s => s.name == name));
 

@@ -14,11 +14,7 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float deltaTime => s_TimeScale * FrameSeconds;
         public static float unscaledDeltaTime => FrameSeconds;
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = FrameSeconds;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float fixedTime => time;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = Mathf.Max(0f, value); }
 
         internal static void Advance()

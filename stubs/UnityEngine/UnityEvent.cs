@@ -18,8 +18,6 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
         protected void Remove(Delegate d) { int i = m_Listeners.LastIndexOf(d); if (i >= 0) m_Listeners.RemoveAt(i); }
-        public void RemoveAllListeners() => m_Listeners.Clear();
-        public int GetPersistentEventCount() => 0;
 
         protected IEnumerable<T> Live<T>() where T : Delegate
         {
