@@ -14,7 +14,6 @@ public abstract class TestBase : IDisposable
     {
         Engine.Reset();
         LocalGame.Reset();
-        LocalGame.playerManager = null;
         Engine.persistentDataPath = dataPath;
     }
 

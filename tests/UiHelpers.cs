@@ -1,6 +1,5 @@
 // Shared set-up for the UI tests: serialized fields set as the inspector does, UI objects, and waiting on a task.
 using System;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -9,12 +8,8 @@ public static class UiHelpers
 {
     public static T Set<T>(this T target, string field, object value)
     {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return target; }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
+        Example.SceneKit.Set(target, field, value);
+        return target;
     }
 
     public static T Ui<T>(string name, Component parent = null) where T : Component

@@ -3,8 +3,7 @@ using Xunit;
 
 public class MotionTests : TestBase
 {
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+    static void Set(object target, string field, object value) => Example.SceneKit.Set(target, field, value);
 
     [Fact]
     public void TransformBobSnapsToItsTargetAndHeadsBack()

@@ -55,7 +55,6 @@ public class KnotTests : TestBase
         Engine.Reset();
         Engine.persistentDataPath = dataPath;
         LocalGame.Reset();
-        LocalGame.playerManager = null;
         LogInAsGuest();
         Assert.Equal(42, SubSaveDataManager.instance.playerData.Credits);
         Assert.Equal(900, SubSaveDataManager.instance.playerData.LevelScore[1]);

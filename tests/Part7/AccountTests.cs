@@ -42,7 +42,6 @@ public class AccountTests : Part7Test
         Engine.Reset();
         Engine.persistentDataPath = dataPath;
         LocalGame.Reset();
-        LocalGame.playerManager = null;
         BootToLogin();
         Assert.True(InScene("Menu"));
         Assert.Equal("alice", CombuManager.localUser.userName);

@@ -23,7 +23,6 @@ public class InventoryTests : TestBase
         Engine.Reset();
         Engine.persistentDataPath = dataPath;
         LocalGame.Reset();
-        LocalGame.playerManager = null;
         LogInAsGuest();
         torpedoes = Torpedoes();
         Store(torpedoes);
