@@ -10,7 +10,6 @@ namespace UnityEngine
         internal static string s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin");
 
         public static string persistentDataPath { get { Directory.CreateDirectory(s_PersistentDataPath); return s_PersistentDataPath; } }
-        public static string dataPath => System.AppContext.BaseDirectory;
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
