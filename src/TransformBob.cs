@@ -54,17 +54,12 @@ public class TransformBob : MonoBehaviour
                 break;
         }
 
-        // The Slerp modes skip this check, so their target is never swapped.
-        if (lerpType != LerpTypes.SLERP_CLAMPED && lerpType != LerpTypes.SLERP_UNCLAMPED)
-        {
-            CompareLocalPositionToTarget();
-        }
+        CompareLocalPositionToTarget();
     }
 
     private void CompareLocalPositionToTarget()
     {
-        // Only the y offset decides the snap; x and z are ignored.
-        if (Mathf.Abs(transform.localPosition.y - localTargetPosition.y) <= snapDistance)
+        if (Vector3.Distance(transform.localPosition, localTargetPosition) <= snapDistance)
         {
             transform.localPosition = localTargetPosition;
 

@@ -6,14 +6,26 @@ public class MotionTests : TestBase
     static void Set(object target, string field, object value) => Example.SceneKit.Set(target, field, value);
 
     [Fact]
-    public void TransformBobSnapsToItsTargetAndHeadsBack()
+    public void TransformBobGlidesToItsTargetAndBackInEveryMode()
     {
-        var bob = Make<TransformBob>(b => { b.lerpType = TransformBob.LerpTypes.LERP_CLAMPED; b.animationSpeed = 6f; });
-        float lowest = 0f;
-        for (int i = 0; i < 60; i++) { Engine.Frame(); lowest = Mathf.Min(lowest, bob.transform.localPosition.y); }
-        Assert.Equal(-1f, lowest);
-        Engine.Run(0.5f);
-        Assert.True(bob.transform.localPosition.y > -0.9f);
+        var modes = (TransformBob.LerpTypes[])System.Enum.GetValues(typeof(TransformBob.LerpTypes));
+        var bobs = System.Array.ConvertAll(modes, m => Make<TransformBob>(b => { b.lerpType = m; b.animationSpeed = 6f; b.bobVector = new Vector3(2, 0, 0); }));
+        var x = new float[4];
+        var there = new bool[4];
+        var back = new bool[4];
+        for (int f = 0; f < 120; f++)
+        {
+            Engine.Frame();
+            for (int i = 0; i < 4; i++)
+            {
+                float now = bobs[i].transform.localPosition.x;
+                Assert.True(Mathf.Abs(now - x[i]) < 0.5f, modes[i] + " jumped");
+                x[i] = now;
+                there[i] |= now == 2f;
+                back[i] |= there[i] && now == 0f;
+            }
+        }
+        Assert.All(back, Assert.True);
     }
 
     [Fact]
