@@ -50,17 +50,19 @@ public class AudioTests : TestBase
     }
 
     [Fact]
-    public void PlaylistOneShotAddsAPlayingSourceLikeTheReference()
+    public void PlaylistOneShotsPlayLikeTheReferenceAndGoWhenTheirClipsEnd()
     {
-        var go = new GameObject("Actor");
-        var reference = go.AddComponent<AudioSource>();
+        var reference = Make<LucidAudio>().audioSource;
         reference.spatialBlend = 1f;
         reference.maxDistance = 40f;
-        Playlist(2).PlayRandomOneShot(go, reference);
-        var added = go.GetComponents<AudioSource>()[1];
+        var playlist = Playlist(2);
+        for (int i = 0; i < 3; i++) playlist.PlayRandomOneShot(reference.gameObject, reference);
+        var added = reference.GetComponents<AudioSource>()[3];
         Assert.True(added.isPlaying);
         Assert.Equal(1f, added.spatialBlend);
         Assert.Equal(40f, added.maxDistance);
+        Engine.Run(1.1f);
+        Assert.Single(reference.GetComponents<AudioSource>());
     }
 
     [Fact]

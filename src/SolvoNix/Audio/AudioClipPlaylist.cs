@@ -42,6 +42,7 @@ namespace SolvoNix.Audio
             int c = UnityEngine.Random.Range(0, clips.Count);
             // Each call adds a new AudioSource that copies the reference's spatial settings.
             AudioSource a = source.AddComponent<AudioSource>(); a.clip = clips[c]; a.playOnAwake = false; a.priority = reference.priority; a.volume = UnityEngine.Random.Range(volume.min, volume.max); a.pitch = UnityEngine.Random.Range(pitch.min, pitch.max); a.panStereo = reference.panStereo; a.spatialBlend = reference.spatialBlend; a.minDistance = reference.minDistance; a.maxDistance = reference.maxDistance; a.Play();
+            source.GetComponent<MonoBehaviour>().StartCoroutine(QueueOneShotRemoval(a));
             return c;
         }
 
