@@ -55,6 +55,20 @@ public class WorldTests : TestBase
     }
 
     [Fact]
+    public void CollisionForwarderHandsTriggersAndCollisionsToItsDelegates()
+    {
+        var heard = new List<string>();
+        var forwarder = Make<BranoTia.Utility.CollisionForwarder>(f => f.gameObject.AddComponent<Collider>());
+        forwarder.OnTrigger = c => heard.Add("trigger " + c.name);
+        forwarder.OnCollision = c => heard.Add("collision " + c.collider.name);
+        Box("Sonar", Vector3.zero, Vector3.one).AddComponent<Rigidbody>().GetComponent<Collider>().isTrigger = true;
+        Engine.Frame();
+        Box("Sub", Vector3.zero, Vector3.one).AddComponent<Rigidbody>();
+        Engine.Frame();
+        Assert.Equal(new[] { "trigger Sonar", "collision Sub" }, heard);
+    }
+
+    [Fact]
     public void TagInLineOfSightReportsWhatTheCrosshairIsOn()
     {
         new GameObject("Camera", typeof(Camera)).tag = "MainCamera";
