@@ -47,13 +47,15 @@ public class LabelTests : TestBase
     }
 
     [Fact]
-    public void SliderValueIsWrittenInItsFormat()
+    public void SliderValueIsWrittenInItsFormatOrPlainWhenItHasNone()
     {
         var slider = Make<Slider>(s => s.maxValue = 100f);
-        var label = Make<ShowSliderValue>(s => s.Set("_slider", slider).Set("_format", "{0}%"));
-        Assert.Equal("0%", label.GetComponent<Text>().text);
+        var label = Make<ShowSliderValue>(s => s.Set("_slider", slider).Set("_format", "{0}%")).GetComponent<Text>();
+        var plain = Make<ShowSliderValue>(s => s.Set("_slider", slider).Set("_format", "")).GetComponent<Text>();
+        Assert.Equal("0%", label.text);
         slider.value = 42f;
-        Assert.Equal("42%", label.GetComponent<Text>().text);
+        Assert.Equal("42%", label.text);
+        Assert.Equal("42", plain.text);
     }
 
     [Fact]

@@ -23,7 +23,7 @@ namespace BranoTia.SubmarineSlots.Components
 
         private void OnSliderValue( float value )
         {
-        if( _format == null )
+        if( string.IsNullOrEmpty( _format ) )
             _text.text = value.ToString();
         else
             _text.text = string.Format( _format, value );
