@@ -59,6 +59,17 @@ public class LabelTests : TestBase
     }
 
     [Fact]
+    public void TextAndButtonTakeTheAlphaOfTheirParentImage()
+    {
+        var panel = Object.Instantiate(Engine.Prefab("Panel", g => g.AddComponent<SolvoNix.MatchImageAlpha>().Set("parentImage", g.AddComponent<Image>())
+            .Set("textObject", Ui<Text>("Label", g.transform)).Set("buttonObject", Ui<Image>("Button", g.transform))));
+        panel.GetComponent<Image>().color = new Color(1, 1, 1, 0.3f);
+        Engine.Frame();
+        Assert.Equal(0.3f, panel.GetComponentInChildren<Text>().color.a);
+        Assert.Equal(0.3f, panel.transform.Find("Button").GetComponent<Image>().color.a);
+    }
+
+    [Fact]
     public void StatMeterCapsItsValueAndAnimatesItsFill()
     {
         var meter = Make<StatMeter>(m => m.Set("_valueMask", Ui<Image>("Mask")).Set("_countLabel", Ui<TextMeshProUGUI>("Count")));

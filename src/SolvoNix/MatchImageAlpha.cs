@@ -11,8 +11,8 @@ public class MatchImageAlpha : MonoBehaviour {
     [SerializeField]
     Image parentImage;
 
-    private Text textObject;
-    private Image buttonObject;
+    [SerializeField] private Text textObject;
+    [SerializeField] private Image buttonObject;
 	
 	// Update is called once per frame
 	void Update () {
