@@ -112,7 +112,7 @@ namespace Example
         /// The login screen, and the account's screens that stay over the menu once the player is in
         /// (UserManager keeps its object across loads): the login, registration and password panels,
         /// the account screen, the leaderboard, news, custom data, friends, achievements and mail,
-        /// dialogs, quit, the language selector and the loyalty points' rewards screen.
+        /// dialogs, quit, privacy, the language selector and the loyalty points' rewards screen.
         /// </summary>
         public static void BuildLogin()
         {
@@ -173,6 +173,7 @@ namespace Example
             Click(users.accountPanel.transform, "Logout", users.OnLogoutButtonDown);
             Click(users.accountPanel.transform, "ChangeUser", () => users.ShowPreLogin(false));
             Ui<QuitGameButton>("Quit", root);
+            StoreKit.AddPrivacyButton(users.GetComponent<Canvas>());
 
             var dialogs = Ui<MessageDialogManager>("Dialogs", root);
             Set(dialogs, "messageDialogCanvasPrefab", Engine.Prefab("MessageDialogCanvas", DialogCanvas));
@@ -256,7 +257,7 @@ namespace Example
 
         /// <summary>
         /// The menu shown after a login: the UI manager, which spawns the main menu, the menu music,
-        /// the settings kept in PlayerPrefs, and a fade from black once the music has started.
+        /// the store, the settings kept in PlayerPrefs, and a fade from black once the music has started.
         /// </summary>
         public static void BuildMenu()
         {
@@ -273,6 +274,8 @@ namespace Example
             music.safezoneBGMClips.Add(Clip("Harbour", 75));
             music.audioClips.Add(Clip("Open Sea", 120));
             music.dangerBGMClips.Add(Clip("Depths", 60));
+
+            StoreKit.AddStore(ui);
 
             var settings = Ui<Canvas>("SettingsCanvas", null).transform;
             var musicOn = Setting<Toggle, GameSettingControl>("Music", "MusicOn", "true", settings);
@@ -309,7 +312,7 @@ namespace Example
 
         /// <summary>
         /// The main menu that the UI manager spawns: new game, play and continue buttons with their
-        /// click sounds.
+        /// click sounds, and the store's buttons.
         /// </summary>
         public static GameObject MainMenuPrefab() => Engine.Prefab("MainMenu", go =>
         {
@@ -332,6 +335,7 @@ namespace Example
             cont.mainMenuCanvasCanvas = root;
             cont.mainMenuCanvas = panel;
             resume.onClick.AddListener(cont.OnButtonClick);
+            StoreKit.AddButtons(panel.transform);
         });
 
         static AudioSource ClickSound(AudioSource source)

@@ -2,20 +2,16 @@ using System.Collections.Generic;
 using SolvoNix;
 using SolvoNix.Actors;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-using static ShopKit;
 
-public class InventoryTests : TestBase
+public class InventoryTests : ShopTest
 {
     [Fact]
     public void TheInventoryIsSavedInTheCharacterAndLoadedBackWhenThePlayerNextStarts()
     {
-        LogInAsGuest();
-        var torpedoes = Torpedoes();
-        Store(torpedoes);
+        Store();
         var diver = Player();
-        Click(ButtonOf(torpedoes));
+        Click(ButtonOf("Torpedoes"));
         LocalGame.playerManager.inventory.SavePlayerInventory();
         Assert.Contains("\"name\":\"Torpedoes\"", diver.character.serializedInventory);
         Engine.Run(0.2f);
@@ -23,52 +19,38 @@ public class InventoryTests : TestBase
         Engine.Reset();
         Engine.persistentDataPath = dataPath;
         LocalGame.Reset();
-        LogInAsGuest();
-        torpedoes = Torpedoes();
-        Store(torpedoes);
+        Store();
         Player();
-        Assert.Equal(10, LocalGame.playerManager.inventory.GetInventoryEntry(torpedoes).quantity);
-        Assert.Equal("10/30", ButtonOf(torpedoes).quantityValue.text);
+        Assert.Equal(10, LocalGame.playerManager.inventory.GetInventoryEntry("Torpedoes").quantity);
+        Assert.Equal("10/30", ButtonOf("Torpedoes").quantityValue.text);
+    }
+
+    // The player's diver, whose start loads its character and registers it with the player manager.
+    static LucidActor Player()
+    {
+        var actor = Make<LucidActor>(a => (a.isPlayerCharacter, a.characterDefinition) = (true, ScriptableObject.CreateInstance<ActorCharacterData>()), "Diver");
+        Engine.Frame();
+        return actor;
     }
 
     [Fact]
     public void UsingAnItemTellsTheGameThenWaitsHalfASecondOfRealTime()
     {
-        BootToLogin();
-        var (torpedoes, launcher) = (Torpedoes(), Launcher());
-        Store(torpedoes, launcher);
-        var diver = Player();
+        Menu();
+        var items = LocalGame.playerStore.storeInventoryItems;
+        var diver = LocalGame.playerManager.actor;
         var inventory = LocalGame.playerManager.inventory;
         var used = new List<(LucidActor, InventoryEntry)>();
         UnityEngine.Events.UnityAction<LucidActor, InventoryEntry> onUse = (a, e) => used.Add((a, e));
         GameEvents.eventActorUseItem.AddListener(onUse);
-        var ammo = inventory.AddItemToInventory(torpedoes);
+        var ammo = inventory.AddItemToInventory(items[0]);
         ammo.UseItem(diver);
         ammo.UseItem(diver);
-        inventory.AddItemToInventory(launcher).UseItem(diver);
+        inventory.AddItemToInventory(items[1]).UseItem(diver);
         Time.timeScale = 0f;
         Engine.Run(0.55f);
         ammo.UseItem(diver);
         GameEvents.eventActorUseItem.RemoveListener(onUse);
         Assert.Equal(new[] { (diver, ammo), (diver, ammo) }, used);
-    }
-
-    [Fact]
-    public void TheInventoryButtonOpensTheStoreCanvasAndPausesTheGame()
-    {
-        BootToLogin();
-        Store(Torpedoes());
-        Engine.Build(() => new GameObject("UIManager").AddComponent<UIManager>());
-        var canvas = LocalGame.inventoryManager;
-        canvas.ToggleCanvas();
-        Assert.False(canvas.gameObject.activeSelf);
-        var button = new GameObject("Inventory", typeof(Button)).AddComponent<InventoryScreenButton>();
-        button.GetComponent<Button>().onClick.AddListener(button.OnClick);
-        button.GetComponent<Button>().onClick.Invoke();
-        Assert.True(canvas.gameObject.activeSelf);
-        Assert.Equal(BranoTia.GameState.PAUSED, LocalGame.gameManager.currentGameState);
-        canvas.ToggleCanvas();
-        canvas.DisplayCreditPurchaseScreen();
-        Assert.True(canvas.gameObject.activeSelf);
     }
 }

@@ -3,10 +3,16 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static ShopKit;
 
 public class MessageTests : TestBase
 {
+    static OSMMachine Messages()
+    {
+        OSMMachine machine = null;
+        Engine.Build(() => machine = Example.StoreKit.Messages());
+        return machine;
+    }
+
     [Fact]
     public void QueuedMessagesComeOutOldestFirstOnePerDelayEvenWhilePaused()
     {

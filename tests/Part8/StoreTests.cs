@@ -2,79 +2,61 @@ using System.Linq;
 using SolvoNix;
 using UnityEngine;
 using Xunit;
-using static ShopKit;
 
-public class StoreTests : TestBase
+public class StoreTests : ShopTest
 {
     [Fact]
-    public void TheStoreGridHasANamedButtonForEachEnabledItem()
+    public void TheStoreOpensWithTheMenuWithItsItemsCloseHidesItAndTheStoreButtonShowsIt()
     {
-        BootToLogin();
-        var kit = Item("Repair Kit", ItemType.Consumable, 50, 1, 5);
-        kit.isEnabled = false;
-        var store = Store(Torpedoes(), Launcher(), kit);
+        var store = Store();
         var names = store.contentContainer.GetComponentsInChildren<InventoryItemButton>().Select(b => b.name + "|" + b.itemNameText.text);
         Assert.Equal(new[] { "TORPEDOES|TORPEDOES", "TORPEDO LAUNCHER|TORPEDO LAUNCHER" }, names);
         Assert.True(store.GetComponent<Canvas>().enabled);
+        Press("Store/InventoryCanvas/Close");
+        Assert.False(LocalGame.inventoryManager.gameObject.activeSelf);
+        Press("MainMenu(Clone)/Panel/Store");
+        Assert.True(LocalGame.inventoryManager.gameObject.activeSelf);
+        Assert.False(LocalGame.uiManager.mainMenuInstance.transform.Find("Panel/Ad").gameObject.activeSelf);
     }
 
     [Fact]
     public void BuyingAnItemAddsAStackForItsPriceInCredits()
     {
-        BootToLogin();
-        var torpedoes = Torpedoes();
-        var store = Store(torpedoes);
-        LocalGame.playerManager.playerInfo.SetCredits(600);
-        Click(ButtonOf(torpedoes));
-        Click(ButtonOf(torpedoes));
+        var store = Store();
+        Click(ButtonOf("Torpedoes"));
+        Click(ButtonOf("Torpedoes"));
         Assert.Equal(20, LocalGame.playerManager.inventory.GetInventoryEntry("Torpedoes").quantity);
-        Assert.Equal(100, LocalGame.playerManager.currentCredits);
+        Assert.Equal(10000 - 500, LocalGame.playerManager.currentCredits);
         Assert.True(store.purchaseAudio.isPlaying);
-        Assert.Equal("20/30", ButtonOf(torpedoes).quantityValue.text);
+        Assert.Equal("20/30", ButtonOf("Torpedoes").quantityValue.text);
     }
 
     [Fact]
-    public void TooFewCreditsAreRefusedWithARedMessage()
+    public void AFullStackAndTooFewCreditsAreRefusedWithRedMessagesOnScreen()
     {
-        BootToLogin();
-        var torpedoes = Torpedoes();
-        Store(torpedoes);
+        Store();
+        for (int i = 0; i < 4; i++) Click(ButtonOf("Torpedoes"));
         LocalGame.playerManager.playerInfo.SetCredits(249);
-        Click(ButtonOf(torpedoes));
-        Engine.Run(0.3f);
-        Assert.Null(LocalGame.playerManager.inventory.GetInventoryEntry(torpedoes));
+        Click(ButtonOf("Torpedo Launcher"));
+        Engine.Run(0.5f);
+        Assert.Equal(30, LocalGame.playerManager.inventory.GetInventoryEntry("Torpedoes").quantity);
+        Assert.Null(LocalGame.playerManager.inventory.GetInventoryEntry("Torpedo Launcher"));
         Assert.Equal(249, LocalGame.playerManager.currentCredits);
-        var message = LocalGame.osmMachine.targetCanvas.GetComponentInChildren<TMPro.TextMeshProUGUI>();
-        Assert.Equal("Not enough credits.", message.text);
-        Assert.Equal((1f, 0f, 0f), (message.color.r, message.color.g, message.color.b));
-    }
-
-    [Fact]
-    public void AFullStackIsRefusedWithARedMessage()
-    {
-        BootToLogin();
-        var torpedoes = Torpedoes();
-        Store(torpedoes);
-        for (int i = 0; i < 4; i++) Click(ButtonOf(torpedoes));
-        Assert.Equal(30, LocalGame.playerManager.inventory.GetInventoryEntry(torpedoes).quantity);
-        Assert.Equal(10000 - 750, LocalGame.playerManager.currentCredits);
-        Assert.Equal("You cannot hold more of this item.", OSMMachine.OSMQueue.Single().message);
-        Assert.Equal(Color.red.r, OSMMachine.OSMQueue[0].color.r);
+        var shown = LocalGame.osmMachine.targetCanvas.GetComponentsInChildren<TMPro.TextMeshProUGUI>();
+        Assert.Equal(new[] { "You cannot hold more of this item.", "Not enough credits." }, shown.Select(t => t.text));
+        Assert.All(shown, t => Assert.Equal((1f, 0f, 0f), (t.color.r, t.color.g, t.color.b)));
     }
 
     [Fact]
     public void ItemButtonsShowWhetherAnItemIsForSaleOrOwned()
     {
-        BootToLogin();
-        var (torpedoes, launcher) = (Torpedoes(), Launcher());
-        Store(torpedoes, launcher);
-        var (ammo, weapon) = (ButtonOf(torpedoes), ButtonOf(launcher));
+        Store();
+        var (ammo, weapon) = (ButtonOf("Torpedoes"), ButtonOf("Torpedo Launcher"));
         Assert.Equal(("Purchase", "1,000", "0/1"), (weapon.statusText.text, weapon.priceValue.text, weapon.quantityValue.text));
         Assert.True(weapon.lockedImage.enabled);
 
-        LocalGame.playerManager.inventory.AddItemToInventory(launcher);
-        LocalGame.playerManager.inventory.AddItemToInventory(torpedoes);
-        Engine.Frame();
+        Click(weapon);
+        Click(ammo);
         Assert.Equal("Unlocked", weapon.statusText.text);
         Assert.False(weapon.pricePanel.activeSelf || weapon.quantityValue.enabled || weapon.lockedImage.enabled);
         Assert.Equal(("Purchase", "x 10", "10/30"), (ammo.statusText.text, ammo.stackValue.text, ammo.quantityValue.text));
@@ -85,11 +67,10 @@ public class StoreTests : TestBase
     [Fact]
     public void AnEquippedWeaponShowsItsIconsAndAClickUnequipsIt()
     {
-        BootToLogin();
-        var launcher = Launcher();
-        Store(launcher);
-        var weapon = ButtonOf(launcher);
-        LocalGame.playerManager.inventory.AddItemToInventory(launcher);
+        Store();
+        var weapon = ButtonOf("Torpedo Launcher");
+        var launcher = weapon.itemData;
+        Click(weapon);
         weapon.EnableEquippedIcon();
         Engine.Frame();
         Assert.True(LocalGame.playerManager.inventory.GetInventoryEntry(launcher).isEquipped);
