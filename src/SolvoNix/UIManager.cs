@@ -332,7 +332,8 @@ namespace SolvoNix
 		#region Canvases
 		private void SpawnIAPCanvas()
 		{
-			iapCanvasInstance = Instantiate (iapCanvasPrefab);
+			if (!iapCanvasInstance)
+				iapCanvasInstance = Instantiate (iapCanvasPrefab);
 		}
 
 		private void SpawnInventoryCanvas()

@@ -6,9 +6,10 @@ using Xunit;
 public class ScreenTests : ShopTest
 {
     [Fact]
-    public void TheCreditsButtonOpensTheCanvasWhosePanelShowsAndHidesAndBackClosesItAfterTheClick()
+    public void ADoubleTapOnCreditsOpensOneCanvasWhosePanelShowsAndHidesAndBackClosesItAfterTheClick()
     {
         Menu();
+        Press("MainMenu(Clone)/Panel/Credits");
         Press("MainMenu(Clone)/Panel/Credits");
         var canvas = Assert.Single(Object.FindObjectsOfType<IAPCanvas>());
         Assert.False(canvas.PurchaseCreditsPanel.activeSelf);
