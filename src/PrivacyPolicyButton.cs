@@ -35,6 +35,10 @@ public class PrivacyPolicyButton : MonoBehaviour {
             yield return null;
         }
 
-        GameEvents.eventDespawnPrivacyPolicy.Invoke();
+        if (guiInstance) {
+            Destroy(guiInstance);
+        } else {
+            GameEvents.eventDespawnPrivacyPolicy.Invoke();
+        }
     }
 }

@@ -46,6 +46,17 @@ public class ScreenTests : ShopTest
         Assert.False(ui.privacyCanvasInstance);
     }
 
+    [Fact]
+    public void TheAccountScreensPrivacyButtonOpensItsOwnScreenAndBackClosesIt()
+    {
+        BootToLogin();
+        Press("UserManager/UserPrivacy");
+        Assert.NotNull(GameObject.Find("PrivacyScreen(Clone)"));
+        Press("PrivacyScreen(Clone)/Back");
+        Engine.Run(0.6f);
+        Assert.Null(GameObject.Find("PrivacyScreen(Clone)"));
+    }
+
     static (InfoWindow, ShopActions) PayPalShop()
     {
         Menu();
