@@ -272,10 +272,9 @@ namespace SolvoNix
 			// if the main menu is already spawned, remove it
 			if (LocalGame.uiManager.mainMenu)
 			{
-				// Pressing cancel while the menu is open rebuilds it rather than toggling it off;
-				// the game is paused again either way.
 				Destroy (LocalGame.uiManager.mainMenu.gameObject);
 				mainMenu = null;
+				return;
 			}
 
 			// change the game state to paused

@@ -36,15 +36,21 @@ public class MenuTests : TestBase
         Assert.Single(Object.FindObjectsOfType<MainMenu>());
     }
 
-    [Fact]
-    public void CancelReopensTheMainMenuPausedAndTheCursorIsLockedOnlyWhileRunning()
+    static void Cancel()
     {
-        ToMenu();
         Input.SetButton("Cancel", true);
-        Engine.Frame();
         Engine.Frame();
         Input.SetButton("Cancel", false);
         Engine.Frame();
+    }
+
+    [Fact]
+    public void CancelClosesTheOpenMenuThenReopensItPausedAndTheCursorIsLockedOnlyWhileRunning()
+    {
+        ToMenu();
+        Cancel();
+        Assert.Empty(Object.FindObjectsOfType<MainMenu>());
+        Cancel();
         Assert.Equal("MainMenu", Object.FindObjectsOfType<MainMenu>().Single().name);
         Assert.Equal(GameState.PAUSED, LocalGame.gameManager.currentGameState);
         Assert.Equal((CursorLockMode.None, true), (CFCursor.lockState, CFCursor.visible));
