@@ -99,6 +99,7 @@ public class GameManager : BranoTia.GameManager
 
 		//so we know what is and isn't enabled
 		SubSaveDataManager.instance.OnSettingsChanged += SettingsChanged;
+		SettingsChanged();
 
 		//attach event for enemies being killed, so we can award credits
 		SimpleEnemy.OnKilled += OnEnemyKilled;

@@ -29,7 +29,7 @@ public abstract class CasinoTestBase : TestBase
         Engine.Run(0.1f);
     }
 
-    protected static void AddGameManager(GameObject go) => SceneKit.Set(go.AddComponent<GameManager>(), "levels", Scenes.Levels());
+    protected static void AddGameManager(GameObject go) => go.AddComponent<GameManager>().Set("levels", Scenes.Levels()).Set("_mixer", new UnityEngine.Audio.AudioMixer());
 
     protected static void AddPlayerManager()
     {

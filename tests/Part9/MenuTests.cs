@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuTests : TestBase
+public class MenuTests : Part7Test
 {
     static UIManager ToMenu()
     {
@@ -124,7 +124,7 @@ public class MenuTests : TestBase
     }
 
     [Fact]
-    public void TheMusicAndActionSoundTogglesMuteTheirChannelsAndAreKept()
+    public void TheMusicAndActionSoundTogglesMuteTheirChannelsAndAreKeptForTheNextStart()
     {
         ToMenu();
         Assert.True(Find<Toggle>("Music").isOn);
@@ -134,8 +134,10 @@ public class MenuTests : TestBase
         Find<Toggle>("ActionSound").isOn = false;
         Assert.False(Info.enableActionSound);
         Assert.True(Mixer("Action Volume") < -100f);
-        Assert.Equal("false", PlayerPrefs.GetString("MusicOn"));
-        Assert.Equal("false", PlayerPrefs.GetString("ActionSoundOn"));
+        Restart();
+        ToMenu();
+        Assert.False(Find<Toggle>("Music").isOn || Find<Toggle>("ActionSound").isOn);
+        Assert.True(Mixer("Music Volume") < -100f && Mixer("Action Volume") < -100f);
     }
 
     [Fact]
