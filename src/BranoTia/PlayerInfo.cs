@@ -26,7 +26,7 @@ namespace BranoTia
 		public string screenName;
 		public bool enableMusic = true;
 		public bool enableActionSound = true;
-		public float viewDistance;
+		public float viewDistance { get => Camera.main.farClipPlane; set => Camera.main.farClipPlane = value; }
 		public bool hasOptedToReview;
 		public bool hasOptedOutOfFeedback;
 		public string dateOfLastFeedBackOption = string.Empty;

@@ -141,13 +141,22 @@ public class MenuTests : Part7Test
     }
 
     [Fact]
-    public void TheViewDistanceSliderSetsThePlayersViewDistance()
+    public void TheViewDistanceIsTheCamerasFarClipPlaneAndIsLoadedWithTheAccount()
     {
         ToMenu();
-        Assert.Equal(500f, Info.viewDistance);
-        Find<Slider>("ViewDistance").value = 750;
-        Assert.Equal(750f, Info.viewDistance);
-        Assert.Equal(750f, PlayerPrefs.GetFloat("ViewDistance"));
+        Assert.Equal(500f, Camera.main.farClipPlane);
+        Find<Slider>("ViewDistance").value = 250;
+        Assert.Equal(250f, Camera.main.farClipPlane);
+        Find<Slider>("ViewDistance").value = 800;
+        Assert.Equal(800f, Camera.main.farClipPlane);
+        Click("MyAccount");
+        Click("accountPanel/Logout");
+        Answer("Yes");
+        Assert.True(InScene("Login"));
+        Restart();
+        LogInAsGuest();
+        Assert.True(Engine.RunUntil(() => Camera.main.farClipPlane == 800f, 0.2f));
+        Assert.Equal("Login", SceneManager.GetActiveScene().name);
     }
 
     static T Bind<T, TBinder>(string key, string defaultValue) where T : Selectable where TBinder : Component =>
