@@ -48,11 +48,8 @@ public class UserRatingPrompter : MonoBehaviour
     private void Awake()
     {
         LocalGame.feedbackManager = this;
-    }
-    void Start()
-    {
         // Copies the saved choices from the player info, so the player manager must exist before
-        // Start runs.
+        // Awake runs.
         hasOptedToReview = LocalGame.playerManager.playerInfo.hasOptedToReview;
         hasOptedOutOfFeedback = LocalGame.playerManager.playerInfo.hasOptedOutOfFeedback;
         dateOfLastFeedBackOption = LocalGame.playerManager.playerInfo.dateOfLastFeedBackOption;

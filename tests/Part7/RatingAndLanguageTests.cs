@@ -58,18 +58,25 @@ public class RatingAndLanguageTests : Part7Test
     }
 
     [Fact]
-    public void DecliningRestartsTheWaitAndAfterTheWaitOptsOutForGood()
+    public void DecliningRestartsTheWaitAndAfterTheWaitThePromptOpensAtTheStartAndOptsOutForGood()
     {
         LogIn();
-        Casino(11);
         Prompter().DeclineFeedback();
         Assert.False(Info.hasOptedOutOfFeedback);
         Assert.Equal(Today, Info.dateOfLastFeedBackOption);
 
-        var past = DateTime.Now.AddDays(-15);
+        var past = DateTime.Now.AddDays(-42);
+        Info.dateOfLastFeedBackOption = past.Year + "-" + past.Month + "-" + past.Day;
+        Info.UpdatePlayerRatingSettings();
+        Wait();
+        Restart();
+        LogIn();
+        Engine.Frame();
         var prompter = Prompter();
-        prompter.dateOfLastFeedBackOption = past.Year + "-" + past.Month + "-" + past.Day;
+        Assert.True(prompter.rateUsStartPanel.activeSelf);
+        Casino(11);
         prompter.DeclineFeedback();
+        prompter.rateUsStartPanel.SetActive(false);
         prompter.CheckForRateUsPrompt();
         Assert.False(prompter.rateUsStartPanel.activeSelf);
         Assert.True(Saved<bool>("hasOptedOutOfFeedback"));
