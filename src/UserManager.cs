@@ -715,10 +715,10 @@ public class UserManager : SocialManagerScene
                         leaderboardEntryStamp.gameObject.SetActive(true);
                     }
                 }
-                
-                //invoke we have finished populating scores
-                eventLeaderboardLoaded.Invoke();
             }
+                
+            //invoke we have finished populating scores
+            eventLeaderboardLoaded.Invoke();
         });
     }
     public void LeaderboardsPost() {

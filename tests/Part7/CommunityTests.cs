@@ -83,4 +83,13 @@ public class CommunityTests : Part7Test
         Assert.Contains("[" + DateTime.Now.ToString("d MMM yyyy") + "]", Users.textMail.text);
         Assert.EndsWith("Hi</color> See you at the reef", Users.textMail.text);
     }
+
+    [Fact]
+    public void AnEmptyLeaderboardSaysItHasLoaded()
+    {
+        LogIn();
+        Click("ShowLeaderboard");
+        Engine.Run(1.5f);
+        Assert.False(Users.loadingText.activeSelf);
+    }
 }
