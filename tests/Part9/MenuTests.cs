@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuTests : TestBase
+public class MenuTests : Part7Test
 {
     static UIManager ToMenu()
     {
@@ -36,15 +36,21 @@ public class MenuTests : TestBase
         Assert.Single(Object.FindObjectsOfType<MainMenu>());
     }
 
-    [Fact]
-    public void CancelReopensTheMainMenuPausedAndTheCursorIsLockedOnlyWhileRunning()
+    static void Cancel()
     {
-        ToMenu();
         Input.SetButton("Cancel", true);
-        Engine.Frame();
         Engine.Frame();
         Input.SetButton("Cancel", false);
         Engine.Frame();
+    }
+
+    [Fact]
+    public void CancelClosesTheOpenMenuThenReopensItPausedAndTheCursorIsLockedOnlyWhileRunning()
+    {
+        ToMenu();
+        Cancel();
+        Assert.Empty(Object.FindObjectsOfType<MainMenu>());
+        Cancel();
         Assert.Equal("MainMenu", Object.FindObjectsOfType<MainMenu>().Single().name);
         Assert.Equal(GameState.PAUSED, LocalGame.gameManager.currentGameState);
         Assert.Equal((CursorLockMode.None, true), (CFCursor.lockState, CFCursor.visible));
@@ -118,7 +124,7 @@ public class MenuTests : TestBase
     }
 
     [Fact]
-    public void TheMusicAndActionSoundTogglesMuteTheirChannelsAndAreKept()
+    public void TheMusicAndActionSoundTogglesMuteTheirChannelsAndAreKeptForTheNextStart()
     {
         ToMenu();
         Assert.True(Find<Toggle>("Music").isOn);
@@ -128,18 +134,29 @@ public class MenuTests : TestBase
         Find<Toggle>("ActionSound").isOn = false;
         Assert.False(Info.enableActionSound);
         Assert.True(Mixer("Action Volume") < -100f);
-        Assert.Equal("false", PlayerPrefs.GetString("MusicOn"));
-        Assert.Equal("false", PlayerPrefs.GetString("ActionSoundOn"));
+        Restart();
+        ToMenu();
+        Assert.False(Find<Toggle>("Music").isOn || Find<Toggle>("ActionSound").isOn);
+        Assert.True(Mixer("Music Volume") < -100f && Mixer("Action Volume") < -100f);
     }
 
     [Fact]
-    public void TheViewDistanceSliderSetsThePlayersViewDistance()
+    public void TheViewDistanceIsTheCamerasFarClipPlaneAndIsLoadedWithTheAccount()
     {
         ToMenu();
-        Assert.Equal(500f, Info.viewDistance);
-        Find<Slider>("ViewDistance").value = 750;
-        Assert.Equal(750f, Info.viewDistance);
-        Assert.Equal(750f, PlayerPrefs.GetFloat("ViewDistance"));
+        Assert.Equal(500f, Camera.main.farClipPlane);
+        Find<Slider>("ViewDistance").value = 250;
+        Assert.Equal(250f, Camera.main.farClipPlane);
+        Find<Slider>("ViewDistance").value = 800;
+        Assert.Equal(800f, Camera.main.farClipPlane);
+        Click("MyAccount");
+        Click("accountPanel/Logout");
+        Answer("Yes");
+        Assert.True(InScene("Login"));
+        Restart();
+        LogInAsGuest();
+        Assert.True(Engine.RunUntil(() => Camera.main.farClipPlane == 800f, 0.2f));
+        Assert.Equal("Login", SceneManager.GetActiveScene().name);
     }
 
     static T Bind<T, TBinder>(string key, string defaultValue) where T : Selectable where TBinder : Component =>
