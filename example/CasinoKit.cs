@@ -30,12 +30,12 @@ namespace Example
         /// Adds the casino at <paramref name="position"/>; call it inside a scene build (or Engine.Build). With no game manager in the game yet, pass
         /// <paramref name="gameManagerPrefab"/> for the wrapper to make one.
         /// </summary>
-        public static Casino AddCasino(Vector3 position, bool multiDisplay = false, int slotMoney = 1000, GameObject gameManagerPrefab = null)
+        public static Casino AddCasino(Vector3 position, bool multiDisplay = false, GameObject gameManagerPrefab = null)
         {
             var casino = new Casino();
             var wrapper = casino.wrapper = Add<_3DSlotsWrapper>("_3DSlotsWrapper");
             wrapper.useMultiDisplay = multiDisplay;
-            wrapper.casinoGamePrefab = CasinoGamePrefab(slotMoney);
+            wrapper.casinoGamePrefab = CasinoGamePrefab();
             wrapper.actionCanvasPrefab = ActionCanvasPrefab();
             wrapper.gameManagerPrefab = gameManagerPrefab;
 
@@ -92,11 +92,10 @@ namespace Example
         }
 
         /// <summary>The slot machine: a slot game, its money and round labels, its reels' slot one level down.</summary>
-        public static GameObject CasinoGamePrefab(int slotMoney) => Engine.Prefab("CasinoGame", go =>
+        public static GameObject CasinoGamePrefab() => Engine.Prefab("CasinoGame", go =>
         {
             var game = go.AddComponent<SlotGame>();
             game.slot = Add<CustomSlot>("Slot", go.transform);
-            game.slot.startingBalance = slotMoney;
             game.slot.betList = new List<int>(Bets);
             game.textMoney = Ui<Text>("Money", go.transform);
             game.textRound = Ui<Text>("Round", go.transform);

@@ -72,7 +72,7 @@ namespace Example
             var fire = Ui<FireWeaponButton>("Fire", hud.transform);
             fire.gameObject.AddComponent<Button>().onClick.AddListener(fire.FireWeaponShooter);
             Click(hud.transform, "Pause", PauseScreen().DoShow);
-            CasinoKit.AddCasino(new Vector3(0f, -500f, 0f));
+            CasinoKit.AddCasino(new Vector3(0f, 68f, 50f));
         }
 
         public static GameObject[] TerrainPrefabs() => new[] { Engine.Prefab("Rocks"), Engine.Prefab("Wreck") };
@@ -80,7 +80,7 @@ namespace Example
         static Player Submarine()
         {
             var player = Add<Player>("Submarine");
-            player.tag = "Player";
+            player.tag = "LocalPlayer";
             player.GetComponent<Rigidbody>().useGravity = false;
             player.gameObject.AddComponent<SphereCollider>().radius = 3f;
             player.SpotLight = Add<Light>("SpotLight", player.transform).gameObject;

@@ -93,7 +93,7 @@ public class PlayerManager : MonoBehaviour
             LocalGame.playerManager = this;
             DontDestroyOnLoad(gameObject);
 
-            // -1 marks a value not chosen yet. ApplySlotsBet treats a negative bet index as 0.
+            // -1 marks a value not chosen yet. ApplySlotsBet treats a negative bet or payline index as 0.
             currentVellanex = -1;
             slotBetIndex = -1;
             paylinesIndex = -1;
@@ -226,9 +226,10 @@ public class PlayerManager : MonoBehaviour
 
     public void ApplySlotsBet(CustomSlot slot, List<int> betList)
     {
-        // -1, meaning nothing cached, falls back to the first bet. The index must stay below
-        // betList.Count.
+        // -1, meaning nothing cached, falls back to the first bet and the first payline. The bet
+        // index must stay below betList.Count.
         slotBetIndex = slotBetIndex < 0 ? 0 : slotBetIndex;
+        paylinesIndex = paylinesIndex < 0 ? 0 : paylinesIndex;
 
         slot.SetBet(betList[slotBetIndex]);
 

@@ -70,10 +70,6 @@ public class _3DSlotsWrapper : MonoBehaviour
             InitializeMultiDisplay();
         }
 
-        // Every new game gets a fresh action canvas. Initialize creates the one for the first
-        // game.
-        GameEvents.eventStartNewGame.AddListener(InstantiateActionCanvas);
-
         if (initializeOnStart)
             Initialize();
     }

@@ -46,7 +46,8 @@ namespace BranoTia
 
 		/// <summary>
 		/// Spins the slot once per queued spin, one every PlayerManager.slotReelQueueTick seconds,
-		/// with the bet the player cached.
+		/// with the bet the player cached, on the player's credits: the spin is paid from them and
+		/// what it earns is paid into them.
 		/// </summary>
 		public void ProcessSlotsQueue()
 		{
@@ -65,9 +66,19 @@ namespace BranoTia
 				{
 					_queuedSpins--;
 					CustomSlot slot = slotsGame.slot;
+					PlayerInfo info = LocalGame.playerManager ? LocalGame.playerManager.playerInfo : null;
 					if (LocalGame.playerManager)
 						LocalGame.playerManager.ApplySlotsBet(slot, slot.betList);
+					if (info)
+						slot.gameInfo.balance = info.credits;
 					slot.Spin();
+					if (info)
+					{
+						int won = slot.gameInfo.balance - info.credits;
+						info.SetCredits(slot.gameInfo.balance);
+						if (won > 0)
+							GameEvents.eventIncreaseSlotEarnings.Invoke(won);
+					}
 					slotsGame.RefreshRoundInfo();
 				}
 			}

@@ -32,13 +32,10 @@ namespace CSFramework
     public class CustomSlot : MonoBehaviour
     {
         public List<int> betList = new List<int> { 1, 2, 5, 10 };
-        public int startingBalance;
         const int Reels = 3, Symbols = 4, LinePayout = 10;
         public int bet { get; private set; } = 1;
         public readonly LineManager lineManager = new LineManager();
         public readonly GameInfo gameInfo = new GameInfo();
-
-        void Awake() => gameInfo.balance = startingBalance;
 
         public void SetBet(int value) => bet = value;
 

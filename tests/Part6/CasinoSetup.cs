@@ -1,10 +1,11 @@
-// Shared set-up for the casino's tests: the player's and game's managers and the casino, as a level has them.
+// Shared set-up for the casino's tests: the player's and game's managers and the casino, as a level has them, or the level itself.
 using BranoTia;
 using Example;
 using SolvoNix.Actors;
 using UnityEngine;
+using Xunit;
 
-public abstract class CasinoTestBase : TestBase
+public abstract class CasinoTestBase : SubmarineTestBase
 {
     protected CasinoKit.Casino casino;
 
@@ -46,11 +47,21 @@ public abstract class CasinoTestBase : TestBase
         return actor;
     }
 
-    protected static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
-
-    protected static void Spins(int count, float seconds)
+    /// <summary>Plays the level until the submarine reaches the slot machine's zone, which opens its screen.</summary>
+    protected static SLOTMachine ToSlotMachine()
     {
-        for (int i = 0; i < count; i++) GameEvents.eventSpinSlotReel.Invoke();
-        Engine.Run(seconds);
+        PlayLevel();
+        var machine = Find<SLOTMachine>();
+        Assert.False(machine.SLOTScreen.activeSelf);
+        Assert.True(Engine.RunUntil(() => machine.SLOTScreen.activeSelf, 5f));
+        return machine;
+    }
+
+    /// <summary>Kills <paramref name="count"/> of the level's enemies, then runs until the slot has spun as often.</summary>
+    protected static void Kills(int count)
+    {
+        int rounds = LocalGame.gameManager.currentRound + count;
+        for (int i = 0; i < count; i++) Enemy(200f).GetComponent<DamageReceiver>().Die(null);
+        Assert.True(Engine.RunUntil(() => LocalGame.gameManager.currentRound >= rounds, count * 0.5f + 0.6f));
     }
 }

@@ -22,8 +22,16 @@ public class CasinoTests : CasinoTestBase
         Assert.Equal("CasinoGame", LocalGame.gameManager.casinoGame.name);
         Assert.Same(LocalGame.gameManager.casinoGame, _3DSlots.casinoGame);
         Assert.True(_3DSlots.casinoGame.activeSelf);
-        GameEvents.eventStartNewGame.Invoke();
-        Assert.Equal(2, Object.FindObjectsOfType<ActionHUDScreen>().Length);
+    }
+
+    [Fact]
+    public void ALevelPlayedFromTheLevelSelectHasOneHud()
+    {
+        int started = 0;
+        GameEvents.eventStartNewGame.AddListener(() => started++);
+        PlayLevel();
+        Assert.True(Until(() => started == 1, 2f));
+        Assert.Single(Object.FindObjectsOfType<ActionHUDScreen>());
     }
 
     [Fact]
@@ -77,39 +85,51 @@ public class CasinoTests : CasinoTestBase
     }
 
     [Fact]
-    public void RoundCounterAndSlotMoneyLabelsFollowTheSlot()
+    public void KillsWithNoBetChosenSpinTheFirstBetOnTheFirstPayline()
     {
-        StartCasino();
-        casino.machine.SLOTScreen.SetActive(true);
-        casino.bets.GetComponentsInChildren<Toggle>()[0].isOn = true;
-        casino.betButton.onClick.Invoke();
-        Spins(2, 1.2f);
+        PlayLevel();
+        Kills(2);
+        Engine.Frame();
+        var slot = LocalGame.gameManager.slotsGame.slot;
+        Assert.Equal((1, 1), (slot.bet, slot.lineManager.activeLines));
         Assert.Equal("2", Find<RoundWatcher>().GetComponent<TextMeshProUGUI>().text);
-        string money = LocalGame.gameManager.slotsGame.textMoney.text;
-        Assert.NotEqual("1,000", money);
-        Assert.Equal(money, Find<SlotScoreWatcher>().GetComponent<Text>().text);
-        LocalGame.gameManager.slotsGame.slot.gameInfo.roundsCompleted = 1234;
+        slot.gameInfo.roundsCompleted = 1234;
         Engine.Frame();
         Assert.Equal("1,234", Find<RoundWatcher>().GetComponent<TextMeshProUGUI>().text);
     }
 
     [Fact]
+    public void KillsSpinOnTheCreditsPayingWinsIntoThemAsSlotEarnings()
+    {
+        PlayLevel();
+        Random.InitState(4);
+        for (int spins = 0; info.slotEarnings == 0; spins++)
+        {
+            Assert.True(spins < 40);
+            Kills(1);
+        }
+        Engine.Frame();
+        Assert.Equal(9, info.slotEarnings);
+        Assert.Equal(100 - LocalGame.gameManager.currentRound + 10, info.credits);
+        Assert.Equal("+9", Find<OnScreenMessage>().GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(Find<CreditsMonitor>().GetComponent<TextMeshProUGUI>().text, Find<SlotScoreWatcher>().GetComponent<Text>().text);
+    }
+
+    [Fact]
     public void BetsFromTheTogglesAndPaylinesAreAppliedToTheSlot()
     {
-        StartCasino();
-        casino.machine.SLOTScreen.SetActive(true);
+        ToSlotMachine();
         Engine.Frame();
-        Assert.False(casino.betButton.interactable);
-        casino.bets.GetComponentsInChildren<Toggle>()[2].isOn = true;
-        casino.paylines.value = 3;
+        var place = GameObject.Find("PlaceBet").GetComponent<Button>();
+        Assert.False(place.interactable);
+        GameObject.Find("Bet 5").GetComponent<Toggle>().isOn = true;
+        Find<TMP_Dropdown>().value = 3;
         Engine.Frame();
-        Assert.True(casino.betButton.interactable);
-        casino.betButton.onClick.Invoke();
-        Spins(1, 0.6f);
+        Assert.True(place.interactable);
+        place.onClick.Invoke();
+        Kills(1);
         var slot = LocalGame.gameManager.slotsGame.slot;
-        Assert.Equal(5, slot.bet);
-        Assert.Equal(4, slot.lineManager.activeLines);
-        Assert.Equal(1, slot.gameInfo.roundsCompleted);
+        Assert.Equal((5, 4), (slot.bet, slot.lineManager.activeLines));
     }
 
     [Fact]
@@ -125,19 +145,19 @@ public class CasinoTests : CasinoTestBase
     }
 
     [Fact]
-    public void InsertingCreditsAddsTheButtonsDenomination()
+    public void InsertingCreditsAddsTheButtonsDenominationShownOnTheSlotScreen()
     {
-        StartCasino();
+        ToSlotMachine();
         info.SetCredits(0);
-        casino.machine.SLOTScreen.SetActive(true);
         Engine.Frame();
-        var add = casino.addCredits.GetComponent<AddCredits>();
-        Assert.Equal("Add $10", casino.addCredits.GetComponentInChildren<TextMeshProUGUI>().text);
+        var add = Find<AddCredits>();
+        Assert.Equal("Add $10", add.GetComponentInChildren<TextMeshProUGUI>().text);
         Assert.True(add.addMoneyText.activeSelf && !add.selectGameText.activeSelf);
-        casino.addCredits.onClick.Invoke();
-        Engine.Frame();
+        add.GetComponent<Button>().onClick.Invoke();
+        Engine.Run(0.3f);
         Assert.Equal(10, info.credits);
         Assert.True(!add.addMoneyText.activeSelf && add.selectGameText.activeSelf);
+        Assert.Equal("10", Find<PlayerCurrencyDisplay>().GetComponent<Text>().text);
     }
 
     [Fact]
@@ -162,16 +182,6 @@ public class CasinoTests : CasinoTestBase
     }
 
     [Fact]
-    public void PlayersCreditsAreShownOnTheSlotScreen()
-    {
-        StartCasino();
-        casino.machine.SLOTScreen.SetActive(true);
-        info.SetCredits(12345);
-        Engine.Run(0.3f);
-        Assert.Equal("12,345", casino.credits.text);
-    }
-
-    [Fact]
     public void CashOutPutsTheCreditsOnTheCharacter()
     {
         StartCasino();
@@ -182,20 +192,13 @@ public class CasinoTests : CasinoTestBase
     }
 
     [Fact]
-    public void TheSlotMachinesZoneShowsItsScreenAndNoticeWhileThePlayerIsInside()
+    public void TheSubmarineReachesTheSlotMachinesZoneWhichShowsItsScreenAndNoticeWhileInside()
     {
-        StartCasino();
-        var player = Make<Rigidbody>(r => { r.useGravity = false; r.gameObject.AddComponent<Collider>(); r.tag = "LocalPlayer"; });
-        player.transform.position = new Vector3(20, 0, 0);
-        Engine.Frame();
+        var machine = ToSlotMachine();
         var notice = Find<ActionHUDScreen>().SLOTNoticeText;
-        player.transform.position = Vector3.zero;
-        Engine.Run(0.1f);
-        Assert.True(casino.machine.SLOTScreen.activeSelf && notice.activeSelf);
-        Assert.True(LocalGame.playerManager.inventory.isInventoryAccessable);
-        player.transform.position = new Vector3(20, 0, 0);
-        Engine.Run(0.1f);
-        Assert.False(notice.activeSelf || LocalGame.playerManager.inventory.isInventoryAccessable);
-        Assert.True(casino.machine.SLOTScreen.GetComponent<CanvasGroupTransition>().enabled);
+        Assert.True(notice.activeSelf && LocalGame.playerManager.inventory.isInventoryAccessable);
+        Assert.True(Engine.RunUntil(() => !notice.activeSelf, 2f));
+        Assert.False(LocalGame.playerManager.inventory.isInventoryAccessable);
+        Assert.True(machine.SLOTScreen.activeSelf && machine.SLOTScreen.GetComponent<CanvasGroupTransition>().enabled);
     }
 }
