@@ -1,6 +1,6 @@
 // The submarine game's scenes, made from the project's classes with blank placeholder art: 5 the
 // level select (level buttons, upgrade menu, stat panel), 6 the level (submarine, spawner, terrain,
-// light, pause screen; its enemy, terrain and game-over prefabs).
+// light, pause screen, targeting HUD; its enemy, terrain and game-over prefabs).
 using System.Collections.Generic;
 using BranoTia;
 using BranoTia.FreshUI;
@@ -51,8 +51,8 @@ namespace Example
         }
 
         /// <summary>
-        /// The level: LevelManager with the submarine, spawner, terrain and light, the HUD and the
-        /// pause screen, and the casino whose slot the kills spin.
+        /// The level: LevelManager with the submarine, spawner, terrain and light, the HUD, the
+        /// targeting HUD and the pause screen, and the casino whose slot the kills spin.
         /// </summary>
         public static void BuildLevel()
         {
@@ -72,7 +72,24 @@ namespace Example
             var fire = Ui<FireWeaponButton>("Fire", hud.transform);
             fire.gameObject.AddComponent<Button>().onClick.AddListener(fire.FireWeaponShooter);
             Click(hud.transform, "Pause", PauseScreen().DoShow);
+            TargetingHud();
             CasinoKit.AddCasino(new Vector3(0f, 68f, 50f));
+        }
+
+        /// <summary>The targeting HUD: each enemy's tracker clones its reticle, whose tap fires at that enemy.</summary>
+        static void TargetingHud()
+        {
+            var targeting = Ui<TargetingHUD>("TargetingHUD", Ui<Canvas>("TargetingCanvas", null).transform);
+            targeting.layerMask = 1;
+            var reticle = Ui<TargetingHUDReticle>("Reticle", targeting.transform);
+            reticle.gameObject.AddComponent<Image>();
+            reticle.gameObject.AddComponent<Canvas>();
+            reticle.gameObject.AddComponent<CanvasGroup>();
+            reticle.GetComponent<CanvasGroupTransition>().alphaCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+            reticle.gameObject.AddComponent<Outline>();
+            reticle.gameObject.AddComponent<Outline>().enabled = false;
+            reticle.gameObject.SetActive(false);
+            targeting.targetReticlePrefab = reticle.gameObject;
         }
 
         public static GameObject[] TerrainPrefabs() => new[] { Engine.Prefab("Rocks"), Engine.Prefab("Wreck") };
@@ -114,6 +131,7 @@ namespace Example
             health.spinSlotsOnDeath = true;
             health.deathspawnPrefabs.Add(Effect("Explosion", 2f));
             health.healthBarPrefab = Engine.Prefab("HealthBar", b => b.AddComponent<ImageAccessor>().image = b.AddComponent<Image>());
+            g.AddComponent<TargetingHUDTracker>();
         });
 
         public static GameObject GameOverPrefab() => Engine.Prefab("GameOver", g =>

@@ -114,6 +114,7 @@ public class DamageReceiver : MonoBehaviour
 			Instantiate(prefab, transform.position, transform.rotation);
 
 		GameManager.CurrentScore += scoreValue;
+		GameEvents.eventPlayerScoreIncrease.Invoke(scoreValue);
 
 		if (spinSlotsOnDeath)
 			GameEvents.eventSpinSlotReel.Invoke();

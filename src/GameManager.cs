@@ -105,7 +105,7 @@ public class GameManager : BranoTia.GameManager
 	}
 
 	/// <summary>
-	/// Each kill adds one to both the spendable and lifetime credits. Nothing is saved here.
+	/// Each kill adds one to both the spendable and lifetime credits, saved when the run ends.
 	/// </summary>
 	private void OnEnemyKilled(SimpleEnemy enemy)
 	{
@@ -184,6 +184,7 @@ public class GameManager : BranoTia.GameManager
 	public static async Task GotoMainMenu(Action callback = null)
 	{
 		CurrentLevel = null;
+		SubSaveDataManager.instance.SavePlayerData();
         await GotoScene(Instance.MainMenuSceneIndex, callback);
 		// The score is reset only after the scene switch completes.
 		CurrentScore = 0;
@@ -252,12 +253,12 @@ public class GameManager : BranoTia.GameManager
 		GameEvents.eventGameOver.Invoke();
 
 		PlayerSaveData saveData = SubSaveDataManager.instance.playerData;
-		// The best score is kept per level index and written to disk only when it is beaten.
+		// The best score is kept per level index and replaced only when it is beaten.
 		if(saveData.LevelScore[CurrentLevelIndex] < CurrentScore)
 		{
 			saveData.LevelScore[CurrentLevelIndex] = CurrentScore;
-			SubSaveDataManager.instance.SavePlayerData();
 		}
+		SubSaveDataManager.instance.SavePlayerData();
 	}
 
     protected IEnumerator FadeOutMusic()

@@ -41,8 +41,8 @@ public class LaneSnap : MonoBehaviour
 			currentLane++;
 		}
 
-		// Runs even at an edge lane; a new coroutine starts on every press while older ones keep
-		// running.
+		// Runs even at an edge lane; a press stops the move of the one before.
+		StopAllCoroutines();
 		StartCoroutine(ChangeLanes(currentLane));
 	}
 
@@ -53,6 +53,7 @@ public class LaneSnap : MonoBehaviour
 			currentLane--;
 		}
 
+		StopAllCoroutines();
 		StartCoroutine(ChangeLanes(currentLane));
 	}
 

@@ -105,16 +105,53 @@ public class LevelTests : SubmarineTestBase
     }
 
     [Fact]
-    public void LanesMoveTheSubmarineSideways()
+    public void EachLanePressMovesTheSubmarineToItsLane()
     {
-        var sub = new GameObject("Sub").transform;
-        sub.position = new Vector3(-1.95f, 68f, 10f);
-        var lanes = Make<LaneSnap>(l => l.playerTransform = sub);
-        Engine.Frame();
-        lanes.CurrentLaneIncrease();
-        Assert.True(Until(() => sub.position.x == 1.95f));
-        Assert.Equal(new Vector3(1.95f, 68f, 10f), sub.position);
-        Assert.Equal(2, lanes.currentLane);
+        var sub = PlayLevel().transform;
+        Click("LaneRight");
+        Engine.Run(0.5f);
+        Click("LaneRight");
+        Engine.Run(0.5f);
+        Click("LaneLeft");
+        Assert.True(Engine.RunUntil(() => sub.position.x == 1.95f, 10f), sub.position.x.ToString());
+        Assert.Equal((2, 68f), (Find<LaneSnap>().currentLane, sub.position.y));
+    }
+
+    [Fact]
+    public void TappingAnEnemysReticleFiresAtIt()
+    {
+        PlayLevel();
+        Assert.True(Until(() => Find<SimpleEnemy>()));
+        var enemy = Find<SimpleEnemy>().gameObject;
+        Tap(enemy);
+        Assert.InRange(enemy.GetComponent<DamageReceiver>().health, 6, 10);
+        Tap(enemy);
+        Assert.False(enemy);
+    }
+
+    [Fact]
+    public void AKillsScoreIsPostedToTheLeaderboardOnceHoweverOftenItIsShown()
+    {
+        PlayLevel(logIn: () =>
+        {
+            Combu.CombuServer.SeedAccount("alice", "pw", "");
+            BootToLogin();
+            (LocalGame.userManager.LoginUsername.text, LocalGame.userManager.LoginPassword.text) = ("alice", "pw");
+            LocalGame.userManager._LoginButton.onClick.Invoke();
+        });
+        var enemy = Enemy(60f);
+        Tap(enemy);
+        Tap(enemy);
+        Click("PostScore");
+        Click("ShowLeaderboard");
+        Engine.Run(1.5f);
+        Click("ShowLeaderboard");
+        Engine.Run(1.5f);
+        var users = LocalGame.userManager;
+        var row = Assert.Single(users.leaderboardEntryContainer.GetComponentsInChildren<LeaderboardEntry>());
+        Assert.Equal(("1", "alice", "100"), (row.rankField.text, row.nameField.text, row.scoreField.text));
+        Assert.Equal("First", row.topMarker.sprite.name);
+        Assert.False(users.loadingText.activeSelf);
     }
 
     [Fact]
@@ -150,7 +187,7 @@ public class LevelTests : SubmarineTestBase
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(GameManager.CurrentLevel);
         Assert.True(CFCursor.visible);
-        Assert.Equal(1, Save.Credits);
+        Assert.Contains("\"Credits\": 1,", Saved);
     }
 
     [Fact]
@@ -182,9 +219,11 @@ public class LevelTests : SubmarineTestBase
         Assert.True(Until(() => Player.Instance != first && Player.Instance.IsRunning && !Find<GameOverScreen>()));
         Assert.Equal("Shallows", GameManager.CurrentLevel.Name);
         Assert.Contains("Relaoding level Shallows", Engine.log);
+        Enemy(200f).GetComponent<SimpleEnemy>().Kill();
         GameManager.CurrentScore = 200;
         Die();
         Assert.Equal(300, Save.LevelScore[0]);
+        Assert.Contains("\"Credits\": 1,", Saved);
     }
 
     [Fact]

@@ -43,10 +43,10 @@ public abstract class SubmarineTestBase : TestBase
         return true;
     }
 
-    /// <summary>Signs in as the guest, sets the save up, then New Game in the menu, until the level select is up.</summary>
-    protected static MainMenuScreen ToLevelSelect(Action<PlayerSaveData> save = null)
+    /// <summary>Signs in (as the guest unless <paramref name="logIn"/> is given), sets the save up, then New Game in the menu, until the level select is up.</summary>
+    protected static MainMenuScreen ToLevelSelect(Action<PlayerSaveData> save = null, Action logIn = null)
     {
-        LogInAsGuest();
+        (logIn ?? LogInAsGuest)();
         Assert.True(Until(() => Scene == "Menu"));
         save?.Invoke(Save);
         Click("NewGame");
@@ -56,9 +56,9 @@ public abstract class SubmarineTestBase : TestBase
     }
 
     /// <summary>From the level select, Play: until the selected level runs.</summary>
-    protected static Player PlayLevel(Action<PlayerSaveData> save = null)
+    protected static Player PlayLevel(Action<PlayerSaveData> save = null, Action logIn = null)
     {
-        ToLevelSelect(save);
+        ToLevelSelect(save, logIn);
         Click("Play");
         Assert.True(Until(() => GameManager.CurrentLevel != null && Player.Instance && Player.Instance.IsRunning, 30f));
         return Player.Instance;
@@ -69,6 +69,16 @@ public abstract class SubmarineTestBase : TestBase
     {
         var player = Player.Instance.transform;
         return Object.Instantiate(GameManager.CurrentLevel.SpawnerSettings.Prefabs[0], player.position + player.forward * ahead, Quaternion.identity);
+    }
+
+    /// <summary>Taps the reticle that tracks <paramref name="enemy"/>, then waits for the weapon to be ready again.</summary>
+    protected static void Tap(GameObject enemy)
+    {
+        Input.SetMousePosition(enemy.GetComponent<TargetingHUDTracker>().reticleInstance.transform.position);
+        Input.SetButton("Fire1", true);
+        Engine.Frame();
+        Input.SetButton("Fire1", false);
+        Engine.Run(0.3f);
     }
 
     /// <summary>An enemy rams the submarine: until the game-over screen is up.</summary>

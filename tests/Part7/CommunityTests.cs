@@ -6,22 +6,6 @@ using Xunit;
 public class CommunityTests : Part7Test
 {
     [Fact]
-    public void PostedScoreShowsOnTheLeaderboardOnceHoweverOftenItIsShown()
-    {
-        LogIn();
-        LocalGame.playerManager.playerInfo.score = 1500;
-        Click("PostScore");
-        Click("ShowLeaderboard");
-        Engine.Run(1.5f);
-        Click("ShowLeaderboard");
-        Engine.Run(1.5f);
-        var row = Assert.Single(Users.leaderboardEntryContainer.GetComponentsInChildren<LeaderboardEntry>());
-        Assert.Equal(("1", "alice", "1,500"), (row.rankField.text, row.nameField.text, row.scoreField.text));
-        Assert.Equal("First", row.topMarker.sprite.name);
-        Assert.False(Users.loadingText.activeSelf);
-    }
-
-    [Fact]
     public void NewsListsTheServersNewsWithTheirDates()
     {
         CombuServer.SeedNews("Reef open", "The reef level is here.", new DateTime(2024, 3, 7));
