@@ -83,6 +83,7 @@ public class GameManager : BranoTia.GameManager
 		// keeps its state and event subscriptions. base.Awake has already run on it by this point.
 		if (Instance != null)
 		{
+			LocalGame.gameManager = Instance;
 			Destroy(gameObject);
 			return;
 		}

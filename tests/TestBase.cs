@@ -2,6 +2,8 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -42,6 +44,27 @@ public abstract class TestBase : IDisposable
         LocalGame.userManager.LogInGuestPlayer();
         Assert.True(Engine.RunUntil(() => Combu.CombuManager.localUser.authenticated, 5f));
     }
+
+    /// <summary>
+    /// Logs out as the player does (My Account, Logout, Yes), then signs in on the login screen
+    /// that comes back, until the menu is up.
+    /// </summary>
+    protected static void LogOutAndIn(string name, string password)
+    {
+        var users = LocalGame.userManager;
+        void Press(string path) => users.transform.Find(path).GetComponent<Button>().onClick.Invoke();
+        Press("MyAccount");
+        Press("accountPanel/Logout");
+        UnityEngine.Object.FindObjectsOfType<MessageDialog>()[^1].transform.Find("Panel/QuestionControls/Yes").GetComponent<Button>().onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => LocalGame.userManager && (users = LocalGame.userManager).loginPanel.activeInHierarchy, 5f));
+        (users.LoginUsername.text, users.LoginPassword.text) = (name, password);
+        Press("loginPanel/_LoginButton");
+        Assert.True(Engine.RunUntil(() => LocalGame.uiManager && SceneManager.GetActiveScene().name == "Menu", 10f));
+        Engine.Frame();
+    }
+
+    protected static void NoErrors() =>
+        Assert.DoesNotContain(Engine.log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
 
     /// <summary>Makes an object whose components wake after <paramref name="setup"/> has set their fields, as a scene's do.</summary>
     protected static T Make<T>(Action<T> setup = null, string name = null) where T : Component

@@ -87,6 +87,19 @@ public class LevelTests : SubmarineTestBase
     }
 
     [Fact]
+    public void AfterALogoutFromTheLevelSelectAKillStillSpinsTheSlot()
+    {
+        ToLevelSelect();
+        LogOutAndIn("Guest", "guest");
+        NewGame();
+        Play();
+        Enemy(200f).GetComponent<DamageReceiver>().AdjustHealth(new HealthInfo(LocalGame.playerManager, -100));
+        Engine.Run(1.1f);
+        Assert.Equal(1, LocalGame.gameManager.currentRound);
+        NoErrors();
+    }
+
+    [Fact]
     public void AnExplodableBlowsUpAndSetsOffItsNeighbour()
     {
         var boom = Engine.Prefab("Boom");

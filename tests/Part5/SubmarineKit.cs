@@ -49,16 +49,27 @@ public abstract class SubmarineTestBase : TestBase
         LogInAsGuest();
         Assert.True(Until(() => Scene == "Menu"));
         save?.Invoke(Save);
+        return NewGame();
+    }
+
+    /// <summary>New Game in the menu, until the level select is up.</summary>
+    protected static MainMenuScreen NewGame()
+    {
         Click("NewGame");
         Assert.True(Until(() => Scene == "LevelSelect"));
         Engine.Frame();
         return Find<MainMenuScreen>();
     }
 
-    /// <summary>From the level select, Play: until the selected level runs.</summary>
     protected static Player PlayLevel(Action<PlayerSaveData> save = null)
     {
         ToLevelSelect(save);
+        return Play();
+    }
+
+    /// <summary>From the level select, Play: until the selected level runs.</summary>
+    protected static Player Play()
+    {
         Click("Play");
         Assert.True(Until(() => GameManager.CurrentLevel != null && Player.Instance && Player.Instance.IsRunning, 30f));
         return Player.Instance;

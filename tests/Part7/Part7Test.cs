@@ -48,7 +48,4 @@ public abstract class Part7Test : TestBase
         LocalGame.gameManager.casinoGame = game.gameObject;
         return game;
     }
-
-    protected static void NoErrors() =>
-        Assert.DoesNotContain(Engine.log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
 }
