@@ -73,9 +73,13 @@ public class VGRewardsManager : MonoBehaviour
 		RegisterNewPlayer(Combu.CombuManager.localUser.userName, LocalGame.userManager.passWord, Combu.CombuManager.localUser.email);
 	}
 
+	/// <summary>
+	/// No rewards server is named, so the account is the record: it gets the starter bonus.
+	/// </summary>
 	public void RegisterNewPlayer(string username, string password, string email)
 	{
-
+		LocalGame.playerManager.SetCurrentVellanex(rewardpointsStarterBonus);
+		SavePlayerRewardsRecord();
 	}
 
 		

@@ -86,7 +86,11 @@ namespace BranoTia
 			hasOptedOutOfFeedback = Read(user, "hasOptedOutOfFeedback", hasOptedOutOfFeedback);
 			dateOfLastFeedBackOption = Read(user, "dateOfLastFeedBackOption", dateOfLastFeedBackOption);
 			playerInventoryString = Read(user, "playerInventoryString", playerInventoryString);
-			LocalGame.playerManager.SetCurrentVellanex(Read(user, "vellanex", 0));
+			int vellanex = Read(user, "vellanex", -1);
+			LocalGame.playerManager.SetCurrentVellanex(vellanex);
+			// An account without a rewards record reads -1, as PlayerManager.Awake marks it.
+			if (vellanex < 0)
+				LocalGame.playerManager.DeductVellanex();
 			SubSaveDataManager.instance?.LoadPlayerData();
 		}
 

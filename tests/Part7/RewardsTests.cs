@@ -27,24 +27,27 @@ public class RewardsTests : Part7Test
     }
 
     [Fact]
-    public void EachNewGameEarnsPointsOncePerCooldownAndTheyAreSaved()
+    public void TheFirstOptInGivesTheStarterBonusOnceAndEachNewGameEarnsPointsOncePerCooldown()
     {
         LogIn();
         GameEvents.eventStartNewGame.Invoke();
-        Assert.Equal(0, Player.currentVellanex);
+        Assert.Equal(-1, Player.currentVellanex);
         OpenRewardsAndOptIn();
-        GameEvents.eventStartNewGame.Invoke();
-        GameEvents.eventStartNewGame.Invoke();
+        Screen.rewardsOptInToggle.isOn = false;
+        Screen.rewardsOptInToggle.isOn = true;
         Assert.Equal(100, Player.currentVellanex);
+        GameEvents.eventStartNewGame.Invoke();
+        GameEvents.eventStartNewGame.Invoke();
+        Assert.Equal(200, Player.currentVellanex);
         Engine.Run(1.1f);
         Assert.NotNull(GameObject.Find("RewardsFlyNotice(Clone)"));
         Engine.Run(9f);
         GameEvents.eventStartNewGame.Invoke();
-        Assert.Equal(200, Player.currentVellanex);
+        Assert.Equal(300, Player.currentVellanex);
         Wait();
         CombuManager.platform.Authenticate("alice", "pw", null);
         Wait();
-        Assert.Equal(200, Convert.ToInt32(CombuManager.localUser.customData["vellanex"]));
+        Assert.Equal(300, Convert.ToInt32(CombuManager.localUser.customData["vellanex"]));
     }
 
     [Fact]
@@ -54,10 +57,10 @@ public class RewardsTests : Part7Test
         OpenRewardsAndOptIn();
         Engine.Frame();
         var label = Screen.vellanex.GetComponent<TextMeshProUGUI>();
-        Assert.Equal("§0", label.text);
+        Assert.Equal("§100", label.text);
         GameEvents.eventStartNewGame.Invoke();
         Engine.Frame();
-        Assert.Equal("§100", label.text);
+        Assert.Equal("§200", label.text);
         Assert.NotNull(GameObject.Find("One shot audio"));
     }
 
@@ -68,10 +71,8 @@ public class RewardsTests : Part7Test
         OpenRewardsAndOptIn();
         Engine.Frame();
         Click("Rewards/_rewardsPanel/Golden Hull");
-        GameEvents.eventStartNewGame.Invoke();
         Engine.Frame();
         Assert.False(Screen.purchaseButton.interactable);
-        Engine.Run(10.1f);
         GameEvents.eventStartNewGame.Invoke();
         Engine.Frame();
         Assert.True(Screen.purchaseButton.interactable);
