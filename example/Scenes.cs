@@ -51,13 +51,7 @@ namespace Example
 
             Add<LocalizationManager>("LocalizationManager");
 
-            var player = Add<PlayerManager>("PlayerManager");
-            player.gameObject.AddComponent<PlayerInfo>();
-            player.gameObject.AddComponent<PlayerInventory>();
-            player.gameObject.AddComponent<PlayerController>();
-            var character = player.gameObject.AddComponent<SolvoNix.Actors.LucidActor>();
-            character.isPlayerCharacter = true;
-            character.characterDefinition = ScriptableObject.CreateInstance<SolvoNix.Actors.ActorCharacterData>();
+            PlayerManagerParts(new GameObject("PlayerManager"));
 
             var game = AddGameManager();
 
@@ -68,6 +62,21 @@ namespace Example
             splash.startupCalls.Add(Call(splash, "Begin"));
             splash.fadeOutCompleteCalls.Add(Call(loader, "LoadLoginScene"));
             Set(game, "_splashScreen", splash);
+        }
+
+        /// <summary>
+        /// The persistent PlayerManager with the player's wallet, inventory and actor; the menu's UI
+        /// manager spawns the same when a scene starts without one.
+        /// </summary>
+        public static void PlayerManagerParts(GameObject player)
+        {
+            player.AddComponent<PlayerManager>();
+            player.AddComponent<PlayerInfo>();
+            player.AddComponent<PlayerInventory>();
+            player.AddComponent<PlayerController>();
+            var character = player.AddComponent<SolvoNix.Actors.LucidActor>();
+            character.isPlayerCharacter = true;
+            character.characterDefinition = ScriptableObject.CreateInstance<SolvoNix.Actors.ActorCharacterData>();
         }
 
         /// <summary>
@@ -263,7 +272,7 @@ namespace Example
             var ui = Add<UIManager>("UIManager");
             ui.mainMenuPrefab = MainMenuPrefab();
             ui.gameOverScreenPrefab = Engine.Prefab("GameOverScreen", g => g.AddComponent<Canvas>());
-            ui.playerManagerPrefab = Engine.Prefab("PlayerManager", g => g.AddComponent<PlayerManager>().gameObject.AddComponent<PlayerInfo>());
+            ui.playerManagerPrefab = Engine.Prefab("PlayerManager", PlayerManagerParts);
 
             var music = Add<BGMClipPlayer>("BGMPlayer");
             var source = music.GetComponent<AudioSource>();

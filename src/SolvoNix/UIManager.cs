@@ -204,8 +204,9 @@ namespace SolvoNix
 		}
 
 		/// <summary>
-		/// Tears down every spawned canvas and every registered LocalGame manager; each check skips
-		/// references that are already gone.
+		/// Tears down every spawned canvas and every registered LocalGame manager but the player
+		/// manager, which the next login loads again; each check skips references that are already
+		/// gone.
 		/// </summary>
 		protected void OnDespawnAll()
 		{
@@ -246,9 +247,6 @@ namespace SolvoNix
 
 			if (LocalGame.osmMachine)
 				Destroy(LocalGame.osmMachine.gameObject);
-
-			if (LocalGame.playerManager)
-				Destroy(LocalGame.playerManager.gameObject);
 
 			if (LocalGame.playerStore)
 				Destroy(LocalGame.playerStore.gameObject);

@@ -181,6 +181,21 @@ public class AccountTests : Part7Test
     }
 
     [Fact]
+    public void LoggingOutAndInGivesTheAccountItsOwnDataBackAndKeepsIt()
+    {
+        LogIn();
+        Click("OpenRewards");
+        Users.GetComponentInChildren<VGRewardsUIController>().rewardsOptInToggle.isOn = true;
+        LocalGame.playerManager.SetCurrentCredits(120);
+        GameEvents.eventPlayerScoreIncrease.Invoke(50);
+        LogOutAndIn("alice", "pw");
+        LogOutAndIn("alice", "pw");
+        var info = LocalGame.playerManager.playerInfo;
+        Assert.Equal((120, 100, 50, "alice"), (info.credits, LocalGame.playerManager.currentVellanex, info.score, info.screenName));
+        NoErrors();
+    }
+
+    [Fact]
     public void ChangeUserLogsOutAtOnce()
     {
         LogIn();

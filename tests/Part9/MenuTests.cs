@@ -64,7 +64,7 @@ public class MenuTests : TestBase
     }
 
     [Fact]
-    public void LogoutDespawnsAllAndTheNextMenuBringsBackAPlayerManager()
+    public void LogoutDespawnsAllButThePlayerManagerAndTheNextLoginBringsBackTheGameManager()
     {
         var ui = ToMenu();
         GameEvents.eventGameOver.Invoke();
@@ -75,13 +75,12 @@ public class MenuTests : TestBase
         Assert.Null(LocalGame.uiManager);
         Assert.Empty(Object.FindObjectsOfType<MainMenu>());
         Assert.False(GameManager.Instance);
-        Assert.False(LocalGame.playerManager);
+        Assert.True(LocalGame.playerManager);
         Assert.True(Engine.RunUntil(() => LocalGame.userManager, 2f));
         Assert.Equal("Login", SceneManager.GetActiveScene().name);
         Engine.Frame();
         LocalGame.userManager.LogInGuestPlayer();
-        Assert.True(Engine.RunUntil(() => LocalGame.uiManager && LocalGame.uiManager.playerManagerInstance, 5f));
-        Assert.Equal(LocalGame.playerManager.gameObject, LocalGame.uiManager.playerManagerInstance);
+        Assert.True(Engine.RunUntil(() => LocalGame.uiManager, 5f));
         Assert.True(GameManager.Instance && LocalGame.gameManager == GameManager.Instance);
     }
 
