@@ -68,7 +68,8 @@ namespace BranoTia
 		public void SubtractCredits(int value) => credits -= value;
 
 		/// <summary>
-		/// Reads the signed-in account's saved values; a value the account lacks keeps its default.
+		/// Reads the signed-in account's saved values; a value the account lacks takes a new player's
+		/// default, but the sound and view settings, which stay as they are.
 		/// </summary>
 		public void LoadPlayerData()
 		{
@@ -76,16 +77,16 @@ namespace BranoTia
 			if (user == null)
 				return;
 
-			credits = Read(user, "credits", credits);
-			score = Read(user, "score", score);
+			credits = Read(user, "credits", LocalGame.playerManager.startingMoney);
+			score = Read(user, "score", 0);
 			screenName = Read(user, "screenName", user.userName);
 			enableMusic = Read(user, "enableMusic", enableMusic);
 			enableActionSound = Read(user, "enableActionSound", enableActionSound);
 			viewDistance = Read(user, "viewDistance", viewDistance);
-			hasOptedToReview = Read(user, "hasOptedToReview", hasOptedToReview);
-			hasOptedOutOfFeedback = Read(user, "hasOptedOutOfFeedback", hasOptedOutOfFeedback);
-			dateOfLastFeedBackOption = Read(user, "dateOfLastFeedBackOption", dateOfLastFeedBackOption);
-			playerInventoryString = Read(user, "playerInventoryString", playerInventoryString);
+			hasOptedToReview = Read(user, "hasOptedToReview", false);
+			hasOptedOutOfFeedback = Read(user, "hasOptedOutOfFeedback", false);
+			dateOfLastFeedBackOption = Read(user, "dateOfLastFeedBackOption", string.Empty);
+			playerInventoryString = Read(user, "playerInventoryString", string.Empty);
 			int vellanex = Read(user, "vellanex", -1);
 			LocalGame.playerManager.SetCurrentVellanex(vellanex);
 			// An account without a rewards record reads -1, as PlayerManager.Awake marks it.

@@ -196,6 +196,18 @@ public class AccountTests : Part7Test
     }
 
     [Fact]
+    public void ANewAccountAfterAnotherStartsFromTheDefaults()
+    {
+        CombuServer.SeedAccount("bob", "pw", "");
+        LogIn();
+        LocalGame.playerManager.SetCurrentCredits(120);
+        GameEvents.eventPlayerScoreIncrease.Invoke(1200);
+        LogOutAndIn("bob", "pw");
+        var info = LocalGame.playerManager.playerInfo;
+        Assert.Equal((10000, 0, "bob"), (info.credits, info.score, info.screenName));
+    }
+
+    [Fact]
     public void ChangeUserLogsOutAtOnce()
     {
         LogIn();
