@@ -87,6 +87,7 @@ namespace BranoTia
 			hasOptedOutOfFeedback = Read(user, "hasOptedOutOfFeedback", false);
 			dateOfLastFeedBackOption = Read(user, "dateOfLastFeedBackOption", string.Empty);
 			playerInventoryString = Read(user, "playerInventoryString", string.Empty);
+			LocalGame.playerManager.vgrewardsOptIn = Read(user, "vgrewardsOptIn", false);
 			int vellanex = Read(user, "vellanex", -1);
 			LocalGame.playerManager.SetCurrentVellanex(vellanex);
 			// An account without a rewards record reads -1, as PlayerManager.Awake marks it.
@@ -106,6 +107,7 @@ namespace BranoTia
 			user.customData["viewDistance"] = viewDistance;
 			user.customData["playerInventoryString"] = playerInventoryString;
 			user.customData["vellanex"] = LocalGame.playerManager.currentVellanex;
+			user.customData["vgrewardsOptIn"] = LocalGame.playerManager.vgrewardsOptIn;
 			WriteRatingSettings(user);
 			Post(user);
 		}

@@ -51,6 +51,20 @@ public class RewardsTests : Part7Test
     }
 
     [Fact]
+    public void TheOptInIsKeptWithEachAccount()
+    {
+        CombuServer.SeedAccount("bob", "pw", "");
+        LogIn();
+        OpenRewardsAndOptIn();
+        LogOutAndIn("bob", "pw");
+        GameEvents.eventStartNewGame.Invoke();
+        Assert.Equal((false, -1), (Player.vgrewardsOptIn, Player.currentVellanex));
+        LogOutAndIn("alice", "pw");
+        GameEvents.eventStartNewGame.Invoke();
+        Assert.Equal((true, 200), (Player.vgrewardsOptIn, Player.currentVellanex));
+    }
+
+    [Fact]
     public void BalanceLabelFollowsThePointsWithASoundOnAGain()
     {
         LogIn();
