@@ -297,7 +297,7 @@ public class UserManager : SocialManagerScene
         }
 
         CombuManager.localUser.userName = LocalGame.userManager.AccountUsername.text;
-        CombuManager.localUser.customData["screenName"] = LocalGame.userManager.AccountScreenname.text;
+        CombuManager.localUser.customData["screenName"] = LocalGame.playerManager.playerInfo.screenName = LocalGame.userManager.AccountScreenname.text;
         CombuManager.localUser.email = LocalGame.userManager.AccountEmail.text;
         CombuManager.localUser.Update(delegate (bool success, string error) {
             if(success) {

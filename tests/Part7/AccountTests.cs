@@ -143,9 +143,8 @@ public class AccountTests : Part7Test
         Click("updateUserButton");
         Wait();
         Assert.Equal("Account 'alice' has been updated.\n", Dialog().MessageBody.text);
-        CombuManager.platform.Authenticate("alice", "pw2", null);
-        Wait();
-        Assert.Equal(("ace@example.com", "Ace"), (CombuManager.localUser.email, CombuManager.localUser.customData["screenName"]));
+        LogOutAndIn("alice", "pw2");
+        Assert.Equal(("ace@example.com", "Ace", "Ace"), (CombuManager.localUser.email, CombuManager.localUser.customData["screenName"], LocalGame.playerManager.playerInfo.screenName));
     }
 
     [Fact]
