@@ -189,8 +189,9 @@ public class PlayerInventory : MonoBehaviour
         }
 
         string json = LocalGame.playerManager.actor.character.serializedInventory;
-        // An empty or "{}" save is replaced by the current inventory serialized and counts as
-        // loaded.
+        // The save replaces what is held. An empty or "{}" save is replaced by the emptied
+        // inventory serialized and counts as loaded.
+        playerInventoryItems.Clear();
         if (string.IsNullOrEmpty(json) || json == "{}")
         {
             LocalGame.playerManager.actor.character.serializedInventory = SerializeInventory();

@@ -38,6 +38,8 @@ public class PlayerStore : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        // The player's saved items are named by the store, so they are loaded once it is up.
+        LocalGame.playerManager.inventory.LoadPlayerInventory();
         RefreshStoreInventory();
     }
 

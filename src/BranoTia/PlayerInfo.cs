@@ -45,6 +45,7 @@ namespace BranoTia
 			GameEvents.eventIncreaseEnemyKills.AddListener(OnEnemyKilled);
 			GameEvents.eventPlayerAttack.AddListener(OnPlayerAttack);
 			ActorEvents.eventRegisterPlayer.AddListener(OnRegisterPlayer);
+			GameEvents.eventSavePlayerData.AddListener(OnSavePlayerData);
 		}
 
 		private void OnDestroy()
@@ -55,6 +56,7 @@ namespace BranoTia
 			GameEvents.eventIncreaseEnemyKills.RemoveListener(OnEnemyKilled);
 			GameEvents.eventPlayerAttack.RemoveListener(OnPlayerAttack);
 			ActorEvents.eventRegisterPlayer.RemoveListener(OnRegisterPlayer);
+			GameEvents.eventSavePlayerData.RemoveListener(OnSavePlayerData);
 		}
 
 		private void OnScoreIncrease(int value) => score += value;
@@ -93,6 +95,8 @@ namespace BranoTia
 			// An account without a rewards record reads -1, as PlayerManager.Awake marks it.
 			if (vellanex < 0)
 				LocalGame.playerManager.DeductVellanex();
+			if (LocalGame.playerManager.actor)
+				OnRegisterPlayer(LocalGame.playerManager.actor);
 			SubSaveDataManager.instance?.LoadPlayerData();
 		}
 
@@ -108,6 +112,14 @@ namespace BranoTia
 			user.customData["playerInventoryString"] = playerInventoryString;
 			user.customData["vellanex"] = LocalGame.playerManager.currentVellanex;
 			user.customData["vgrewardsOptIn"] = LocalGame.playerManager.vgrewardsOptIn;
+			if (LocalGame.playerManager.actor)
+			{
+				// The saved items are loaded only where a store names them, so only then is what
+				// is held written back.
+				if (LocalGame.playerStore)
+					SerializedAndSaveData(LocalGame.playerManager.actor.character, false);
+				user.customData[InventoryKey] = LocalGame.playerManager.actor.character.serializedInventory;
+			}
 			WriteRatingSettings(user);
 			Post(user);
 		}
@@ -144,23 +156,28 @@ namespace BranoTia
 		{
 			character.serializedInventory = LocalGame.playerManager.inventory.SerializeInventory();
 			if (save)
-			{
-				CombuManager.localUser.customData[InventoryKey] = character.serializedInventory;
 				SavePlayerData();
-			}
+		}
+
+		private void OnSavePlayerData()
+		{
+			if (CombuManager.localUser.authenticated)
+				SavePlayerData();
 		}
 
 		/// <summary>
 		/// Gives the new player character the inventory saved in the account, loads the player's
-		/// inventory (where the scene has one) from it and tells the store.
+		/// inventory (where the scene has one, and a store that names its items) from it and tells
+		/// the store.
 		/// </summary>
 		private void OnRegisterPlayer(LucidActor actor)
 		{
 			if (!LocalGame.playerManager.inventory)
 				return;
 
-			actor.character.serializedInventory = Read(CombuManager.localUser, InventoryKey, actor.character.serializedInventory);
-			LocalGame.playerManager.inventory.LoadPlayerInventory();
+			actor.character.serializedInventory = Read(CombuManager.localUser, InventoryKey, string.Empty);
+			if (LocalGame.playerStore)
+				LocalGame.playerManager.inventory.LoadPlayerInventory();
 			GameEvents.eventPlayerCharacterDataLoaded.Invoke(actor.character);
 		}
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using SolvoNix;
 using SolvoNix.Actors;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static ShopKit;
@@ -9,25 +10,31 @@ using static ShopKit;
 public class InventoryTests : TestBase
 {
     [Fact]
-    public void TheInventoryIsSavedInTheCharacterAndLoadedBackWhenThePlayerNextStarts()
+    public void BoughtItemsAreKeptWithTheAccountAndComeBackInPlaceOfWhatIsHeld()
     {
-        LogInAsGuest();
+        Combu.CombuServer.SeedAccount("bob", "pw", "");
         var torpedoes = Torpedoes();
+        LogInAsGuest();
+        Assert.True(Engine.RunUntil(() => LocalGame.uiManager, 5f));
         Store(torpedoes);
-        var diver = Player();
         Click(ButtonOf(torpedoes));
-        LocalGame.playerManager.inventory.SavePlayerInventory();
-        Assert.Contains("\"name\":\"Torpedoes\"", diver.character.serializedInventory);
-        Engine.Run(0.2f);
+        GameObject.Find("NewGame").GetComponent<Button>().onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "LevelSelect", 5f));
+        LogOutAndIn("Guest", "guest");
+        Store(torpedoes);
+        Assert.Equal(10, LocalGame.playerManager.inventory.GetInventoryEntry(torpedoes).quantity);
+        LogOutAndIn("bob", "pw");
+        Store(torpedoes);
+        Assert.Empty(LocalGame.playerManager.inventory.playerInventoryItems);
+        NoErrors();
 
         Engine.Reset();
         Engine.persistentDataPath = dataPath;
         LocalGame.Reset();
         LogInAsGuest();
-        torpedoes = Torpedoes();
-        Store(torpedoes);
-        Player();
-        Assert.Equal(10, LocalGame.playerManager.inventory.GetInventoryEntry(torpedoes).quantity);
+        Assert.True(Engine.RunUntil(() => LocalGame.uiManager, 5f));
+        Store(torpedoes = Torpedoes());
+        Engine.Frame();
         Assert.Equal("10/30", ButtonOf(torpedoes).quantityValue.text);
     }
 
