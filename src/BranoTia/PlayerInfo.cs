@@ -45,6 +45,7 @@ namespace BranoTia
 			GameEvents.eventIncreaseEnemyKills.AddListener(OnEnemyKilled);
 			GameEvents.eventPlayerAttack.AddListener(OnPlayerAttack);
 			ActorEvents.eventRegisterPlayer.AddListener(OnRegisterPlayer);
+			GameEvents.eventSavePlayerData.AddListener(OnSavePlayerData);
 		}
 
 		private void OnDestroy()
@@ -55,6 +56,7 @@ namespace BranoTia
 			GameEvents.eventIncreaseEnemyKills.RemoveListener(OnEnemyKilled);
 			GameEvents.eventPlayerAttack.RemoveListener(OnPlayerAttack);
 			ActorEvents.eventRegisterPlayer.RemoveListener(OnRegisterPlayer);
+			GameEvents.eventSavePlayerData.RemoveListener(OnSavePlayerData);
 		}
 
 		private void OnScoreIncrease(int value) => score += value;
@@ -68,7 +70,8 @@ namespace BranoTia
 		public void SubtractCredits(int value) => credits -= value;
 
 		/// <summary>
-		/// Reads the signed-in account's saved values; a value the account lacks keeps its default.
+		/// Reads the signed-in account's saved values; a value the account lacks takes a new player's
+		/// default, but the sound and view settings, which stay as they are.
 		/// </summary>
 		public void LoadPlayerData()
 		{
@@ -76,17 +79,24 @@ namespace BranoTia
 			if (user == null)
 				return;
 
-			credits = Read(user, "credits", credits);
-			score = Read(user, "score", score);
+			credits = Read(user, "credits", LocalGame.playerManager.startingMoney);
+			score = Read(user, "score", 0);
 			screenName = Read(user, "screenName", user.userName);
 			enableMusic = Read(user, "enableMusic", enableMusic);
 			enableActionSound = Read(user, "enableActionSound", enableActionSound);
 			viewDistance = Read(user, "viewDistance", viewDistance);
-			hasOptedToReview = Read(user, "hasOptedToReview", hasOptedToReview);
-			hasOptedOutOfFeedback = Read(user, "hasOptedOutOfFeedback", hasOptedOutOfFeedback);
-			dateOfLastFeedBackOption = Read(user, "dateOfLastFeedBackOption", dateOfLastFeedBackOption);
-			playerInventoryString = Read(user, "playerInventoryString", playerInventoryString);
-			LocalGame.playerManager.SetCurrentVellanex(Read(user, "vellanex", 0));
+			hasOptedToReview = Read(user, "hasOptedToReview", false);
+			hasOptedOutOfFeedback = Read(user, "hasOptedOutOfFeedback", false);
+			dateOfLastFeedBackOption = Read(user, "dateOfLastFeedBackOption", string.Empty);
+			playerInventoryString = Read(user, "playerInventoryString", string.Empty);
+			LocalGame.playerManager.vgrewardsOptIn = Read(user, "vgrewardsOptIn", false);
+			int vellanex = Read(user, "vellanex", -1);
+			LocalGame.playerManager.SetCurrentVellanex(vellanex);
+			// An account without a rewards record reads -1, as PlayerManager.Awake marks it.
+			if (vellanex < 0)
+				LocalGame.playerManager.DeductVellanex();
+			if (LocalGame.playerManager.actor)
+				OnRegisterPlayer(LocalGame.playerManager.actor);
 			SubSaveDataManager.instance?.LoadPlayerData();
 		}
 
@@ -101,6 +111,15 @@ namespace BranoTia
 			user.customData["viewDistance"] = viewDistance;
 			user.customData["playerInventoryString"] = playerInventoryString;
 			user.customData["vellanex"] = LocalGame.playerManager.currentVellanex;
+			user.customData["vgrewardsOptIn"] = LocalGame.playerManager.vgrewardsOptIn;
+			if (LocalGame.playerManager.actor)
+			{
+				// The saved items are loaded only where a store names them, so only then is what
+				// is held written back.
+				if (LocalGame.playerStore)
+					SerializedAndSaveData(LocalGame.playerManager.actor.character, false);
+				user.customData[InventoryKey] = LocalGame.playerManager.actor.character.serializedInventory;
+			}
 			WriteRatingSettings(user);
 			Post(user);
 		}
@@ -137,23 +156,28 @@ namespace BranoTia
 		{
 			character.serializedInventory = LocalGame.playerManager.inventory.SerializeInventory();
 			if (save)
-			{
-				CombuManager.localUser.customData[InventoryKey] = character.serializedInventory;
 				SavePlayerData();
-			}
+		}
+
+		private void OnSavePlayerData()
+		{
+			if (CombuManager.localUser.authenticated)
+				SavePlayerData();
 		}
 
 		/// <summary>
 		/// Gives the new player character the inventory saved in the account, loads the player's
-		/// inventory (where the scene has one) from it and tells the store.
+		/// inventory (where the scene has one, and a store that names its items) from it and tells
+		/// the store.
 		/// </summary>
 		private void OnRegisterPlayer(LucidActor actor)
 		{
 			if (!LocalGame.playerManager.inventory)
 				return;
 
-			actor.character.serializedInventory = Read(CombuManager.localUser, InventoryKey, actor.character.serializedInventory);
-			LocalGame.playerManager.inventory.LoadPlayerInventory();
+			actor.character.serializedInventory = Read(CombuManager.localUser, InventoryKey, string.Empty);
+			if (LocalGame.playerStore)
+				LocalGame.playerManager.inventory.LoadPlayerInventory();
 			GameEvents.eventPlayerCharacterDataLoaded.Invoke(actor.character);
 		}
 

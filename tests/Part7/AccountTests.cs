@@ -143,9 +143,8 @@ public class AccountTests : Part7Test
         Click("updateUserButton");
         Wait();
         Assert.Equal("Account 'alice' has been updated.\n", Dialog().MessageBody.text);
-        CombuManager.platform.Authenticate("alice", "pw2", null);
-        Wait();
-        Assert.Equal(("ace@example.com", "Ace"), (CombuManager.localUser.email, CombuManager.localUser.customData["screenName"]));
+        LogOutAndIn("alice", "pw2");
+        Assert.Equal(("ace@example.com", "Ace", "Ace"), (CombuManager.localUser.email, CombuManager.localUser.customData["screenName"], LocalGame.playerManager.playerInfo.screenName));
     }
 
     [Fact]
@@ -178,6 +177,33 @@ public class AccountTests : Part7Test
         Assert.True(InScene("Login"));
         Assert.Equal("False", PlayerPrefs.GetString("UseAutoLogin"));
         NoErrors();
+    }
+
+    [Fact]
+    public void LoggingOutAndInGivesTheAccountItsOwnDataBackAndKeepsIt()
+    {
+        LogIn();
+        Click("OpenRewards");
+        Users.GetComponentInChildren<VGRewardsUIController>().rewardsOptInToggle.isOn = true;
+        LocalGame.playerManager.SetCurrentCredits(120);
+        GameEvents.eventPlayerScoreIncrease.Invoke(50);
+        LogOutAndIn("alice", "pw");
+        LogOutAndIn("alice", "pw");
+        var info = LocalGame.playerManager.playerInfo;
+        Assert.Equal((120, 100, 50, "alice"), (info.credits, LocalGame.playerManager.currentVellanex, info.score, info.screenName));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ANewAccountAfterAnotherStartsFromTheDefaults()
+    {
+        CombuServer.SeedAccount("bob", "pw", "");
+        LogIn();
+        LocalGame.playerManager.SetCurrentCredits(120);
+        GameEvents.eventPlayerScoreIncrease.Invoke(1200);
+        LogOutAndIn("bob", "pw");
+        var info = LocalGame.playerManager.playerInfo;
+        Assert.Equal((10000, 0, "bob"), (info.credits, info.score, info.screenName));
     }
 
     [Fact]

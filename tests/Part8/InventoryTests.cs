@@ -2,35 +2,30 @@ using System.Collections.Generic;
 using SolvoNix;
 using SolvoNix.Actors;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class InventoryTests : ShopTest
 {
     [Fact]
-    public void TheInventoryIsSavedInTheCharacterAndLoadedBackWhenThePlayerNextStarts()
+    public void BoughtItemsAreKeptWithTheAccountAndComeBackInPlaceOfWhatIsHeld()
     {
+        Combu.CombuServer.SeedAccount("bob", "pw", "");
         Store();
-        var diver = Player();
         Click(ButtonOf("Torpedoes"));
-        LocalGame.playerManager.inventory.SavePlayerInventory();
-        Assert.Contains("\"name\":\"Torpedoes\"", diver.character.serializedInventory);
-        Engine.Run(0.2f);
+        Press("NewGame");
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "LevelSelect", 5f));
+        LogOutAndIn("Guest", "guest");
+        Assert.Equal(10, LocalGame.playerManager.inventory.GetInventoryEntry("Torpedoes").quantity);
+        LogOutAndIn("bob", "pw");
+        Assert.Empty(LocalGame.playerManager.inventory.playerInventoryItems);
+        NoErrors();
 
         Engine.Reset();
         Engine.persistentDataPath = dataPath;
         LocalGame.Reset();
         Store();
-        Player();
-        Assert.Equal(10, LocalGame.playerManager.inventory.GetInventoryEntry("Torpedoes").quantity);
         Assert.Equal("10/30", ButtonOf("Torpedoes").quantityValue.text);
-    }
-
-    // The player's diver, whose start loads its character and registers it with the player manager.
-    static LucidActor Player()
-    {
-        var actor = Make<LucidActor>(a => (a.isPlayerCharacter, a.characterDefinition) = (true, ScriptableObject.CreateInstance<ActorCharacterData>()), "Diver");
-        Engine.Frame();
-        return actor;
     }
 
     [Fact]
