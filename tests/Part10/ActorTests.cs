@@ -46,13 +46,12 @@ public class ActorTests : ArenaTest
             g.AddComponent<LucidProjectile>().impactEffect = spark;
             g.AddComponent<LucidDamageDealer>().damageType = DamageInfo.DamageType.Piercing;
         });
-        var bite = Asset<ActorAbility>("Bite", b =>
+        var bite = Bite(b =>
         {
             (b.damageType, b.damageMin, b.damageMax) = (DamageInfo.DamageType.Piercing, 20, 21);
-            b.animationTriggers.Add(Param("Attack1"));
             b.activeAbilityEffects.Add(new ActorAbility.SpecialEffect { prefabObject = arrow, effectTransform = ActorAbility.EffectTransforms.Source_Mainhand });
         });
-        var hero = Hero(new Vector3(0, 0, 2), a => a.characterDefinition.resistance = 0.5f);
+        var hero = Hero(new Vector3(0, 0, 2));
         var orc = Orc(Vector3.zero, a =>
         {
             (a.characterDefinition.criticalChance, a.characterDefinition.criticalMultiplier) = (1, 3);
@@ -65,7 +64,7 @@ public class ActorTests : ArenaTest
         Assert.True(orc.GetComponent<Animator>().GetBool("Attack1"));
         Assert.True(orc.audio.IsPlaying);
         Engine.Frame();
-        Assert.Equal(40, bite.damageInfo.damage);
+        Assert.Equal(60, bite.damageInfo.damage);
 
         orc.SendMessage("AnimationEventAbilityActivate");
         Engine.Run(0.05f);
@@ -75,7 +74,7 @@ public class ActorTests : ArenaTest
         Engine.Run(0.5f);
         Assert.True(shot == null);
         Assert.NotNull(GameObject.Find("Spark(Clone)"));
-        Assert.True(hero.character.health < 100);
+        Assert.Equal(40, hero.character.health);
         Assert.InRange(bite.cooldown, 0.3f, 0.6f);
     }
 

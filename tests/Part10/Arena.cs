@@ -137,6 +137,9 @@ static class Arena
     public static SolvoNix.Audio.AudioClipPlaylist Sounds() => Asset<SolvoNix.Audio.AudioClipPlaylist>("Sounds", p =>
         p.clips = new List<AudioClip> { AudioClip.Create("Clip", 44100, 1, 44100, false) });
 
+    // An ability whose use sets the animator trigger Attack1.
+    public static ActorAbility Bite(Action<ActorAbility> set = null) => Asset<ActorAbility>("Bite", b => { b.animationTriggers.Add(Param("Attack1")); set?.Invoke(b); });
+
     public static DamageInfo Hit(float damage, LucidActor source, LucidActor target, bool crit = false) =>
         new DamageInfo(damage, source, target.damageHandler, DamageInfo.DamageType.Piercing, crit);
 

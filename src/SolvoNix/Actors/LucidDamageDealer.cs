@@ -34,6 +34,8 @@ namespace SolvoNix.Actors
 
         [HideInInspector]
         public DamageInfo damageInfo = new DamageInfo();
+        [HideInInspector]
+        public bool carriesDamage;
 
         protected Collider triggerCollider;
 
@@ -199,6 +201,14 @@ namespace SolvoNix.Actors
             // A hit chance of 1 always hits, and 0 misses unless Random.value returns exactly 0.
             if (!damageHandler || Random.value > hitChance)
                 return;
+
+            // Damage carried from an ability's projectile lands as the ability rolled it.
+            if (carriesDamage)
+            {
+                damageInfo.targetHandler = damageHandler;
+                ActorEvents.eventDamageDealt.Invoke(damageInfo);
+                return;
+            }
 
             damageInfo.type = damageType;
 

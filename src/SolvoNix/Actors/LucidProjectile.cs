@@ -71,6 +71,9 @@ namespace SolvoNix.Actors
                 // The dealer gets its own copy of the values, so later changes to the projectile's
                 // damageInfo don't reach it.
                 DamageInfo.SetDamageInfo(damageInfo, damageDealer.damageInfo);
+                // An ability that launched the projectile set its source; the dealer lands that
+                // ability's damage in place of its own roll.
+                damageDealer.carriesDamage = damageInfo.sourceActor;
             }
 
             if (!persistAfterCollision)
