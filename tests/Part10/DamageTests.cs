@@ -62,19 +62,22 @@ public class DamageTests : ArenaTest
     }
 
     [Fact]
-    public void KilledHeroRespawnsWithALifeLessThenTheLastDeathEndsTheGame()
+    public void KilledHeroIsNoLongerAttackedRespawnsWithALifeLessThenTheLastDeathEndsTheGame()
     {
-        var hero = Hero(default, a => a.removeTime = 1);
-        var orc = Orc(new Vector3(0, 0, -5));
+        var bite = Bite();
+        var hero = Hero(new Vector3(0, 0, 2), a => a.removeTime = 3);
+        var orc = Orc(Vector3.zero, a => a.GetComponent<LucidCombatant>().combatAbilities.Add(new LucidCombatant.CombatAbility { ability = bite }));
         int over = 0;
         UnityAction gameOver = () => over++;
         GameEvents.eventGameOver.AddListener(gameOver);
-        Engine.Frame();
+        Assert.True(Engine.RunUntil(() => bite.cooldown > 0, 1));
         ActorEvents.eventDamageDealt.Invoke(Hit(500, orc, hero));
         Assert.Equal(States.Dead, hero.readinessState);
-        Engine.Run(1.1f);
+        Assert.True(Engine.RunUntil(() => bite.cooldown == 0, 1.1f));
+        Assert.False(Engine.RunUntil(() => bite.cooldown > 0, 1.5f));
+        Assert.True(Engine.RunUntil(() => hero.readinessState == States.Alert, 1));
         Assert.Equal(1, hero.character.extraLives);
-        Assert.True(hero.character.health == 100 && hero.readinessState == States.Alert);
+        Assert.Equal(100, hero.character.health);
         hero.character.extraLives = 0;
         ActorEvents.eventDamageDealt.Invoke(Hit(500, orc, hero));
         GameEvents.eventGameOver.RemoveListener(gameOver);
@@ -185,6 +188,7 @@ public class DamageTests : ArenaTest
         });
         Engine.Frame();
         var info = LocalGame.playerManager.playerInfo;
+        ActorEvents.eventDamageDealt.Invoke(Hit(500, hero, orc));
         ActorEvents.eventDamageDealt.Invoke(Hit(500, hero, orc));
         Engine.Frame();
         Assert.InRange(info.credits - 10000, 1, 2);

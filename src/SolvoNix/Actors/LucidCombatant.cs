@@ -314,7 +314,7 @@ namespace SolvoNix.Actors
             if (actor.animator.animator.GetCurrentAnimatorStateInfo(0).IsTag("Interact"))
                 return;
 
-            if (!targetInfo.actor || (targetInfo.actor.readinessState == LucidActor.ReadinessStates.Idle))
+            if (!targetInfo.actor || (targetInfo.actor.readinessState == LucidActor.ReadinessStates.Dead))
             {
                 targetInfo = new TargetInfo();
                 return;

@@ -93,8 +93,8 @@ namespace SolvoNix.Actors
         protected virtual void Damage(DamageInfo damageInfo)
         {
             // Ignores self damage, disabled or inactive handlers, and actors that are not ready
-            // yet.
-            if (!enabled || !gameObject.activeSelf || damageInfo == null || damageInfo.sourceActor == actor || actor.readinessState == LucidActor.ReadinessStates.NotReady)
+            // yet or dead.
+            if (!enabled || !gameObject.activeSelf || damageInfo == null || damageInfo.sourceActor == actor || actor.readinessState == LucidActor.ReadinessStates.NotReady || actor.readinessState == LucidActor.ReadinessStates.Dead)
             {
                 return;
             }
