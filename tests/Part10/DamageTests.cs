@@ -39,7 +39,7 @@ public class DamageTests : ArenaTest
     public void KilledNpcScoresForItsKillerLeavesACorpseFreezesAndSinksAway()
     {
         var corpse = Engine.Prefab("Corpse");
-        var hero = Hero(new Vector3(0, 0, -5));
+        var hero = Hero(new Vector3(1, 0, 5));
         var orc = Orc(new Vector3(1, 0, 0), a =>
         {
             (a.characterDefinition.experience, a.removeTime, a.transitionTime) = (50, 2, 1);
@@ -56,6 +56,7 @@ public class DamageTests : ArenaTest
         Assert.Equal(orc.transform.position, GameObject.Find("Corpse(Clone)").transform.position);
         Assert.True(orc.rigidBody.isKinematic && !orc.GetComponent<Collider>().enabled);
         Engine.Run(2.5f);
+        Assert.Equal(States.Dead, orc.readinessState);
         Assert.True(orc.transform.position.y < -0.5f);
         Engine.Run(1);
         Assert.True(orc == null);

@@ -320,6 +320,9 @@ namespace SolvoNix.Actors
 
                 yield return new WaitForSeconds(Random.Range(reactionTime.min, reactionTime.max));
 
+                if (readinessState == ReadinessStates.Dead)
+                    break;
+
                 if(distanceToLocalPlayer < maxActiveDistance)
                 {
                     // An empty autoTargetTag means targets are found by scanning. Otherwise the
