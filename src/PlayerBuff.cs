@@ -91,6 +91,12 @@ public class PlayerBuff : MonoBehaviour
 
             GameEvents.eventApplyBuff.Invoke(buff, buff.valuePerTick);
 
+            // Health and currency have a stat to change; the other types are only shown.
+            if (buffType == BuffTypes.HEALTH && LocalGame.playerManager.actor)
+                LocalGame.playerManager.actor.character.ApplyHealth(valuePerTick);
+            else if (buffType == BuffTypes.CURRENCY)
+                LocalGame.playerManager.playerInfo.AddCredits(valuePerTick);
+
             if (timeRemaining > 0) {
                 yield return new WaitForSeconds(1);
             }

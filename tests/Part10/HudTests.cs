@@ -58,28 +58,28 @@ public class HudTests : ArenaTest
     }
 
     [Fact]
-    public void BuffTicksEverySecondDrainsItsFillAndARepeatExtendsIt()
+    public void HealthBuffHealsEverySecondDrainsItsFillAndARepeatExtendsIt()
     {
         Engine.Build(() => Manager());
+        var hero = Hero();
         var display = Make<BuffDisplay>();
-        var shield = Engine.Prefab("Shield", g => g.AddComponent<Image>().Add<PlayerBuff>(b =>
-            (b.buffType, b.duration, b.valuePerTick, b.timeIndicator) = (PlayerBuff.BuffTypes.SHIELD, 3, 5, b.GetComponent<Image>())));
-        int total = 0, removed = 0;
-        UnityAction<PlayerBuff, int> tick = (b, v) => total += v;
+        var heal = Engine.Prefab("Heal", g => g.AddComponent<Image>().Add<PlayerBuff>(b =>
+            (b.buffType, b.duration, b.valuePerTick, b.timeIndicator) = (PlayerBuff.BuffTypes.HEALTH, 3, 5, b.GetComponent<Image>())));
+        int removed = 0;
         UnityAction<PlayerBuff> remove = b => removed++;
-        GameEvents.eventApplyBuff.AddListener(tick);
         GameEvents.eventRemoveBuff.AddListener(remove);
-        var buff = Object.Instantiate(shield, display.transform).GetComponent<PlayerBuff>();
+        Engine.Frame();
+        hero.character.health = 50;
+        var buff = Object.Instantiate(heal, display.transform).GetComponent<PlayerBuff>();
         Engine.Run(1.5f);
-        Assert.Same(buff, display.HasBuff(PlayerBuff.BuffTypes.SHIELD));
+        Assert.Same(buff, display.HasBuff(PlayerBuff.BuffTypes.HEALTH));
         Assert.InRange(buff.timeIndicator.fillAmount, 0.6f, 0.75f);
-        var repeat = Object.Instantiate(shield, display.transform);
+        var repeat = Object.Instantiate(heal, display.transform);
         Engine.Frame();
         Assert.True(repeat == null);
         Engine.Run(3.5f);
-        GameEvents.eventApplyBuff.RemoveListener(tick);
         GameEvents.eventRemoveBuff.RemoveListener(remove);
-        Assert.Equal(25, total);
+        Assert.Equal(75, hero.character.health);
         Assert.Equal(1, removed);
         Assert.True(buff == null);
     }
