@@ -47,7 +47,7 @@ public class PickupItem : MonoBehaviour
     public AudioClip respawnSound;
 
     private Rigidbody parentRigidbody;
-    private Transform spawnTransform;
+    private Vector3 spawnPosition;
     private AudioSource audioSource;
     private new Renderer renderer;
     private new Collider collider;
@@ -68,7 +68,7 @@ public class PickupItem : MonoBehaviour
 
     public void Initialize()
     {
-        spawnTransform = transform;
+        spawnPosition = transform.localPosition;
         // Requires a parent with a Rigidbody; Update dereferences it every frame.
         parentRigidbody = transform.parent.GetComponent<Rigidbody>();
 
@@ -127,7 +127,7 @@ public class PickupItem : MonoBehaviour
 
         // Update holder Y
         if (bobAmplifier != 0.0f && bobSpeed != 0.0f)
-            transform.position = spawnTransform.position + (Vector3.up * (Mathf.Cos((Time.time + bobAmount) * (bobSpeed * 10.0f)) * bobAmplifier));
+            transform.localPosition = spawnPosition + (Vector3.up * (Mathf.Cos((Time.time + bobAmount) * (bobSpeed * 10.0f)) * bobAmplifier));
     }
 
     void OnTriggerEnter(Collider other)

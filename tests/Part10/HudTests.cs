@@ -85,38 +85,41 @@ public class HudTests : ArenaTest
     }
 
     [Fact]
-    public void PickupGivesItsBuffOnceToThePlayerAndGoesAwayAfterItsSound()
+    public void PickupBobsWhereItLiesAndGivesItsBuffOnceToThePlayerWhoReachesItThenGoesAwayAfterItsSound()
     {
         var hud = Messages();
         var display = Make<BuffDisplay>();
-        var shield = Engine.Prefab("Shield", g => g.AddComponent<Image>().Add<PlayerBuff>(b => (b.valuePerTick, b.timeIndicator) = (5, b.GetComponent<Image>())));
+        var cash = Engine.Prefab("Cash", g => g.AddComponent<Image>().Add<PlayerBuff>(b =>
+            (b.buffType, b.valuePerTick, b.timeIndicator) = (PlayerBuff.BuffTypes.CURRENCY, 5, b.GetComponent<Image>())));
         GameObject crate = null;
+        Rigidbody sub = null;
         Engine.Build(() =>
         {
             var manager = Manager();
-            var sub = manager.Child("Sub");
+            sub = manager.Child("Sub").AddComponent<Rigidbody>();
             sub.tag = "Player";
-            sub.AddComponent<Rigidbody>();
-            sub.AddComponent<Collider>();
+            sub.Add<Collider>();
             crate = new GameObject("Crate", typeof(Rigidbody));
+            crate.transform.position = new Vector3(0, 0, 5);
             crate.Child("Item").AddComponent<PickupItem>().Add<Renderer>();
             var item = crate.GetComponentInChildren<PickupItem>();
             item.GetComponent<Collider>().isTrigger = true;
-            (item.playerBuff, item.powerupName, item.pickupSound) = (shield.GetComponent<PlayerBuff>(), "Shield", AudioClip.Create("Ding", 44100, 1, 44100, false));
+            (item.playerBuff, item.powerupName, item.pickupSound) = (cash.GetComponent<PlayerBuff>(), "Cash", AudioClip.Create("Ding", 44100, 1, 44100, false));
         });
         var pickup = crate.GetComponentInChildren<PickupItem>();
-        int given = 0;
-        UnityAction<PlayerBuff, int> give = (b, v) => given += v;
-        GameEvents.eventApplyBuff.AddListener(give);
-        Engine.Run(0.5f);
-        GameEvents.eventApplyBuff.RemoveListener(give);
-        Assert.Equal(10, given);
-        Assert.NotNull(display.HasBuff(PlayerBuff.BuffTypes.HEALTH));
+        Assert.False(Engine.RunUntil(() => Mathf.Abs(pickup.transform.position.y) > pickup.bobAmplifier, 2));
+        var info = LocalGame.playerManager.playerInfo;
+        int credits = info.credits;
+        sub.velocity = new Vector3(0, 0, 5);
+        Assert.True(Engine.RunUntil(() => pickup.isPickedUp, 1));
+        Engine.Run(0.3f);
+        Assert.Equal(credits + 5, info.credits);
+        Assert.NotNull(display.HasBuff(PlayerBuff.BuffTypes.CURRENCY));
         Assert.True(pickup.isPickedUp);
         Assert.False(pickup.GetComponent<Collider>().enabled || pickup.GetComponent<Renderer>().enabled);
         Assert.True(pickup.GetComponent<AudioSource>().isPlaying);
-        Assert.Contains("You collected up a Shield", Shown(hud));
-        Engine.Run(0.6f);
+        Assert.Contains("You collected up a Cash", Shown(hud));
+        Engine.Run(0.8f);
         Assert.True(crate == null);
     }
 
