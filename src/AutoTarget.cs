@@ -345,8 +345,6 @@ public class AutoTarget : MonoBehaviour
             return;
         }
 
-        RaycastHit hit = new RaycastHit();
-
         for (int i = 0; i < targetsPool.Count; i++)
         {
             if (nearestTarget)
@@ -362,14 +360,7 @@ public class AutoTarget : MonoBehaviour
                 bool lineOfSight = false;
 
                 if (requireLineOfSight)
-                {
-                    if (Physics.Raycast(transform.position, transform.forward, out hit, mainCamera.farClipPlane, layerMask) && nearestTarget)
-
-                    if (hit.transform == nearestTarget.transform)
-                    {
-                        lineOfSight = true;
-                    }
-                }
+                    lineOfSight = transform.HasLineOfSight(targetsPool[i].transform, layerMask, mainCamera.farClipPlane);
 
                 if (!requireLineOfSight || lineOfSight)
                 {

@@ -84,7 +84,7 @@ public class TargetingTests : ArenaTest
             var jaws = sub.Child("Jaws", new Vector3(0, 0, -5)).AddComponent<CollisionForwarder>();
             auto = sub.AddComponent<AutoTarget>();
             (auto.volumeTrigger, auto.volumeForwarder, auto.attackTrigger, auto.attackForwarder) = (volume.GetComponent<Collider>(), volume, jaws.GetComponent<Collider>(), jaws);
-            (auto.useTargetingReticle, auto.targetReticlePrefab, auto.maxTargetPoolCount) = (true, reticle, 1);
+            (auto.useTargetingReticle, auto.targetReticlePrefab, auto.maxTargetPoolCount, auto.requireLineOfSight, auto.layerMask) = (true, reticle, 1, true, 1);
             auto.reticleColors = new[] { Color.white, Color.red, Color.blue };
         });
         var hero = Hero(new Vector3(0, 0, -30));
