@@ -264,7 +264,7 @@ public class AutoTarget : MonoBehaviour
 
     void ObjectInTrigger(Collider other, Collider trigger)
     {
-        if (other.gameObject.tag.ToLower() != "enemy")
+        if (trigger != volumeTrigger || other.gameObject.tag.ToLower() != "enemy")
             return;
 
         LucidActor actor = other.gameObject.GetComponent<LucidActor>();
@@ -293,7 +293,7 @@ public class AutoTarget : MonoBehaviour
 
     void ObjectExitTrigger(Collider other, Collider trigger)
     {
-        if (other.gameObject.tag.ToLower() != "enemy")
+        if (trigger != volumeTrigger || other.gameObject.tag.ToLower() != "enemy")
             return;
 
         LucidActor actor = other.GetComponent<LucidActor>();

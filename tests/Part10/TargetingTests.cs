@@ -85,14 +85,18 @@ public class TargetingTests : ArenaTest
             auto = sub.AddComponent<AutoTarget>();
             (auto.volumeTrigger, auto.volumeForwarder, auto.attackTrigger, auto.attackForwarder) = (volume.GetComponent<Collider>(), volume, jaws.GetComponent<Collider>(), jaws);
             (auto.useTargetingReticle, auto.targetReticlePrefab, auto.maxTargetPoolCount, auto.requireLineOfSight, auto.layerMask) = (true, reticle, 1, true, 1);
+            var other = new GameObject("OtherRigsVolume").AddComponent<CollisionForwarder>().GetComponent<Collider>();
+            (other.transform.position, other.isTrigger) = (new Vector3(0, 0, 40), true);
             auto.reticleColors = new[] { Color.white, Color.red, Color.blue };
         });
         var hero = Hero(new Vector3(0, 0, -30));
         LucidActor Enemy(float z) => Orc(new Vector3(0, 0, z), a => { a.tag = "Enemy"; a.Child("Body").AddComponent<SkinnedMeshRenderer>(); a.Add<Targetable>(); });
         var near = Enemy(3);
         var far = Enemy(6);
+        var stranger = Enemy(40);
         auto.dragActors = new List<ActorCharacterData> { far.characterDefinition };
         Assert.True(Engine.RunUntil(() => auto.targetReticle && auto.targetReticle.transform.parent == near.transform, 1));
+        Assert.DoesNotContain(stranger, auto.targetsPool);
         var inner = auto.targetReticle.GetComponentInChildren<SpriteRenderer>();
         int button = System.Array.IndexOf(auto.reticleColors, inner.color);
         Assert.InRange(button, 1, 2);
