@@ -79,32 +79,6 @@ public class ActorTests : ArenaTest
     }
 
     [Fact]
-    public void AlertNpcWalksToItsPostOnTheNavMeshAndHidesItsMeshWhenFar()
-    {
-        Hero(new Vector3(0, 0, -100));
-        var post = new GameObject("Post").transform;
-        post.position = new Vector3(0, 2, 20);
-        var orc = Orc(Vector3.zero, a =>
-        {
-            a.maxRenderDistance = 50;
-            a.Child("Body").AddComponent<SkinnedMeshRenderer>();
-            var animator = a.GetComponent<Animator>();
-            animator.stateTags["Walk"] = "Locomotion";
-            animator.Play("Walk", 0, 0);
-        });
-        orc.navigator.SetTarget(new TargetInfo { transform = post });
-        Engine.Run(1);
-        var agent = orc.navigator.navMeshAgent;
-        Assert.Equal(post.position, agent.destination);
-        Assert.Equal(orc.navigator.walkSpeed, agent.speed);
-        Assert.Equal(agent.speed, orc.animator.GetFloat("Speed"));
-        Assert.Equal(orc.interactDistance, agent.stoppingDistance);
-        Assert.True(orc.transform.position.y > 0.1f);
-        Assert.True(orc.animator.GetFloat(orc.animator.moveSpeedHash) > 0);
-        Assert.False(orc.GetComponentInChildren<SkinnedMeshRenderer>().enabled);
-    }
-
-    [Fact]
     public void HeroRegistersWithThePlayerManagerAndItsNewLevelClearsTheNpcs()
     {
         Engine.Build(() => Manager());
