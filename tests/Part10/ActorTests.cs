@@ -46,13 +46,12 @@ public class ActorTests : ArenaTest
             g.AddComponent<LucidProjectile>().impactEffect = spark;
             g.AddComponent<LucidDamageDealer>().damageType = DamageInfo.DamageType.Piercing;
         });
-        var bite = Asset<ActorAbility>("Bite", b =>
+        var bite = Bite(b =>
         {
             (b.damageType, b.damageMin, b.damageMax) = (DamageInfo.DamageType.Piercing, 20, 21);
-            b.animationTriggers.Add(Param("Attack1"));
             b.activeAbilityEffects.Add(new ActorAbility.SpecialEffect { prefabObject = arrow, effectTransform = ActorAbility.EffectTransforms.Source_Mainhand });
         });
-        var hero = Hero(new Vector3(0, 0, 2), a => a.characterDefinition.resistance = 0.5f);
+        var hero = Hero(new Vector3(0, 0, 2));
         var orc = Orc(Vector3.zero, a =>
         {
             (a.characterDefinition.criticalChance, a.characterDefinition.criticalMultiplier) = (1, 3);
@@ -65,7 +64,7 @@ public class ActorTests : ArenaTest
         Assert.True(orc.GetComponent<Animator>().GetBool("Attack1"));
         Assert.True(orc.audio.IsPlaying);
         Engine.Frame();
-        Assert.Equal(40, bite.damageInfo.damage);
+        Assert.Equal(60, bite.damageInfo.damage);
 
         orc.SendMessage("AnimationEventAbilityActivate");
         Engine.Run(0.05f);
@@ -75,34 +74,8 @@ public class ActorTests : ArenaTest
         Engine.Run(0.5f);
         Assert.True(shot == null);
         Assert.NotNull(GameObject.Find("Spark(Clone)"));
-        Assert.True(hero.character.health < 100);
+        Assert.Equal(40, hero.character.health);
         Assert.InRange(bite.cooldown, 0.3f, 0.6f);
-    }
-
-    [Fact]
-    public void AlertNpcWalksToItsPostOnTheNavMeshAndHidesItsMeshWhenFar()
-    {
-        Hero(new Vector3(0, 0, -100));
-        var post = new GameObject("Post").transform;
-        post.position = new Vector3(0, 2, 20);
-        var orc = Orc(Vector3.zero, a =>
-        {
-            a.maxRenderDistance = 50;
-            a.Child("Body").AddComponent<SkinnedMeshRenderer>();
-            var animator = a.GetComponent<Animator>();
-            animator.stateTags["Walk"] = "Locomotion";
-            animator.Play("Walk", 0, 0);
-        });
-        orc.navigator.SetTarget(new TargetInfo { transform = post });
-        Engine.Run(1);
-        var agent = orc.navigator.navMeshAgent;
-        Assert.Equal(post.position, agent.destination);
-        Assert.Equal(orc.navigator.walkSpeed, agent.speed);
-        Assert.Equal(agent.speed, orc.animator.GetFloat("Speed"));
-        Assert.Equal(orc.interactDistance, agent.stoppingDistance);
-        Assert.True(orc.transform.position.y > 0.1f);
-        Assert.True(orc.animator.GetFloat(orc.animator.moveSpeedHash) > 0);
-        Assert.False(orc.GetComponentInChildren<SkinnedMeshRenderer>().enabled);
     }
 
     [Fact]

@@ -58,65 +58,68 @@ public class HudTests : ArenaTest
     }
 
     [Fact]
-    public void BuffTicksEverySecondDrainsItsFillAndARepeatExtendsIt()
+    public void HealthBuffHealsEverySecondDrainsItsFillAndARepeatExtendsIt()
     {
         Engine.Build(() => Manager());
+        var hero = Hero();
         var display = Make<BuffDisplay>();
-        var shield = Engine.Prefab("Shield", g => g.AddComponent<Image>().Add<PlayerBuff>(b =>
-            (b.buffType, b.duration, b.valuePerTick, b.timeIndicator) = (PlayerBuff.BuffTypes.SHIELD, 3, 5, b.GetComponent<Image>())));
-        int total = 0, removed = 0;
-        UnityAction<PlayerBuff, int> tick = (b, v) => total += v;
+        var heal = Engine.Prefab("Heal", g => g.AddComponent<Image>().Add<PlayerBuff>(b =>
+            (b.buffType, b.duration, b.valuePerTick, b.timeIndicator) = (PlayerBuff.BuffTypes.HEALTH, 3, 5, b.GetComponent<Image>())));
+        int removed = 0;
         UnityAction<PlayerBuff> remove = b => removed++;
-        GameEvents.eventApplyBuff.AddListener(tick);
         GameEvents.eventRemoveBuff.AddListener(remove);
-        var buff = Object.Instantiate(shield, display.transform).GetComponent<PlayerBuff>();
+        Engine.Frame();
+        hero.character.health = 50;
+        var buff = Object.Instantiate(heal, display.transform).GetComponent<PlayerBuff>();
         Engine.Run(1.5f);
-        Assert.Same(buff, display.HasBuff(PlayerBuff.BuffTypes.SHIELD));
+        Assert.Same(buff, display.HasBuff(PlayerBuff.BuffTypes.HEALTH));
         Assert.InRange(buff.timeIndicator.fillAmount, 0.6f, 0.75f);
-        var repeat = Object.Instantiate(shield, display.transform);
+        var repeat = Object.Instantiate(heal, display.transform);
         Engine.Frame();
         Assert.True(repeat == null);
         Engine.Run(3.5f);
-        GameEvents.eventApplyBuff.RemoveListener(tick);
         GameEvents.eventRemoveBuff.RemoveListener(remove);
-        Assert.Equal(25, total);
+        Assert.Equal(75, hero.character.health);
         Assert.Equal(1, removed);
         Assert.True(buff == null);
     }
 
     [Fact]
-    public void PickupGivesItsBuffOnceToThePlayerAndGoesAwayAfterItsSound()
+    public void PickupBobsWhereItLiesAndGivesItsBuffOnceToThePlayerWhoReachesItThenGoesAwayAfterItsSound()
     {
         var hud = Messages();
         var display = Make<BuffDisplay>();
-        var shield = Engine.Prefab("Shield", g => g.AddComponent<Image>().Add<PlayerBuff>(b => (b.valuePerTick, b.timeIndicator) = (5, b.GetComponent<Image>())));
+        var cash = Engine.Prefab("Cash", g => g.AddComponent<Image>().Add<PlayerBuff>(b =>
+            (b.buffType, b.valuePerTick, b.timeIndicator) = (PlayerBuff.BuffTypes.CURRENCY, 5, b.GetComponent<Image>())));
         GameObject crate = null;
+        Rigidbody sub = null;
         Engine.Build(() =>
         {
             var manager = Manager();
-            var sub = manager.Child("Sub");
+            sub = manager.Child("Sub").AddComponent<Rigidbody>();
             sub.tag = "Player";
-            sub.AddComponent<Rigidbody>();
-            sub.AddComponent<Collider>();
+            sub.Add<Collider>();
             crate = new GameObject("Crate", typeof(Rigidbody));
+            crate.transform.position = new Vector3(0, 0, 5);
             crate.Child("Item").AddComponent<PickupItem>().Add<Renderer>();
             var item = crate.GetComponentInChildren<PickupItem>();
             item.GetComponent<Collider>().isTrigger = true;
-            (item.playerBuff, item.powerupName, item.pickupSound) = (shield.GetComponent<PlayerBuff>(), "Shield", AudioClip.Create("Ding", 44100, 1, 44100, false));
+            (item.playerBuff, item.powerupName, item.pickupSound) = (cash.GetComponent<PlayerBuff>(), "Cash", AudioClip.Create("Ding", 44100, 1, 44100, false));
         });
         var pickup = crate.GetComponentInChildren<PickupItem>();
-        int given = 0;
-        UnityAction<PlayerBuff, int> give = (b, v) => given += v;
-        GameEvents.eventApplyBuff.AddListener(give);
-        Engine.Run(0.5f);
-        GameEvents.eventApplyBuff.RemoveListener(give);
-        Assert.Equal(10, given);
-        Assert.NotNull(display.HasBuff(PlayerBuff.BuffTypes.HEALTH));
+        Assert.False(Engine.RunUntil(() => Mathf.Abs(pickup.transform.position.y) > pickup.bobAmplifier, 2));
+        var info = LocalGame.playerManager.playerInfo;
+        int credits = info.credits;
+        sub.velocity = new Vector3(0, 0, 5);
+        Assert.True(Engine.RunUntil(() => pickup.isPickedUp, 1));
+        Engine.Run(0.3f);
+        Assert.Equal(credits + 5, info.credits);
+        Assert.NotNull(display.HasBuff(PlayerBuff.BuffTypes.CURRENCY));
         Assert.True(pickup.isPickedUp);
         Assert.False(pickup.GetComponent<Collider>().enabled || pickup.GetComponent<Renderer>().enabled);
         Assert.True(pickup.GetComponent<AudioSource>().isPlaying);
-        Assert.Contains("You collected up a Shield", Shown(hud));
-        Engine.Run(0.6f);
+        Assert.Contains("You collected up a Cash", Shown(hud));
+        Engine.Run(0.8f);
         Assert.True(crate == null);
     }
 
