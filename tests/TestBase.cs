@@ -63,6 +63,15 @@ public abstract class TestBase : IDisposable
         Engine.Frame();
     }
 
+    /// <summary>Quits and starts the game again on the data it saved.</summary>
+    protected void Restart()
+    {
+        Application.Quit();
+        Engine.Reset();
+        Engine.persistentDataPath = dataPath;
+        LocalGame.Reset();
+    }
+
     protected static void NoErrors() =>
         Assert.DoesNotContain(Engine.log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
 

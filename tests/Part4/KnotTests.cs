@@ -52,9 +52,7 @@ public class KnotTests : TestBase
         Assert.Contains("\"Credits\": 42", (string)CombuManager.localUser.customData["subs_character"]);
         Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "subs_settings.json")));
 
-        Engine.Reset();
-        Engine.persistentDataPath = dataPath;
-        LocalGame.Reset();
+        Restart();
         LogInAsGuest();
         Assert.Equal(42, SubSaveDataManager.instance.playerData.Credits);
         Assert.Equal(900, SubSaveDataManager.instance.playerData.LevelScore[1]);

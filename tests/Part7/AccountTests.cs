@@ -39,9 +39,7 @@ public class AccountTests : Part7Test
         Assert.True(InScene("Menu"));
         Application.Quit();
 
-        Engine.Reset();
-        Engine.persistentDataPath = dataPath;
-        LocalGame.Reset();
+        Restart();
         BootToLogin();
         Assert.True(InScene("Menu"));
         Assert.Equal("alice", CombuManager.localUser.userName);

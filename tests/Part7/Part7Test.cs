@@ -34,15 +34,6 @@ public abstract class Part7Test : TestBase
         Assert.True(InScene("Menu"));
     }
 
-    /// <summary>Quits and starts the game again on the data it saved.</summary>
-    protected void Restart()
-    {
-        Application.Quit();
-        Engine.Reset();
-        Engine.persistentDataPath = dataPath;
-        LocalGame.Reset();
-    }
-
     protected static MessageDialog Dialog() => Object.FindObjectsOfType<MessageDialog>().LastOrDefault();
 
     protected static void Answer(string button) =>

@@ -21,9 +21,7 @@ public class InventoryTests : ShopTest
         Assert.Empty(LocalGame.playerManager.inventory.playerInventoryItems);
         NoErrors();
 
-        Engine.Reset();
-        Engine.persistentDataPath = dataPath;
-        LocalGame.Reset();
+        Restart();
         Store();
         Assert.Equal("10/30", ButtonOf("Torpedoes").quantityValue.text);
     }
