@@ -106,6 +106,12 @@ public class GameManager : BranoTia.GameManager
 		SimpleEnemy.OnKilled += OnEnemyKilled;
 	}
 
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		SimpleEnemy.OnKilled -= OnEnemyKilled;
+	}
+
 	/// <summary>
 	/// Each kill adds one to both the spendable and lifetime credits, saved when the run ends.
 	/// </summary>
@@ -187,6 +193,7 @@ public class GameManager : BranoTia.GameManager
 	{
 		CurrentLevel = null;
 		SubSaveDataManager.instance.SavePlayerData();
+		GameEvents.eventSavePlayerData.Invoke();
         await GotoScene(Instance.MainMenuSceneIndex, callback);
 		// The score is reset only after the scene switch completes.
 		CurrentScore = 0;
@@ -261,6 +268,7 @@ public class GameManager : BranoTia.GameManager
 			saveData.LevelScore[CurrentLevelIndex] = CurrentScore;
 		}
 		SubSaveDataManager.instance.SavePlayerData();
+		GameEvents.eventSavePlayerData.Invoke();
 	}
 
     protected IEnumerator FadeOutMusic()

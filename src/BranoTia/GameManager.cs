@@ -84,6 +84,19 @@ namespace BranoTia
 			}
 		}
 
+		/// <summary>
+		/// Whenever the slot is up, its money is the player's credits.
+		/// </summary>
+		private void LateUpdate()
+		{
+			PlayerInfo info = LocalGame.playerManager ? LocalGame.playerManager.playerInfo : null;
+			if (info && slotsGame && slotsGame.slot.gameInfo.balance != info.credits)
+			{
+				slotsGame.slot.gameInfo.balance = info.credits;
+				slotsGame.RefreshRoundInfo();
+			}
+		}
+
 		private void OnChangeGameState(GameState state)
 		{
 			currentGameState = state;

@@ -87,15 +87,18 @@ public class LevelTests : SubmarineTestBase
     }
 
     [Fact]
-    public void AfterALogoutFromTheLevelSelectAKillStillSpinsTheSlot()
+    public void AfterLogoutsFromTheLevelSelectAndTheMenuAKillSpinsTheSlotOnceAndPaysOneCredit()
     {
         ToLevelSelect();
         LogOutAndIn("Guest", "guest");
+        LogOutAndIn("Guest", "guest");
         NewGame();
         Play();
-        Enemy(200f).GetComponent<DamageReceiver>().AdjustHealth(new HealthInfo(LocalGame.playerManager, -100));
+        var enemy = Enemy(60f);
+        Tap(enemy);
+        Tap(enemy);
         Engine.Run(1.1f);
-        Assert.Equal(1, LocalGame.gameManager.currentRound);
+        Assert.Equal((1, 1), (LocalGame.gameManager.currentRound, Save.Credits));
         NoErrors();
     }
 
@@ -145,13 +148,7 @@ public class LevelTests : SubmarineTestBase
     [Fact]
     public void AKillsScoreIsPostedToTheLeaderboardOnceHoweverOftenItIsShown()
     {
-        PlayLevel(logIn: () =>
-        {
-            Combu.CombuServer.SeedAccount("alice", "pw", "");
-            BootToLogin();
-            (LocalGame.userManager.LoginUsername.text, LocalGame.userManager.LoginPassword.text) = ("alice", "pw");
-            LocalGame.userManager._LoginButton.onClick.Invoke();
-        });
+        PlayLevel(logIn: () => LogIn("alice", "pw"));
         var enemy = Enemy(60f);
         Tap(enemy);
         Tap(enemy);
@@ -193,7 +190,7 @@ public class LevelTests : SubmarineTestBase
     public void MainMenuFromPauseGoesBackToTheLevelSelectKeepingEarnedCredits()
     {
         PlayLevel();
-        Enemy(200f).GetComponent<SimpleEnemy>().Kill();
+        Enemy(200f).GetComponent<DamageReceiver>().Die(null);
         Click("Pause");
         Click("_mainMenuButton");
         Assert.True(Until(() => Scene == "LevelSelect" && !SceneManager.GetSceneByBuildIndex(6).isLoaded));
@@ -201,6 +198,7 @@ public class LevelTests : SubmarineTestBase
         Assert.Null(GameManager.CurrentLevel);
         Assert.True(CFCursor.visible);
         Assert.Contains("\"Credits\": 1,", Saved);
+        Assert.Equal(100, Combu.CombuManager.localUser.customData["score"]);
     }
 
     [Fact]

@@ -28,19 +28,28 @@ public abstract class SubmarineTestBase : TestBase
         (under ? under.transform.Find(button).gameObject : GameObject.Find(button)).GetComponent<Button>().onClick.Invoke();
 
     /// <summary>
-    /// Runs frames until done, a millisecond apart: scene loads, the level select's start and the
-    /// dialogs wait with Task.Delay, in real time.
+    /// Runs frames until done, a millisecond apart, for at most <paramref name="seconds"/> of real
+    /// time: scene loads, the level select's start and the dialogs wait with Task.Delay.
     /// </summary>
     protected static bool Until(Func<bool> done, float seconds = 10f)
     {
-        float end = Time.unscaledTime + seconds;
+        var clock = System.Diagnostics.Stopwatch.StartNew();
         while (!done())
         {
-            if (Time.unscaledTime >= end) return false;
+            if (clock.Elapsed.TotalSeconds >= seconds) return false;
             Engine.Frame();
             Thread.Sleep(1);
         }
         return true;
+    }
+
+    /// <summary>Boots and signs in with a name and password, as the player types them.</summary>
+    protected static void LogIn(string name, string password)
+    {
+        Combu.CombuServer.SeedAccount(name, password, "");
+        BootToLogin();
+        (LocalGame.userManager.LoginUsername.text, LocalGame.userManager.LoginPassword.text) = (name, password);
+        LocalGame.userManager._LoginButton.onClick.Invoke();
     }
 
     /// <summary>Signs in (as the guest unless <paramref name="logIn"/> is given), sets the save up, then New Game in the menu, until the level select is up.</summary>

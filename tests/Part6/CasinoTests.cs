@@ -148,6 +148,8 @@ public class CasinoTests : CasinoTestBase
     public void InsertingCreditsAddsTheButtonsDenominationShownOnTheSlotScreen()
     {
         ToSlotMachine();
+        var money = LocalGame.gameManager.slotsGame.textMoney;
+        Assert.Equal("100", money.text);
         info.SetCredits(0);
         Engine.Frame();
         var add = Find<AddCredits>();
@@ -158,6 +160,25 @@ public class CasinoTests : CasinoTestBase
         Assert.Equal(10, info.credits);
         Assert.True(!add.addMoneyText.activeSelf && add.selectGameText.activeSelf);
         Assert.Equal("10", Find<PlayerCurrencyDisplay>().GetComponent<Text>().text);
+        Assert.Equal(("10", "10"), (money.text, Find<SlotScoreWatcher>().GetComponent<Text>().text));
+    }
+
+    [Fact]
+    public void TheWalletAndScoreARunLeavesComeBackAfterARestart()
+    {
+        PlayLevel(logIn: () => LogIn("bob", "pw"));
+        var enemy = Enemy(60f);
+        Tap(enemy);
+        Tap(enemy);
+        Assert.True(Engine.RunUntil(() => LocalGame.gameManager.currentRound == 1, 1f));
+        var (credits, score) = (info.credits, info.score);
+        Assert.Equal(100, score);
+        Die();
+        Engine.Run(0.5f);
+        Restart();
+        LogIn("bob", "pw");
+        Assert.True(Until(() => Scene == "Menu"));
+        Assert.Equal((credits, score), (info.credits, info.score));
     }
 
     [Fact]
