@@ -312,9 +312,10 @@ namespace Example
             prompter.ratingURL = "https://store.example/rate";
             prompter.FeedBackURL = "https://example.com/feedback";
             prompter.rateUsStartPanel = Ui<RectTransform>("RateUsPanel", Ui<Canvas>("RateUsCanvas", null).transform).gameObject;
-            Click(prompter.rateUsStartPanel.transform, "Review", prompter.LeaveReview);
-            Click(prompter.rateUsStartPanel.transform, "Feedback", prompter.LeaveFeedBack);
-            Click(prompter.rateUsStartPanel.transform, "NoThanks", prompter.DeclineFeedback);
+            UnityAction close = () => prompter.rateUsStartPanel.SetActive(false);
+            Click(prompter.rateUsStartPanel.transform, "Review", prompter.LeaveReview).onClick.AddListener(close);
+            Click(prompter.rateUsStartPanel.transform, "Feedback", prompter.LeaveFeedBack).onClick.AddListener(close);
+            Click(prompter.rateUsStartPanel.transform, "NoThanks", prompter.DeclineFeedback).onClick.AddListener(close);
             prompter.rateUsStartPanel.SetActive(false);
             ui.OnStart.AddListener(prompter.CheckForRateUsPrompt);
         }

@@ -34,8 +34,10 @@ public class QuitGameButton : MonoBehaviour {
         }
 
         if (confirm.QuestionResponse == 1) {
-            // Logs out first so the session does not stay open after Quit.
+            // Saves and logs out first, as Logout does, so the session does not stay open after Quit.
             if (Combu.CombuManager.localUser.authenticated) {
+                LocalGame.userManager.eventSavePlayerInfo.Invoke();
+                yield return new WaitForSeconds(.335f);
                 LocalGame.userManager.UserLogout();
             }
 

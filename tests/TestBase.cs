@@ -1,6 +1,7 @@
 // Shared set-up: every test starts on an empty engine world with a fresh persistentDataPath.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -55,13 +56,18 @@ public abstract class TestBase : IDisposable
         void Press(string path) => users.transform.Find(path).GetComponent<Button>().onClick.Invoke();
         Press("MyAccount");
         Press("accountPanel/Logout");
-        UnityEngine.Object.FindObjectsOfType<MessageDialog>()[^1].transform.Find("Panel/QuestionControls/Yes").GetComponent<Button>().onClick.Invoke();
+        Answer("Yes");
         Assert.True(Engine.RunUntil(() => LocalGame.userManager && (users = LocalGame.userManager).loginPanel.activeInHierarchy, 5f));
         (users.LoginUsername.text, users.LoginPassword.text) = (name, password);
         Press("loginPanel/_LoginButton");
         Assert.True(Engine.RunUntil(() => LocalGame.uiManager && SceneManager.GetActiveScene().name == "Menu", 10f));
         Engine.Frame();
     }
+
+    protected static MessageDialog Dialog() => UnityEngine.Object.FindObjectsOfType<MessageDialog>().LastOrDefault();
+
+    protected static void Answer(string button) =>
+        Dialog().transform.Find("Panel/QuestionControls/" + button).GetComponent<Button>().onClick.Invoke();
 
     /// <summary>Quits and starts the game again on the data it saved.</summary>
     protected void Restart()

@@ -226,8 +226,7 @@ public class AccountTests : Part7Test
 
         Click("Quit");
         Answer("Yes");
-        Wait();
-        Assert.True(Engine.quitRequested);
+        Assert.True(Engine.RunUntil(() => Engine.quitRequested, 1f));
         Assert.False(CombuManager.localUser.authenticated);
     }
 

@@ -34,11 +34,6 @@ public abstract class Part7Test : TestBase
         Assert.True(InScene("Menu"));
     }
 
-    protected static MessageDialog Dialog() => Object.FindObjectsOfType<MessageDialog>().LastOrDefault();
-
-    protected static void Answer(string button) =>
-        Dialog().transform.Find("Panel/QuestionControls/" + button).GetComponent<Button>().onClick.Invoke();
-
     /// <summary>The casino's slot machine, with the rounds the player has played on it.</summary>
     protected static SlotGame Casino(int rounds)
     {

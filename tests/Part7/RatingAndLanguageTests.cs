@@ -19,6 +19,13 @@ public class RatingAndLanguageTests : Part7Test
         return (T)Convert.ChangeType(CombuManager.localUser.customData[key], typeof(T));
     }
 
+    /// <summary>Presses one of the open rate-us panel's buttons.</summary>
+    static void Choose(UserRatingPrompter prompter, string button)
+    {
+        Assert.True(prompter.rateUsStartPanel.activeInHierarchy);
+        prompter.rateUsStartPanel.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+    }
+
     static string Today => DateTime.Now.Year + "-" + DateTime.Now.Month + "-" + DateTime.Now.Day;
 
     [Fact]
@@ -40,8 +47,9 @@ public class RatingAndLanguageTests : Part7Test
         LogIn();
         Casino(12);
         var prompter = Prompter();
-        prompter.LeaveReview();
-        prompter.rateUsStartPanel.SetActive(false);
+        prompter.CheckForRateUsPrompt();
+        Choose(prompter, "Review");
+        Assert.False(prompter.rateUsStartPanel.activeSelf);
         prompter.CheckForRateUsPrompt();
         Assert.False(prompter.rateUsStartPanel.activeSelf);
         Assert.Contains("OpenURL: https://store.example/rate", Engine.log);
@@ -52,7 +60,10 @@ public class RatingAndLanguageTests : Part7Test
     public void LeavingFeedbackOpensTheFormAndKeepsTheDate()
     {
         LogIn();
-        Prompter().LeaveFeedBack();
+        Casino(10);
+        Prompter().CheckForRateUsPrompt();
+        Choose(Prompter(), "Feedback");
+        Assert.False(Prompter().rateUsStartPanel.activeSelf);
         Assert.Contains("OpenURL: https://example.com/feedback", Engine.log);
         Assert.Equal(Today, Saved<string>("dateOfLastFeedBackOption"));
     }
@@ -61,7 +72,9 @@ public class RatingAndLanguageTests : Part7Test
     public void DecliningRestartsTheWaitAndAfterTheWaitThePromptOpensAtTheStartAndOptsOutForGood()
     {
         LogIn();
-        Prompter().DeclineFeedback();
+        Casino(10);
+        Prompter().CheckForRateUsPrompt();
+        Choose(Prompter(), "NoThanks");
         Assert.False(Info.hasOptedOutOfFeedback);
         Assert.Equal(Today, Info.dateOfLastFeedBackOption);
 
@@ -73,10 +86,8 @@ public class RatingAndLanguageTests : Part7Test
         LogIn();
         Engine.Frame();
         var prompter = Prompter();
-        Assert.True(prompter.rateUsStartPanel.activeSelf);
-        Casino(11);
-        prompter.DeclineFeedback();
-        prompter.rateUsStartPanel.SetActive(false);
+        Choose(prompter, "NoThanks");
+        Assert.False(prompter.rateUsStartPanel.activeSelf);
         prompter.CheckForRateUsPrompt();
         Assert.False(prompter.rateUsStartPanel.activeSelf);
         Assert.True(Saved<bool>("hasOptedOutOfFeedback"));

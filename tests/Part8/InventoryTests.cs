@@ -27,6 +27,20 @@ public class InventoryTests : ShopTest
     }
 
     [Fact]
+    public void QuitKeepsWhatWasBoughtAndWhatItCostForTheNextStart()
+    {
+        Store();
+        Click(ButtonOf("Torpedoes"));
+        int credits = LocalGame.playerManager.playerInfo.credits;
+        Press("Quit");
+        Answer("Yes");
+        Assert.True(Engine.RunUntil(() => Engine.quitRequested, 2f));
+        Restart();
+        Store();
+        Assert.Equal(("10/30", credits), (ButtonOf("Torpedoes").quantityValue.text, LocalGame.playerManager.playerInfo.credits));
+    }
+
+    [Fact]
     public void UsingAnItemTellsTheGameThenWaitsHalfASecondOfRealTime()
     {
         Menu();
