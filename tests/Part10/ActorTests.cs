@@ -51,7 +51,7 @@ public class ActorTests : ArenaTest
             (b.damageType, b.damageMin, b.damageMax) = (DamageInfo.DamageType.Piercing, 20, 21);
             b.activeAbilityEffects.Add(new ActorAbility.SpecialEffect { prefabObject = arrow, effectTransform = ActorAbility.EffectTransforms.Source_Mainhand });
         });
-        var hero = Hero(new Vector3(0, 0, 2));
+        var hero = Hero(new Vector3(0, 0, 2), a => a.characterDefinition.resistance = 0.5f);
         var orc = Orc(Vector3.zero, a =>
         {
             (a.characterDefinition.criticalChance, a.characterDefinition.criticalMultiplier) = (1, 3);
@@ -74,7 +74,7 @@ public class ActorTests : ArenaTest
         Engine.Run(0.5f);
         Assert.True(shot == null);
         Assert.NotNull(GameObject.Find("Spark(Clone)"));
-        Assert.Equal(40, hero.character.health);
+        Assert.Equal(60, hero.character.health);
         Assert.InRange(bite.cooldown, 0.3f, 0.6f);
     }
 

@@ -94,9 +94,13 @@ public class TargetingTests : ArenaTest
         var near = Enemy(3);
         var far = Enemy(6);
         var stranger = Enemy(40);
+        var hidden = Enemy(-2);
+        var wall = new GameObject("Wall").AddComponent<Collider>().transform;
+        (wall.position, wall.localScale) = (new Vector3(0, 0, -1), new Vector3(4, 4, 0.2f));
         auto.dragActors = new List<ActorCharacterData> { far.characterDefinition };
         Assert.True(Engine.RunUntil(() => auto.targetReticle && auto.targetReticle.transform.parent == near.transform, 1));
         Assert.DoesNotContain(stranger, auto.targetsPool);
+        Assert.Contains(hidden, auto.targetsPool);
         var inner = auto.targetReticle.GetComponentInChildren<SpriteRenderer>();
         int button = System.Array.IndexOf(auto.reticleColors, inner.color);
         Assert.InRange(button, 1, 2);

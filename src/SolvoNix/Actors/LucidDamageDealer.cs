@@ -40,8 +40,8 @@ namespace SolvoNix.Actors
         protected Collider triggerCollider;
 
         /// <summary>
-        /// Rolls ability damage, scaled by difficulty for non-player sources, then applies evasion,
-        /// critical hits and resistance in that order.
+        /// Rolls ability damage, scaled by difficulty for non-player sources, then applies evasion
+        /// and critical hits in that order; the target's resistance reduces it when it lands.
         /// </summary>
         public static DamageInfo CreateDamageInfoFromAbility(ActorAbility actorAbility, LucidActor source, LucidActor target)
         {
@@ -64,11 +64,6 @@ namespace SolvoNix.Actors
 
             if (isCritical)
                 damageAmount = LucidDamageHandler.CalculateCriticalDamage(source, damageAmount, DamageInfo.DamageType.None);
-
-            // Mitigation only runs for positive resistance, so zero or negative resistance leaves
-            // damage unchanged.
-            if (target.character.resistance > 0)
-                damageAmount = LucidDamageHandler.CalculateMitigatedDamage(target, damageAmount, DamageInfo.DamageType.None);
 
 
             return new DamageInfo(damageAmount, source, target.damageHandler, actorAbility.damageType, isCritical);
