@@ -37,7 +37,7 @@ public class QuitGameButton : MonoBehaviour {
             // Saves and logs out first, as Logout does, so the session does not stay open after Quit.
             if (Combu.CombuManager.localUser.authenticated) {
                 LocalGame.userManager.eventSavePlayerInfo.Invoke();
-                yield return new WaitForSeconds(.335f);
+                yield return new WaitForSecondsRealtime(.335f);
                 LocalGame.userManager.UserLogout();
             }
 

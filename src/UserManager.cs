@@ -252,7 +252,7 @@ public class UserManager : SocialManagerScene
         if (d.QuestionResponse == 1)
         {
             LocalGame.userManager.eventSavePlayerInfo.Invoke();
-            yield return new WaitForSeconds(.335f);
+            yield return new WaitForSecondsRealtime(.335f);
             
             PlayerPrefs.SetString("UseAutoLogin", false.ToString());
             UserLogout();

@@ -15,7 +15,13 @@ namespace BranoTia
 
 		public SlotGame slotsGame => casinoGame ? casinoGame.GetComponentInChildren<SlotGame>(true) : null;
 
-		public int currentRound => slotsGame ? slotsGame.slot.gameInfo.roundsCompleted : 0;
+		/// <summary>
+		/// The rounds completed on the level's slot; once the level and its slot are gone, those of
+		/// the last run.
+		/// </summary>
+		public int currentRound => slotsGame ? slotsGame.slot.gameInfo.roundsCompleted : _lastRunRounds;
+
+		private int _lastRunRounds;
 
 		protected int _queuedSpins;
 
@@ -85,10 +91,12 @@ namespace BranoTia
 		}
 
 		/// <summary>
-		/// Whenever the slot is up, its money is the player's credits.
+		/// Whenever the slot is up, its money is the player's credits, and its rounds are kept.
 		/// </summary>
 		private void LateUpdate()
 		{
+			if (slotsGame)
+				_lastRunRounds = slotsGame.slot.gameInfo.roundsCompleted;
 			PlayerInfo info = LocalGame.playerManager ? LocalGame.playerManager.playerInfo : null;
 			if (info && slotsGame && slotsGame.slot.gameInfo.balance != info.credits)
 			{

@@ -63,10 +63,10 @@ namespace Combu
 
         // ---- the host's part ----
 
-        public static void SeedAccount(string userName, string password, string email)
+        public static void SeedAccount(string userName, string password, string email, Dictionary<string, object> customData = null)
         {
             if (Find(userName) != null) return;
-            D.accounts.Add(new Account { id = D.nextId++, userName = userName, passwordHash = Hash(password), email = email ?? "" });
+            D.accounts.Add(new Account { id = D.nextId++, userName = userName, passwordHash = Hash(password), email = email ?? "", customData = customData ?? new Dictionary<string, object>() });
             Save();
         }
 

@@ -51,7 +51,7 @@ public class ActorTests : ArenaTest
             (b.damageType, b.damageMin, b.damageMax) = (DamageInfo.DamageType.Piercing, 20, 21);
             b.activeAbilityEffects.Add(new ActorAbility.SpecialEffect { prefabObject = arrow, effectTransform = ActorAbility.EffectTransforms.Source_Mainhand });
         });
-        var hero = Hero(new Vector3(0, 0, 2), a => a.characterDefinition.resistance = 0.5f);
+        var hero = Hero(new Vector3(0, 0, 2.5f), a => a.characterDefinition.resistance = 0.5f);
         var orc = Orc(Vector3.zero, a =>
         {
             (a.characterDefinition.criticalChance, a.characterDefinition.criticalMultiplier) = (1, 3);
@@ -76,6 +76,39 @@ public class ActorTests : ArenaTest
         Assert.NotNull(GameObject.Find("Spark(Clone)"));
         Assert.Equal(60, hero.character.health);
         Assert.InRange(bite.cooldown, 0.3f, 0.6f);
+    }
+
+    [Fact]
+    public void AFireboltsBlastHitsEachActorInReachWithTheRollLessItsOwnResistance()
+    {
+        var bolt = Engine.Prefab("Bolt", g =>
+        {
+            g.transform.localScale = Vector3.one * 0.2f;
+            g.AddComponent<Rigidbody>();
+            g.AddComponent<Collider>();
+            g.AddComponent<LucidProjectile>();
+            var blast = g.AddComponent<LucidDamageDealer>();
+            (blast.damageType, blast.damageRadius, blast.layerMask) = (DamageInfo.DamageType.Fire, 1.5f, 1);
+        });
+        var firebolt = Bite(b =>
+        {
+            (b.name, b.damageType, b.damageMin, b.damageMax) = ("Firebolt", DamageInfo.DamageType.Fire, 20, 21);
+            b.activeAbilityEffects.Add(new ActorAbility.SpecialEffect { prefabObject = bolt, effectTransform = ActorAbility.EffectTransforms.Source_Mainhand });
+        });
+        var hero = Hero(new Vector3(0, 0, 2.5f), a => a.characterDefinition.resistance = 0.5f);
+        var beside = Orc(new Vector3(1, 0, 2.5f), a => a.characterDefinition.resistance = 0.5f);
+        var orc = Orc(Vector3.zero, a =>
+        {
+            a.gameObject.layer = 8;
+            a.effectTargetPoints.mainHand = a.Child("Hand", new Vector3(0, 0, 0.8f)).transform;
+            a.GetComponent<LucidCombatant>().combatAbilities.Add(new LucidCombatant.CombatAbility { ability = firebolt });
+        });
+        Assert.True(Engine.RunUntil(() => firebolt.cooldown > 0, 1));
+        Engine.Frame();
+        orc.SendMessage("AnimationEventAbilityActivate");
+        Engine.Run(0.6f);
+        Assert.Equal(100 - 20 / 1.5f, hero.character.health, 3);
+        Assert.Equal(100 - 20 / 1.5f, beside.character.health, 3);
     }
 
     [Fact]

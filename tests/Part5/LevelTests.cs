@@ -187,6 +187,26 @@ public class LevelTests : SubmarineTestBase
     }
 
     [Fact]
+    public void OnThePausedLevelLogoutAndQuitAnsweredYesSaveTheAccountAndLogOut()
+    {
+        PlayLevel(logIn: () => LogIn("ann", "pw"));
+        Click("Pause");
+        LogOutAndIn("ann", "pw");
+        NewGame();
+        Play();
+        Enemy(200f).GetComponent<DamageReceiver>().Die(null);
+        Click("Pause");
+        Click("Quit", LocalGame.userManager);
+        Answer("Yes");
+        Assert.True(Engine.RunUntil(() => Engine.quitRequested, 2f));
+        Assert.False(Combu.CombuManager.localUser.authenticated);
+        Restart();
+        LogIn("ann", "pw");
+        Assert.True(Until(() => Scene == "Menu"));
+        Assert.Equal(100, LocalGame.playerManager.playerInfo.score);
+    }
+
+    [Fact]
     public void MainMenuFromPauseGoesBackToTheLevelSelectKeepingEarnedCredits()
     {
         PlayLevel();

@@ -182,6 +182,28 @@ public class CasinoTests : CasinoTestBase
     }
 
     [Fact]
+    public void TheRateUsPromptOpensWhenTheMenuComesBackAfterARunOfTenSlotRoundsAndAFirstDeclineRestartsTheWait()
+    {
+        bool PromptAfterARunOf(int rounds)
+        {
+            Play();
+            Kills(rounds);
+            Click("Pause");
+            Click("_mainMenuButton");
+            Assert.True(Until(() => Scene == "LevelSelect"));
+            LogOutAndIn("dan", "pw");
+            return Find<UserRatingPrompter>().rateUsStartPanel.activeSelf;
+        }
+        ToLevelSelect(logIn: () => LogIn("dan", "pw"));
+        Assert.False(PromptAfterARunOf(9));
+        NewGame();
+        Assert.True(PromptAfterARunOf(10));
+        Click("NoThanks", Find<UserRatingPrompter>().rateUsStartPanel.transform);
+        var today = System.DateTime.Now;
+        Assert.Equal((false, today.Year + "-" + today.Month + "-" + today.Day), (info.hasOptedOutOfFeedback, info.dateOfLastFeedBackOption));
+    }
+
+    [Fact]
     public void CreditsLabelShowsAGainAsFlyText()
     {
         StartCasino();

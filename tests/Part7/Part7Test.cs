@@ -1,7 +1,6 @@
 // Shared set-up for Part 7's tests: the start's login scene, its buttons and dialogs, a signed-in player.
 using System.Linq;
 using Combu;
-using CSFramework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -32,15 +31,5 @@ public abstract class Part7Test : TestBase
         (Users.LoginUsername.text, Users.LoginPassword.text) = (name, password);
         Click("loginPanel/_LoginButton");
         Assert.True(InScene("Menu"));
-    }
-
-    /// <summary>The casino's slot machine, with the rounds the player has played on it.</summary>
-    protected static SlotGame Casino(int rounds)
-    {
-        var game = new GameObject("Casino").AddComponent<SlotGame>();
-        game.slot = game.gameObject.AddComponent<CustomSlot>();
-        game.slot.gameInfo.roundsCompleted = rounds;
-        LocalGame.gameManager.casinoGame = game.gameObject;
-        return game;
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Combu;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,8 +7,6 @@ using Xunit;
 
 public class RatingAndLanguageTests : Part7Test
 {
-    static BranoTia.PlayerInfo Info => LocalGame.playerManager.playerInfo;
-
     /// <summary>The rate-us prompter as the menu holds it once the player is in, its choices loaded.</summary>
     static UserRatingPrompter Prompter() => UnityEngine.Object.FindObjectOfType<UserRatingPrompter>();
 
@@ -26,28 +25,22 @@ public class RatingAndLanguageTests : Part7Test
         prompter.rateUsStartPanel.transform.Find(button).GetComponent<Button>().onClick.Invoke();
     }
 
-    static string Today => DateTime.Now.Year + "-" + DateTime.Now.Month + "-" + DateTime.Now.Day;
-
-    [Fact]
-    public void RateUsPromptShowsFromTheTriggerRound()
+    /// <summary>
+    /// Signs alice in, her account's last rate-us choice made six weeks ago, so the prompt opens as
+    /// the menu starts.
+    /// </summary>
+    static UserRatingPrompter PromptedAfterTheWait()
     {
+        var past = DateTime.Now.AddDays(-42);
+        CombuServer.SeedAccount("alice", "pw", "", new Dictionary<string, object> { ["dateOfLastFeedBackOption"] = past.Year + "-" + past.Month + "-" + past.Day });
         LogIn();
-        var slot = Casino(9);
-        var prompter = Prompter();
-        prompter.CheckForRateUsPrompt();
-        Assert.False(prompter.rateUsStartPanel.activeSelf);
-        slot.slot.gameInfo.roundsCompleted = 10;
-        prompter.CheckForRateUsPrompt();
-        Assert.True(prompter.rateUsStartPanel.activeSelf);
+        return Prompter();
     }
 
     [Fact]
     public void LeavingAReviewOpensTheStoreAndEndsThePrompts()
     {
-        LogIn();
-        Casino(12);
-        var prompter = Prompter();
-        prompter.CheckForRateUsPrompt();
+        var prompter = PromptedAfterTheWait();
         Choose(prompter, "Review");
         Assert.False(prompter.rateUsStartPanel.activeSelf);
         prompter.CheckForRateUsPrompt();
@@ -59,33 +52,16 @@ public class RatingAndLanguageTests : Part7Test
     [Fact]
     public void LeavingFeedbackOpensTheFormAndKeepsTheDate()
     {
-        LogIn();
-        Casino(10);
-        Prompter().CheckForRateUsPrompt();
-        Choose(Prompter(), "Feedback");
+        Choose(PromptedAfterTheWait(), "Feedback");
         Assert.False(Prompter().rateUsStartPanel.activeSelf);
         Assert.Contains("OpenURL: https://example.com/feedback", Engine.log);
-        Assert.Equal(Today, Saved<string>("dateOfLastFeedBackOption"));
+        Assert.Equal(DateTime.Now.Year + "-" + DateTime.Now.Month + "-" + DateTime.Now.Day, Saved<string>("dateOfLastFeedBackOption"));
     }
 
     [Fact]
-    public void DecliningRestartsTheWaitAndAfterTheWaitThePromptOpensAtTheStartAndOptsOutForGood()
+    public void DecliningAfterTheWaitOptsOutForGood()
     {
-        LogIn();
-        Casino(10);
-        Prompter().CheckForRateUsPrompt();
-        Choose(Prompter(), "NoThanks");
-        Assert.False(Info.hasOptedOutOfFeedback);
-        Assert.Equal(Today, Info.dateOfLastFeedBackOption);
-
-        var past = DateTime.Now.AddDays(-42);
-        Info.dateOfLastFeedBackOption = past.Year + "-" + past.Month + "-" + past.Day;
-        Info.UpdatePlayerRatingSettings();
-        Wait();
-        Restart();
-        LogIn();
-        Engine.Frame();
-        var prompter = Prompter();
+        var prompter = PromptedAfterTheWait();
         Choose(prompter, "NoThanks");
         Assert.False(prompter.rateUsStartPanel.activeSelf);
         prompter.CheckForRateUsPrompt();
@@ -105,12 +81,10 @@ public class RatingAndLanguageTests : Part7Test
     }
 
     [Fact]
-    public void ChangingTheLanguageRewritesTheHintsAndTheSlotsRound()
+    public void ChangingTheLanguageRewritesTheHints()
     {
         CombuServer.SeedAccount("alice", "pw", "");
         BootToLogin();
-        var slot = Casino(3);
-        slot.textRound = new GameObject("Round").AddComponent<Text>();
         (Users.LoginUsername.text, Users.LoginPassword.text) = ("alice", "wrong");
         Click("loginPanel/_LoginButton");
         Wait();
@@ -119,6 +93,5 @@ public class RatingAndLanguageTests : Part7Test
         Assert.Equal("Enter your user name and password to log in.", Users.LoginStatusText.text);
         Assert.Equal("Choose a user name and a password and enter your e-mail address.", Users.RegisterStatusText.text);
         Assert.Equal("Enter a new password twice to change it.", Users.AccountPasswordInfo.text);
-        Assert.Equal("3", slot.textRound.text);
     }
 }

@@ -200,8 +200,7 @@ namespace SolvoNix.Actors
             // Damage carried from an ability's projectile lands as the ability rolled it.
             if (carriesDamage)
             {
-                damageInfo.targetHandler = damageHandler;
-                ActorEvents.eventDamageDealt.Invoke(damageInfo);
+                ActorEvents.eventDamageDealt.Invoke(new DamageInfo(damageInfo.damage, damageInfo.sourceActor, damageHandler, damageInfo.type, damageInfo.isCritical));
                 return;
             }
 
