@@ -51,7 +51,7 @@ public class ActorTests : ArenaTest
             (b.damageType, b.damageMin, b.damageMax) = (DamageInfo.DamageType.Piercing, 20, 21);
             b.activeAbilityEffects.Add(new ActorAbility.SpecialEffect { prefabObject = arrow, effectTransform = ActorAbility.EffectTransforms.Source_Mainhand });
         });
-        var hero = Hero(new Vector3(0, 0, 2.5f), a => a.characterDefinition.resistance = 0.5f);
+        var hero = Hero(new Vector3(0, 0, 2), a => a.characterDefinition.resistance = 0.5f);
         var orc = Orc(Vector3.zero, a =>
         {
             (a.characterDefinition.criticalChance, a.characterDefinition.criticalMultiplier) = (1, 3);

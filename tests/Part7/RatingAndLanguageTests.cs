@@ -25,6 +25,8 @@ public class RatingAndLanguageTests : Part7Test
         prompter.rateUsStartPanel.transform.Find(button).GetComponent<Button>().onClick.Invoke();
     }
 
+    static string Today => DateTime.Now.Year + "-" + DateTime.Now.Month + "-" + DateTime.Now.Day;
+
     /// <summary>
     /// Signs alice in, her account's last rate-us choice made six weeks ago, so the prompt opens as
     /// the menu starts.
@@ -55,7 +57,7 @@ public class RatingAndLanguageTests : Part7Test
         Choose(PromptedAfterTheWait(), "Feedback");
         Assert.False(Prompter().rateUsStartPanel.activeSelf);
         Assert.Contains("OpenURL: https://example.com/feedback", Engine.log);
-        Assert.Equal(DateTime.Now.Year + "-" + DateTime.Now.Month + "-" + DateTime.Now.Day, Saved<string>("dateOfLastFeedBackOption"));
+        Assert.Equal(Today, Saved<string>("dateOfLastFeedBackOption"));
     }
 
     [Fact]
