@@ -31,7 +31,7 @@ public class PlayAreaBoundary : MonoBehaviour
         if(warningBoundary)
             other.gameObject.BroadcastMessage("WarningBoundaryBreached", SendMessageOptions.DontRequireReceiver);
         else if(deathBoundary)
-            other.gameObject.BroadcastMessage("WarningBoundaryBreached", SendMessageOptions.DontRequireReceiver);
+            other.gameObject.BroadcastMessage("DeathBoundaryBreached", SendMessageOptions.DontRequireReceiver);
     }
 
     void OnTriggerEnter(Collider other)
@@ -39,6 +39,6 @@ public class PlayAreaBoundary : MonoBehaviour
         if(warningBoundary)
             other.gameObject.BroadcastMessage("WarningBoundaryMaintained", SendMessageOptions.DontRequireReceiver);
         else if(deathBoundary)
-            other.gameObject.BroadcastMessage("WarningBoundaryMaintained", SendMessageOptions.DontRequireReceiver);
+            other.gameObject.BroadcastMessage("DeathBoundaryMaintained", SendMessageOptions.DontRequireReceiver);
     }
 }

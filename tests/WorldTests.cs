@@ -12,6 +12,8 @@ public class WorldTests : TestBase
         public List<string> heard = new List<string>();
         void WarningBoundaryBreached() => heard.Add("breached");
         void WarningBoundaryMaintained() => heard.Add("maintained");
+        void DeathBoundaryBreached() => heard.Add("death breached");
+        void DeathBoundaryMaintained() => heard.Add("death maintained");
     }
 
     class FogProbe : MonoBehaviour
@@ -41,17 +43,24 @@ public class WorldTests : TestBase
         Assert.True(rock.transform.right.y > 0.3f);
     }
 
-    [Fact]
-    public void BoundaryTellsWhatEntersAndLeavesIt()
+    [Theory]
+    [InlineData(false, "")]
+    [InlineData(true, "death ")]
+    public void BoundaryTellsWhatEntersAndLeavesIt(bool death, string kind)
     {
-        Engine.Build(() => Box("Area", Vector3.zero, Vector3.one * 10f).AddComponent<PlayAreaBoundary>().GetComponent<Collider>().isTrigger = true);
+        Engine.Build(() =>
+        {
+            var area = Box("Area", Vector3.zero, Vector3.one * 10f).AddComponent<PlayAreaBoundary>();
+            area.GetComponent<Collider>().isTrigger = true;
+            (area.warningBoundary, area.deathBoundary) = (!death, death);
+        });
         var sub = Box("Sub", Vector3.zero, Vector3.one);
         sub.AddComponent<Rigidbody>();
         var listener = sub.AddComponent<BoundaryListener>();
         Engine.Frame();
         sub.transform.position = new Vector3(20f, 0f, 0f);
         Engine.Frame();
-        Assert.Equal(new[] { "maintained", "breached" }, listener.heard);
+        Assert.Equal(new[] { kind + "maintained", kind + "breached" }, listener.heard);
     }
 
     [Fact]
