@@ -13,7 +13,10 @@ public class RemoveOnPlatform : MonoBehaviour
     {
         bool removeComponents = false;
 
-        if (removeOnStandalone) removeComponents = true;
+        RuntimePlatform platform = Application.platform;
+        if (removeOnAndroid && platform == RuntimePlatform.Android) removeComponents = true;
+        if (removeOnIOS && platform == RuntimePlatform.IPhonePlayer) removeComponents = true;
+        if (removeOnStandalone && (platform == RuntimePlatform.WindowsPlayer || platform == RuntimePlatform.OSXPlayer || platform == RuntimePlatform.LinuxPlayer)) removeComponents = true;
 
         // Destroy removes the object at the end of the frame. SetActive(false) keeps it in the
         // scene so it can be reactivated later.
