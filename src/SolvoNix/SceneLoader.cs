@@ -91,7 +91,15 @@ namespace SolvoNix
 
 		void OnDestroy()
 		{
-			instance = null;
+			if (instance == this)
+				instance = null;
+
+			GameEvents.eventLoadNextScene.RemoveListener(LoadSceneByIndex);
+			GameEvents.eventLoadLobbyScene.RemoveListener(LoadLoginScene);
+			GameEvents.eventLoadMainMenuScene.RemoveListener(LoadMainMenuScene);
+			SceneEvents.eventLoadNextScene.RemoveListener(LoadSceneByIndex);
+			SceneEvents.eventShowLoadingScreen.RemoveListener(OnEventShowLoadingScreen);
+			SceneEvents.eventSceneLoadComplete.RemoveListener(OnEventLoadComplete);
 		}
 
 		#endregion Awake/Destroy

@@ -73,6 +73,16 @@ public class SceneFlowTests : TestBase
     }
 
     [Fact]
+    public void AnOlderLoaderDestroyedLeavesTheNewerOneAsTheInstance()
+    {
+        var older = Loader();
+        var newer = Object.Instantiate(older);
+        Object.Destroy(older.gameObject);
+        Engine.Frame();
+        Assert.True(SceneLoader.instance == newer);
+    }
+
+    [Fact]
     public void TheSplashFadesInHoldsFadesOutThenRunsItsCallbacks()
     {
         Image image = null;
