@@ -16,7 +16,7 @@ public class MusicTests : TestBase
     });
 
     [Fact]
-    public void TheMusicPlayerPlaysTheSafeListTrackAfterTrackAndStaysSingle()
+    public void TheMusicPlayerPlaysTheSafeListTrackAfterTrackStaysSingleAndHoldsAPause()
     {
         var music = Music();
         var copy = Music();
@@ -28,6 +28,12 @@ public class MusicTests : TestBase
         Engine.Run(1.5f);
         Assert.True(source.isPlaying);
         Assert.Contains(source.clip, music.safezoneBGMClips);
+        var clip = source.clip;
+        music.Pause();
+        Engine.Run(0.5f);
+        Assert.False(source.isPlaying);
+        music.Unpause();
+        Assert.True(source.isPlaying && source.clip == clip);
     }
 
     [Fact]

@@ -30,6 +30,7 @@ namespace SolvoNix.Audio
 		[HideInInspector] public bool playBGM = true;
 		[HideInInspector] [Tooltip("When enabled, a new track is played when the current track ends.")] public bool repeatAll = true;
 		[HideInInspector] [Tooltip("Enable to randomize track selection.")] public bool randomPlay = true;
+		bool isPaused;
 
 		// Playlists
 		[HideInInspector] public List<AudioClip> safezoneBGMClips = new List<AudioClip>();
@@ -74,9 +75,9 @@ namespace SolvoNix.Audio
 		{
 			base.Update();
 
-			// Starts a new track only when all three conditions hold, so clearing repeatAll or
-			// playBGM leaves the player silent once a track ends.
-			if (repeatAll && !audioSource.isPlaying && playBGM) {
+			// Starts a new track only when all these conditions hold, so clearing repeatAll or
+			// playBGM leaves the player silent once a track ends, and a paused track waits.
+			if (repeatAll && !audioSource.isPlaying && playBGM && !isPaused) {
 				PlayRandomAudioClip();
 			}
 		}
@@ -91,9 +92,11 @@ namespace SolvoNix.Audio
 			PlayRandomAudioClip();
 		}
 		public void Pause() {
+			isPaused = true;
 			audioSource.Pause();
 		}
 		public void Unpause() {
+			isPaused = false;
 			audioSource.Play();
 		}
 		public void Stop() {
