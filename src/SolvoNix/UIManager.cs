@@ -95,8 +95,8 @@ namespace SolvoNix
 			if (dontDestroyOnLoad)
 				DontDestroyOnLoad(gameObject);
 			
-			// Listeners are added here but never removed, so each manager that wakes adds its own
-			// set to the shared static events.
+			// Each manager that wakes adds its own set to the shared static events, and takes it off
+			// when it is destroyed.
 			GameEvents.eventSpawnAdCanvas.AddListener (SpawnAdCanvas);
 			GameEvents.eventDespawnAdCanvas.AddListener (DespawnAdCanvas);
 			GameEvents.eventSpawnIAPCanvas.AddListener (SpawnIAPCanvas);
@@ -119,7 +119,8 @@ namespace SolvoNix
 		void Start ()
 		{
 			// instantiate the main menu prefab if not already loaded and the current scene is the main menu scene
-			if (SceneManager.GetActiveScene ().buildIndex == SceneLoader.instance.mainMenuSceneIndex && !mainMenu && mainMenuPrefab) {
+			SceneLoader sceneLoader = SceneLoader.instance ? SceneLoader.instance : sceneLoaderPrefab.GetComponent<SceneLoader> ();
+			if (SceneManager.GetActiveScene ().buildIndex == sceneLoader.mainMenuSceneIndex && !mainMenu && mainMenuPrefab) {
 				// Only spawned in the main menu scene and only when no menu is held, so a
 				// persistent manager does not build a second menu on return.
 				mainMenuInstance = Instantiate (mainMenuPrefab);
@@ -142,6 +143,22 @@ namespace SolvoNix
 			}
 
 			OnStart.Invoke ();
+		}
+
+		private void OnDestroy ()
+		{
+			GameEvents.eventSpawnAdCanvas.RemoveListener (SpawnAdCanvas);
+			GameEvents.eventDespawnAdCanvas.RemoveListener (DespawnAdCanvas);
+			GameEvents.eventSpawnIAPCanvas.RemoveListener (SpawnIAPCanvas);
+			GameEvents.eventDespawnIAPCanvas.RemoveListener (DespawnIAPCanvas);
+			GameEvents.eventSpawnPrivacyPolicy.RemoveListener (SpawnPrivacyCanvas);
+			GameEvents.eventDespawnPrivacyPolicy.RemoveListener (DespawnPrivacyCanvas);
+			GameEvents.eventSpawnInventoryCanvas.RemoveListener (SpawnInventoryCanvas);
+			GameEvents.eventSpawnMainMenuScreen.RemoveListener (SpawnMainMenu);
+			GameEvents.eventSpawnGameOverScreen.RemoveListener (SpawnGameOverScreen);
+			GameEvents.eventDespawnAll.RemoveListener (OnDespawnAll);
+			GameEvents.eventGameOver.RemoveListener (OnGameOver);
+			GameEvents.eventSpawnOtherGamesCanvas.RemoveListener (SpawnOtherGamesCanvas);
 		}
 
 		private void OnApplicationQuit ()

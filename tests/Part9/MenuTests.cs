@@ -36,6 +36,22 @@ public class MenuTests : Part7Test
         Assert.Single(Object.FindObjectsOfType<MainMenu>());
     }
 
+    [Fact]
+    public void AMenuSceneStartedWithoutALoaderMakesOneAndThePlayerManagerAndShowsTheMenu()
+    {
+        Engine.AddScene(4, "Menu", () =>
+        {
+            var ui = new GameObject("UIManager").AddComponent<UIManager>();
+            ui.sceneLoaderPrefab = Engine.Prefab("SceneLoader", g => g.AddComponent<SceneLoader>().loadingCanvas = g.AddComponent<Canvas>());
+            ui.playerManagerPrefab = Engine.Prefab("PlayerManager", Example.Scenes.PlayerManagerParts);
+            ui.mainMenuPrefab = Example.Scenes.MainMenuPrefab();
+        });
+        SceneManager.LoadScene(4);
+        Engine.Frame();
+        NoErrors();
+        Assert.True(SceneLoader.instance && LocalGame.playerManager && LocalGame.uiManager.mainMenu);
+    }
+
     static void Cancel()
     {
         Input.SetButton("Cancel", true);
