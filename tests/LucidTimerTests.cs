@@ -77,5 +77,10 @@ public class LucidTimerTests : TestBase
         Assert.True(timer.gameObject.activeSelf);
         Engine.Run(0.2f);
         Assert.False(timer.gameObject.activeSelf);
+        timer.EnableGameObject(0.5f);
+        Engine.Run(0.4f);
+        Assert.False(timer.gameObject.activeSelf);
+        Engine.Run(0.2f);
+        Assert.True(timer.gameObject.activeSelf);
     }
 }

@@ -138,7 +138,8 @@ namespace SolvoNix {
         }
 
         public void EnableGameObject(float delay) {
-            StartCoroutine(EnableGO(true, delay));
+            // Invoke, unlike a coroutine, also runs while this object is inactive.
+            Invoke(nameof(EnableGameObjectNow), delay);
         }
 
         public void DisableGameObject(float delay) {
@@ -161,6 +162,10 @@ namespace SolvoNix {
             yield return new WaitForSeconds(delay);
 
             gameObject.SetActive(value);
+        }
+
+        void EnableGameObjectNow() {
+            gameObject.SetActive(true);
         }
     }
 }
