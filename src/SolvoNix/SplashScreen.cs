@@ -79,8 +79,8 @@ namespace SolvoNix
 				yield return new WaitForSeconds(delay);
 			}
 
-			// t counts down the remaining seconds while the gradient is sampled at 1 - t. With
-			// fadeTime 0.5, sampling runs from 0.5 towards 1.
+			// t counts down the remaining seconds while the gradient is sampled at the elapsed
+			// fraction, 1 - t / fadeTime, from 0 towards 1.
 			float t = fadeTime;
 
 			// Quick cache for while loop
@@ -89,7 +89,7 @@ namespace SolvoNix
 			{
 				for(int i = 0; i < objects.Length; i++)
 				{
-					objects[i].color = gradient.Evaluate(1 - t);
+					objects[i].color = gradient.Evaluate(1 - t / fadeTime);
 				}
 
 				t -= Time.deltaTime;

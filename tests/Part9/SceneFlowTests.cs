@@ -89,15 +89,15 @@ public class SceneFlowTests : TestBase
         var splash = Make<SplashScreen>(s =>
         {
             s.fadeObjects.Add(image = s.gameObject.AddComponent<Image>());
-            s.startDelay = 0.5f; s.fadeInTime = 1; s.DisplayTime = 1; s.fadeOutTime = 1;
+            s.startDelay = 0.5f; s.fadeInTime = 2; s.DisplayTime = 1; s.fadeOutTime = 1;
             s.fadeInGradient = UiHelpers.Gradient(Color.black, Color.white);
             s.fadeOutGradient = UiHelpers.Gradient(Color.white, Color.black);
             s.startupCalls.Add(new CallbackTrigger { targetBehavior = s, callbackMethod = "Begin" });
             s.fadeOutCompleteCalls.Add(new CallbackTrigger { targetBehavior = s, callbackMethod = "SelfDestruct" });
         });
-        Engine.Run(1f);
+        Engine.Run(1.5f);
         Assert.InRange(image.color.r, 0.4f, 0.6f);
-        Engine.Run(1f);
+        Engine.Run(1.5f);
         Assert.True(image.color.r > 0.95f);
         Engine.Run(1f);
         Assert.InRange(image.color.r, 0.4f, 0.6f);
