@@ -28,11 +28,14 @@ public class MultiImageButton : Button {
             case SelectionState.Pressed:
                 toColor = colors.pressedColor;
                 break;
+            case SelectionState.Selected:
+                toColor = colors.selectedColor;
+                break;
             case SelectionState.Disabled:
                 toColor = colors.disabledColor;
                 break;
             default:
-                // Any other state, such as Selected, tints the children black.
+                // Any other state tints the children black.
                 toColor = Color.black;
                 break;
         }

@@ -58,7 +58,7 @@ public class ButtonColourTests : TestBase
     }
 
     [Fact]
-    public void MultiImageButtonTintsAllItsGraphicsWithThePressedColour()
+    public void MultiImageButtonTintsAllItsGraphicsWithThePressedThenSelectedColour()
     {
         Image child = null;
         var button = Make<MultiImageButton>(b =>
@@ -70,6 +70,10 @@ public class ButtonColourTests : TestBase
         Engine.Run(0.2f);
         Assert.Equal(button.colors.pressedColor, child.canvasRenderer.GetColor());
         Assert.Equal(button.colors.pressedColor, button.targetGraphic.canvasRenderer.GetColor());
+        button.OnSelect(new BaseEventData());
+        button.OnPointerUp(new PointerEventData());
+        Engine.Run(0.2f);
+        Assert.Equal(button.colors.selectedColor, child.canvasRenderer.GetColor());
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (the engine is not available here): the pointer handler interfaces, called by the host, and their event data.
+// Stand-in for UnityEngine.EventSystems (the engine is not available here): the pointer and selection handler interfaces, called by the host, and their event data.
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
@@ -7,8 +7,12 @@ namespace UnityEngine.EventSystems
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 
-    public class PointerEventData
+    public class BaseEventData { }
+
+    public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 

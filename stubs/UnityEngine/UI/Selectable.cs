@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's Selectable, ColorBlock and Button (the engine is not available here): the state tint follows the pointer handlers the host calls and interactable.
+// Stand-in for UnityEngine.UI's Selectable, ColorBlock and Button (the engine is not available here): the state tint follows the pointer and selection handlers the host calls and interactable.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -8,7 +8,7 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
+        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
         public float colorMultiplier, fadeDuration;
 
         internal static ColorBlock defaultColorBlock => new ColorBlock
@@ -16,20 +16,21 @@ namespace UnityEngine.UI
             normalColor = Color.white,
             highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f),
             pressedColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 1f),
+            selectedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f),
             disabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5019608f),
             colorMultiplier = 1f,
             fadeDuration = 0.1f,
         };
     }
 
-    public class Selectable : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+    public class Selectable : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
 
         bool m_Interactable = true;
         ColorBlock m_Colors = ColorBlock.defaultColorBlock;
-        bool m_PointerInside, m_PointerDown;
+        bool m_PointerInside, m_PointerDown, m_HasSelection;
 
         public Transition transition { get; set; } = Transition.ColorTint;
         public Graphic targetGraphic { get; set; }
@@ -42,7 +43,7 @@ namespace UnityEngine.UI
         }
 
         protected SelectionState currentSelectionState =>
-            !m_Interactable ? SelectionState.Disabled : m_PointerDown ? SelectionState.Pressed : m_PointerInside ? SelectionState.Highlighted : SelectionState.Normal;
+            !m_Interactable ? SelectionState.Disabled : m_PointerDown ? SelectionState.Pressed : m_HasSelection ? SelectionState.Selected : m_PointerInside ? SelectionState.Highlighted : SelectionState.Normal;
 
         void Transit() => DoStateTransition(currentSelectionState, false);
 
@@ -56,7 +57,7 @@ namespace UnityEngine.UI
 
         protected virtual void OnDisable()
         {
-            m_PointerInside = m_PointerDown = false;
+            m_PointerInside = m_PointerDown = m_HasSelection = false;
             if (transition == Transition.ColorTint && targetGraphic != null) targetGraphic.CrossFadeColor(Color.white, 0f, true, true);
         }
 
@@ -67,6 +68,7 @@ namespace UnityEngine.UI
             {
                 SelectionState.Highlighted => m_Colors.highlightedColor,
                 SelectionState.Pressed => m_Colors.pressedColor,
+                SelectionState.Selected => m_Colors.selectedColor,
                 SelectionState.Disabled => m_Colors.disabledColor,
                 _ => m_Colors.normalColor,
             };
@@ -89,6 +91,8 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerEnter(PointerEventData eventData) { m_PointerInside = true; Evaluate(); }
         public virtual void OnPointerExit(PointerEventData eventData) { m_PointerInside = false; Evaluate(); }
+        public virtual void OnSelect(BaseEventData eventData) { m_HasSelection = true; Evaluate(); }
+        public virtual void OnDeselect(BaseEventData eventData) { m_HasSelection = false; Evaluate(); }
     }
 
     public class Button : Selectable
