@@ -123,6 +123,15 @@ public class FreshUiTests : TestBase
     }
 
     [Fact]
+    public void SpacerGivenItsGapBeforeItsParentTakesItAlongTheRow()
+    {
+        var spacer = new UIObject(Ui<LayoutElement>("Space").gameObject, null);
+        spacer.SetSpace(20f);
+        spacer.SetParent(Ui<HorizontalLayoutGroup>("Row").transform);
+        Assert.Equal(20f, spacer.layoutElement.minWidth);
+    }
+
+    [Fact]
     public void ModalKeysAreUniqueAndLookedUpStrictly()
     {
         var modal = MakeModal();

@@ -69,7 +69,8 @@ namespace BranoTia.FreshUI
     public void SetSpace(float gap)
     {
       _space = gap;
-      DoSpace(transform.parent);
+      if(transform.parent != null)
+        DoSpace(transform.parent);
     }
 
     public UIObject MinSize(float w, float h)
