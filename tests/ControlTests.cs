@@ -144,12 +144,15 @@ public class ControlTests : TestBase
         Assert.Equal(Vector3.zero, shop.items[0].transform.position);
     }
 
-    [Fact]
-    public void DraggingTheMinHandleSetsTheLowValue()
+    [Theory]
+    [InlineData(Slider.Direction.LeftToRight, -1f)]
+    [InlineData(Slider.Direction.RightToLeft, 1f)]
+    public void DraggingTheMinHandleSetsTheLowValue(Slider.Direction direction, float side)
     {
         RectTransform area = null, min = null, max = null;
         var range = Make<RangeSlider>(r =>
         {
+            r.Set("m_Direction", direction);
             area = Ui<RectTransform>("Area", r);
             area.sizeDelta = new Vector2(300f, 20f);
             min = Ui<RectTransform>("Min", area);
@@ -158,11 +161,11 @@ public class ControlTests : TestBase
             r.Set("_minHandle", min).Set("_maxHandle", max).Set("_rangeArea", Ui<RectTransform>("Range", area)).Set("_max", 10f);
         });
         range.Value = new Vector2(0f, 10f);
-        range.OnPointerDown(new PointerEventData { position = new Vector2(-155f, 0f) });
-        range.OnDrag(new PointerEventData { position = new Vector2(-80f, 0f) });
+        range.OnPointerDown(new PointerEventData { position = new Vector2(side * 150f - 5f, 0f) });
+        range.OnDrag(new PointerEventData { position = new Vector2(side * 75f - 5f, 0f) });
         Assert.Equal(new Vector2(2.5f, 10f), range.Value);
-        Assert.Equal(-75f, min.anchoredPosition.x);
-        Assert.Equal(150f, max.anchoredPosition.x);
+        Assert.Equal(side * 75f, min.anchoredPosition.x);
+        Assert.Equal(side * -150f, max.anchoredPosition.x);
     }
 
     [Fact]

@@ -193,30 +193,32 @@ namespace BranoTia.Utility {
 			// Since the pivot can be anywhere due to bad practice in the unity RectTransform we have to calculate the handle area list the top left corner.
 			// This means that we need to scale the range value according to the size of the _handleArea, and add it to the top left corner before assigning the new anchor position to the different handles.
 			Vector2 topleft = _handleArea.anchoredPosition - _handleArea.rect.size * _handleArea.pivot;
+			// Reversed directions place the values from the far end, as GetDragValue reads them.
+			Vector2 normalized = reverseValue ? Vector2.one - NormalizedValue : NormalizedValue;
 			switch (_axis) {
 				case Axis.Horizontal: {
-					Vector2 size = new Vector2(_handleArea.rect.size.x * NormalizedValue.x, _handleArea.rect.size.x * NormalizedValue.y);
+					Vector2 size = new Vector2(_handleArea.rect.size.x * normalized.x, _handleArea.rect.size.x * normalized.y);
 					// Sets position of visual backgrounds and handles for min and max value.
 					_minHandle.anchoredPosition = new Vector2(topleft.x + size.x, _minHandle.anchoredPosition.y);
 					_maxHandle.anchoredPosition = new Vector2(topleft.x + size.y, _maxHandle.anchoredPosition.y);
 
 					// Sets the range area
-					_rangeArea.anchorMin = new Vector2(NormalizedValue.x - ((_minHandle.rect.size.x / _handleArea.rect.size.x) / 2), _rangeArea.anchorMin.y);
+					_rangeArea.anchorMin = new Vector2(Mathf.Min(normalized.x, normalized.y) - ((_minHandle.rect.size.x / _handleArea.rect.size.x) / 2), _rangeArea.anchorMin.y);
 					// The range area extends half a handle width past each value, so it reaches
 					// under both handles.
-					_rangeArea.anchorMax = new Vector2(NormalizedValue.y + ((_maxHandle.rect.size.x / _handleArea.rect.size.x) / 2), _rangeArea.anchorMax.y);
+					_rangeArea.anchorMax = new Vector2(Mathf.Max(normalized.x, normalized.y) + ((_maxHandle.rect.size.x / _handleArea.rect.size.x) / 2), _rangeArea.anchorMax.y);
 					// Zero offsets make the area follow its anchors exactly.
 					_rangeArea.offsetMin = new Vector2(0, _rangeArea.offsetMin.y);
 					_rangeArea.offsetMax = new Vector2(0, _rangeArea.offsetMax.y);
 				} break;
 
 				case Axis.Vertical: {
-					Vector2 size = new Vector2(_handleArea.rect.size.y * NormalizedValue.x, _handleArea.rect.size.y * NormalizedValue.y);
+					Vector2 size = new Vector2(_handleArea.rect.size.y * normalized.x, _handleArea.rect.size.y * normalized.y);
 					_minHandle.anchoredPosition = new Vector2(_minHandle.anchoredPosition.x, topleft.y + size.x);
 					_maxHandle.anchoredPosition = new Vector2(_maxHandle.anchoredPosition.x, topleft.y + size.y);
 
-					_rangeArea.anchorMin = new Vector2(_rangeArea.anchorMin.x, NormalizedValue.x - ((_minHandle.rect.size.y / _handleArea.rect.size.y) / 2));
-					_rangeArea.anchorMax = new Vector2(_rangeArea.anchorMax.x, NormalizedValue.y + ((_maxHandle.rect.size.y / _handleArea.rect.size.y) / 2));
+					_rangeArea.anchorMin = new Vector2(_rangeArea.anchorMin.x, Mathf.Min(normalized.x, normalized.y) - ((_minHandle.rect.size.y / _handleArea.rect.size.y) / 2));
+					_rangeArea.anchorMax = new Vector2(_rangeArea.anchorMax.x, Mathf.Max(normalized.x, normalized.y) + ((_maxHandle.rect.size.y / _handleArea.rect.size.y) / 2));
 					_rangeArea.offsetMin = new Vector2(_rangeArea.offsetMin.x, 0);
 					_rangeArea.offsetMax = new Vector2(_rangeArea.offsetMax.x, 0);
 				} break;
