@@ -159,7 +159,8 @@ public class SimpleCountdownTimer : MonoBehaviour
 
     public void EnableGameObject(float delay)
     {
-        StartCoroutine(EnableGO(true, delay));
+        // Invoked rather than a coroutine, which can neither start on nor outlive an inactive object.
+        Invoke("EnableSelf", delay);
     }
 
     public void DisableGameObject(float delay)
@@ -179,6 +180,11 @@ public class SimpleCountdownTimer : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
         gameObject.SetActive(value);
+    }
+
+    void EnableSelf()
+    {
+        gameObject.SetActive(true);
     }
 
     public float RemainingSeconds()

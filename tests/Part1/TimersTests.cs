@@ -48,6 +48,18 @@ public class TimersTests : TestBase
     }
 
     [Fact]
+    public void TimerSwitchedOffComesBackOnAfterItsDelay()
+    {
+        var timer = Make<SimpleCountdownTimer>(t => t.quickTimerSeconds = 10f);
+        timer.DisableGameObject(0f);
+        Engine.Run(0.1f);
+        Assert.False(timer.gameObject.activeSelf);
+        timer.EnableGameObject(0.5f);
+        Engine.Run(0.6f);
+        Assert.True(timer.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void DestroyOnTimerSlidesThenDestroysAfterItsDelay()
     {
         var d = Make<DestroyOnTimer>(c => { c.delayTime = 1f; c.transitionVector = new Vector3(2, 0, 0); c.transitionTime = 0.5f; });
