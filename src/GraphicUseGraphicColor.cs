@@ -20,16 +20,16 @@ public class GraphicUseGraphicColor : MonoBehaviour
 
     private void OnEnable()
     {
-        // GetComponentInParent includes this object, so the source is searched on itself and its
-        // parents before its children.
-        if (!sourceGraphic)
-            sourceGraphic = GetComponentInParent<Graphic>();
-
-        if (!sourceGraphic)
-            sourceGraphic = GetComponentInChildren<Graphic>();
-
         if (!targetGraphic)
             targetGraphic = GetComponent<Graphic>();
+
+        // The source is the first Graphic other than the target on this object and its parents,
+        // then in its children.
+        if (!sourceGraphic)
+            sourceGraphic = System.Array.Find(GetComponentsInParent<Graphic>(), g => g != targetGraphic);
+
+        if (!sourceGraphic)
+            sourceGraphic = System.Array.Find(GetComponentsInChildren<Graphic>(), g => g != targetGraphic);
 
         if(targetGraphic)
         {
@@ -59,7 +59,7 @@ public class GraphicUseGraphicColor : MonoBehaviour
 
             if (blendColors)
             {
-                targetGraphic.color = targetGraphic.color + sourceGraphic.color;
+                targetGraphic.color = startColor * sourceGraphic.color;
                 return;
             }
 

@@ -93,6 +93,20 @@ public class ButtonColourTests : TestBase
     }
 
     [Fact]
+    public void GraphicWithoutASourceBlendsInTheColourOfTheGraphicAboveIt()
+    {
+        var source = Make<Image>(i => i.color = new Color(0.5f, 0.5f, 0.5f, 1f));
+        var target = Make<Image>(i =>
+        {
+            i.transform.SetParent(source.transform);
+            i.color = Color.red;
+            i.gameObject.AddComponent<GraphicUseGraphicColor>();
+        });
+        Engine.Run(0.2f);
+        Assert.Equal(new Color(0.5f, 0f, 0f, 1f), target.color);
+    }
+
+    [Fact]
     public void ImageColourFollowsItsFillAlongTheGradient()
     {
         var image = Make<Image>(i =>
