@@ -38,8 +38,10 @@ public class ControlTests : TestBase
             on = Ui<ButtonGroup>("On");
             off = Ui<ButtonGroup>("Off");
             slider = Ui<Slider>("Slider");
+            slider.value = 0.3f;
             toggle = Ui<ToggleSlider>("Toggle").Set("_slider", slider).Set("_onButton", on).Set("_offButton", off);
         });
+        Assert.Equal((0.3f, 0.3f), (toggle.value, toggle.ToggledValue));
         var seen = new List<string>();
         toggle.OnToggle.AddListener(v => seen.Add("toggle " + v));
         toggle.OnSlider.AddListener(v => seen.Add("slider " + v));

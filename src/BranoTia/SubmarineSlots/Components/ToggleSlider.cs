@@ -53,6 +53,7 @@ namespace BranoTia.SubmarineSlots.Components
 
 		protected void Awake()
 		{
+			_value = _slider.value;
 			_slider.onValueChanged.AddListener( ( value ) => {
 				SetValue( value );
 			} );
