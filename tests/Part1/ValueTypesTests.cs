@@ -1,4 +1,5 @@
 using BranoTia.Utility;
+using UnityEngine;
 using Xunit;
 
 public class ValueTypesTests : TestBase
@@ -23,6 +24,16 @@ public class ValueTypesTests : TestBase
         Assert.Equal(10f, (float)r);
         r.Percent = 1.5f;
         Assert.Equal(25f, r.Value);
+    }
+
+    class Ranges : MonoBehaviour { public RangedFloat f; public RangedInt i; }
+
+    [Fact]
+    public void RangedValuesKeepTheirValueInALoadedObject()
+    {
+        var prefab = Engine.Prefab("Ranges", g => { var r = g.AddComponent<Ranges>(); r.f = new RangedFloat(2f, 8f, 4f); r.i = new RangedInt(2, 8, 4); });
+        var loaded = Object.Instantiate(prefab).GetComponent<Ranges>();
+        Assert.Equal((4f, 4), (loaded.f.Value, loaded.i.Value));
     }
 
     [Fact]

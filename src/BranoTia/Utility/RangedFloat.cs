@@ -5,7 +5,7 @@ namespace BranoTia.Utility {
 
 	[Serializable]  
 	public struct RangedFloat {
-		private float _value;
+		[SerializeField] private float _value;
 
 		[SerializeField] private float _min;
 		[SerializeField] private float _max;

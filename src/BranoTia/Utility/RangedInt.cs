@@ -5,7 +5,7 @@ namespace BranoTia.Utility {
 
 	[Serializable]  
 	public struct RangedInt {
-		private int _value;
+		[SerializeField] private int _value;
 
 		[SerializeField] private int _min;
 		[SerializeField] private int _max;
