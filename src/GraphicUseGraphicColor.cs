@@ -59,7 +59,7 @@ public class GraphicUseGraphicColor : MonoBehaviour
 
             if (blendColors)
             {
-                targetGraphic.color = startColor * sourceGraphic.color;
+                targetGraphic.color = startColor + sourceGraphic.color;
                 return;
             }
 

@@ -95,15 +95,15 @@ public class ButtonColourTests : TestBase
     [Fact]
     public void GraphicWithoutASourceBlendsInTheColourOfTheGraphicAboveIt()
     {
-        var source = Make<Image>(i => i.color = new Color(0.5f, 0.5f, 0.5f, 1f));
+        var source = Make<Image>(i => i.color = new Color(0.25f, 0.25f, 0.25f, 0.5f));
         var target = Make<Image>(i =>
         {
             i.transform.SetParent(source.transform);
-            i.color = Color.red;
+            i.color = new Color(0.5f, 0f, 0f, 0.5f);
             i.gameObject.AddComponent<GraphicUseGraphicColor>();
         });
         Engine.Run(0.2f);
-        Assert.Equal(new Color(0.5f, 0f, 0f, 1f), target.color);
+        Assert.Equal(new Color(0.75f, 0.25f, 0.25f, 1f), target.color);
     }
 
     [Fact]
