@@ -58,7 +58,7 @@ public class ButtonColourTests : TestBase
     }
 
     [Fact]
-    public void MultiImageButtonTintsAllItsGraphicsWithThePressedColour()
+    public void MultiImageButtonTintsAllItsGraphicsWithThePressedThenSelectedColour()
     {
         Image child = null;
         var button = Make<MultiImageButton>(b =>
@@ -70,6 +70,10 @@ public class ButtonColourTests : TestBase
         Engine.Run(0.2f);
         Assert.Equal(button.colors.pressedColor, child.canvasRenderer.GetColor());
         Assert.Equal(button.colors.pressedColor, button.targetGraphic.canvasRenderer.GetColor());
+        button.OnSelect(new BaseEventData());
+        button.OnPointerUp(new PointerEventData());
+        Engine.Run(0.2f);
+        Assert.Equal(button.colors.selectedColor, child.canvasRenderer.GetColor());
     }
 
     [Fact]
@@ -86,6 +90,20 @@ public class ButtonColourTests : TestBase
         target.GetComponent<GraphicUseGraphicColor>().Set("alphaOnly", false).Set("blendColors", false);
         Engine.Frame();
         Assert.Equal(source.color, target.color);
+    }
+
+    [Fact]
+    public void GraphicWithoutASourceBlendsInTheColourOfTheGraphicAboveIt()
+    {
+        var source = Make<Image>(i => i.color = new Color(0.25f, 0.25f, 0.25f, 0.5f));
+        var target = Make<Image>(i =>
+        {
+            i.transform.SetParent(source.transform);
+            i.color = new Color(0.5f, 0f, 0f, 0.5f);
+            i.gameObject.AddComponent<GraphicUseGraphicColor>();
+        });
+        Engine.Run(0.2f);
+        Assert.Equal(new Color(0.75f, 0.25f, 0.25f, 1f), target.color);
     }
 
     [Fact]
