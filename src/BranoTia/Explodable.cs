@@ -37,7 +37,7 @@ namespace BranoTia {
 		public void TakeDamage(float damage)
 		{
 			durability -= damage;
-			if (durability <= 0) {
+			if (durability <= 0 && collider.enabled) {
 				// Disabling the collider keeps later raycasts and overlap queries from finding
 				// this object while the blast runs.
 				collider.enabled = false;
@@ -63,7 +63,7 @@ namespace BranoTia {
 				if (actor) {
 					ActorEvents.eventDamageDealt.Invoke(damageInfo);
 				}
-				else {
+				else if (cols[i]) {
 					cols[i].SendMessageUpwards("TakeDamage", damageInfo, SendMessageOptions.DontRequireReceiver);
 				}
 				// One target is handled per frame, and the object is destroyed only after the last

@@ -112,12 +112,12 @@ public class LevelTests : SubmarineTestBase
             e.transform.position = new Vector3(x, 0f, 0f);
             (e.durability, e.ExplosionEffect, e.LayersAffected) = (durability, boom, ~0);
         });
-        var (first, second, far) = (Barrel(0f, 200f), Barrel(5f, 5f), Barrel(50f, 5f));
+        var (first, second, far, third, fourth) = (Barrel(0f, 200f), Barrel(5f, 5f), Barrel(50f, 5f), Barrel(3f, 5f), Barrel(-3f, 5f));
         first.TakeDamage(250f);
         Engine.Run(0.2f);
-        Assert.False(first || second);
+        Assert.False(first || second || third || fourth);
         Assert.True(far);
-        Assert.Equal(2, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Boom(Clone)"));
+        Assert.Equal(4, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Boom(Clone)"));
     }
 
     [Fact]
