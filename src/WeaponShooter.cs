@@ -82,7 +82,7 @@ public class WeaponShooter : MonoBehaviour
 		}
 		else
 		{
-			proj.transform.localRotation = muzzlePoint.rotation;
+			proj.transform.rotation = muzzlePoint.rotation;
 		}
 
 		GameObject muzzleFlash = Instantiate(projectile.muzzleFlashPrefab);

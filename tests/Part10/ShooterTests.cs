@@ -38,13 +38,14 @@ public class ShooterTests : ArenaTest
     {
         DamageReceiver drone = null;
         Button fire = null;
+        WeaponShooter gun = null;
         Engine.Build(() =>
         {
             fire = new GameObject("Fire").AddComponent<Button>();
             fire.onClick.AddListener(fire.Add<FireWeaponButton>().FireWeaponShooter);
             drone = new GameObject("Drone").AddComponent<Collider>().Add<DamageReceiver>(d => (d.transform.position, d.health) = (new Vector3(0, 5, 20), 100));
             var manager = Manager();
-            manager.Child("Gun").Gun(new Vector3(0, 0, 1), manager).aimPoint = drone.transform;
+            (gun = manager.Child("Gun").Gun(new Vector3(0, 0, 1), manager)).aimPoint = drone.transform;
         });
         Input.SetKey(KeyCode.Space, true);
         Engine.Run(0.6f);
@@ -56,6 +57,13 @@ public class ShooterTests : ArenaTest
         fire.onClick.Invoke();
         Engine.Frame();
         Assert.InRange(drone.health, left - 14, left - 10);
+
+        (gun.aimPoint, gun.spawnAsPlayerChild, drone.transform.position) = (null, true, new Vector3(20, 0, 0));
+        gun.playerHandler.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Engine.Run(0.3f);
+        fire.onClick.Invoke();
+        Engine.Frame();
+        Assert.InRange(drone.health, left - 28, left - 20);
     }
 
     [Fact]
