@@ -115,7 +115,7 @@ namespace SolvoNix
 		void Update ()
 		{
 			// if nothing is spawned (or the spawned actor is dead) and isSpawning is false
-			if ((!spawnObject && !spawnActor || spawnsAreActors && spawnActor.character && spawnActor.character.health < 1.0f) && !isSpawning)
+			if ((!spawnObject && !spawnActor || spawnsAreActors && spawnActor && spawnActor.character && spawnActor.character.health < 1.0f) && !isSpawning)
 			{
 				isSpawning = true;
 

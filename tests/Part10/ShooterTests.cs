@@ -79,6 +79,11 @@ public class ShooterTests : ArenaTest
             s.spawnables.Add(new RandomSpawner.Spawnable { prefab = OrcPrefab(), spawnChance = 1 });
             s.Add<SpawnAnouncer>(a => a.anounceText = "{0} has appeared!");
         });
+        var crates = Make<RandomSpawner>(s =>
+        {
+            (s.transform.position, s.spawnsAreActors, s.safePlayerRange) = (new Vector3(-10, 0, 0), true, 0);
+            s.spawnables.Add(new RandomSpawner.Spawnable { prefab = Engine.Prefab("Crate"), spawnChance = 1 });
+        });
         Engine.Run(1.2f);
         Assert.Null(spawner.spawnObject);
         camera.position = new Vector3(0, 0, -50);
@@ -91,5 +96,6 @@ public class ShooterTests : ArenaTest
         Engine.Run(3.2f);
         Assert.NotSame(orc, spawner.spawnActor);
         Assert.NotNull(spawner.spawnActor);
+        Assert.Equal("Crate(Clone)", crates.spawnObject.name);
     }
 }
