@@ -10,6 +10,11 @@ public class DisableOnGameOver : MonoBehaviour
         GameEvents.eventGameOver.AddListener(OnGameOver);
     }
 
+    void OnDestroy()
+    {
+        GameEvents.eventGameOver.RemoveListener(OnGameOver);
+    }
+
     void OnGameOver()
     {
         this.gameObject.SetActive(false);

@@ -27,6 +27,7 @@ public class IncreaseCurrencyOnDeath : MonoBehaviour
 
     void OnDestroy()
     {
+        ActorEvents.eventActorKilled.RemoveListener(OnActorKilled);
         if(applyOnDestroy)
             ApplyIncrease();
     }

@@ -16,6 +16,7 @@ public class IncreaseEnemyKillsOnDeath : MonoBehaviour
 
     void OnDestroy()
     {
+        ActorEvents.eventActorKilled.RemoveListener(OnActorKilled);
         if(applyOnDestroy)
             ApplyIncrease();
     }

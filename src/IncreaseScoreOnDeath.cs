@@ -17,6 +17,7 @@ public class IncreaseScoreOnDeath : MonoBehaviour
 
     void OnDestroy()
     {
+        ActorEvents.eventActorKilled.RemoveListener(OnActorKilled);
         if(applyOnDestroy)
             ApplyIncrease();
     }

@@ -17,6 +17,7 @@ public class SpinSlotsOnDeath : MonoBehaviour
 
     void OnDestroy()
     {
+        ActorEvents.eventActorKilled.RemoveListener(OnActorKilled);
         if(applyOnDestroy)
             SpinSlots();
     }

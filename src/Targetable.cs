@@ -22,6 +22,11 @@ public class Targetable : MonoBehaviour, ITargetable
         // this one.
         GameEvents.eventPlayerTargetChanged.AddListener(ActivateTarget);
     }
+
+    void OnDestroy()
+    {
+        GameEvents.eventPlayerTargetChanged.RemoveListener(ActivateTarget);
+    }
     
     /// <summary>
     /// The parameter hides Component.transform, and this.transform is this object itself.

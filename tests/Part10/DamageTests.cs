@@ -198,4 +198,30 @@ public class DamageTests : ArenaTest
         Assert.Equal(150, info.score);
         Assert.Equal("150", score.text);
     }
+
+    [Fact]
+    public void ADestroyedEnemysDeathAndTargetPartsAreReleased()
+    {
+        var enemy = DestroyedEnemy();
+        Engine.Frame();
+        System.GC.Collect();
+        System.GC.WaitForPendingFinalizers();
+        Assert.False(enemy.IsAlive);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    static System.WeakReference DestroyedEnemy()
+    {
+        var enemy = Make<IncreaseCurrencyOnDeath>(e =>
+        {
+            e.Child("Body").AddComponent<SkinnedMeshRenderer>();
+            e.Add<Targetable>();
+            e.Add<IncreaseEnemyKillsOnDeath>();
+            e.Add<IncreaseScoreOnDeath>();
+            e.Add<SpinSlotsOnDeath>();
+            e.Add<DisableOnGameOver>();
+        }).gameObject;
+        Object.Destroy(enemy);
+        return new System.WeakReference(enemy);
+    }
 }
