@@ -10,6 +10,7 @@ public class Targetable : MonoBehaviour, ITargetable
     public float activeFlashSpeed = 1f;
     [HideInInspector]
     public SkinnedMeshRenderer renderer;
+    private Coroutine visuals;
 
 
     void Awake()
@@ -36,7 +37,8 @@ public class Targetable : MonoBehaviour, ITargetable
         if(transform == this.transform)
         {
             isActiveTarget = true;
-            StartCoroutine(ProcessVisuals());
+            if (visuals != null) StopCoroutine(visuals);
+            visuals = StartCoroutine(ProcessVisuals());
         }
         else
             DeactiveTarget();
@@ -63,6 +65,7 @@ public class Targetable : MonoBehaviour, ITargetable
         {
             DynamicGI.SetEmissive(renderer, activeGradient.Evaluate(delta));
             delta -= Time.deltaTime * activeFlashSpeed;
+            yield return null;
         }
 
         DynamicGI.SetEmissive(renderer, activeGradient.Evaluate(0));

@@ -53,10 +53,17 @@ public class TargetingTests : ArenaTest
         var glow = drone.GetComponentInChildren<SkinnedMeshRenderer>();
         Assert.True(Engine.RunUntil(() => DynamicGI.GetEmissive(glow).r > 0.9f, 1.5f));
         Assert.True(Engine.RunUntil(() => DynamicGI.GetEmissive(glow).r < 0.1f, 1.5f));
+        Engine.Run(0.3f);
+        Input.SetButton("Fire1", false);
+        Engine.Frame();
+        Input.SetButton("Fire1", true);
+        Engine.Run(0.3f);
         Assert.True(drone.GetComponent<Targetable>().isActiveTarget);
         GameEvents.eventPlayerTargetChanged.Invoke(sub.transform);
         Engine.Frame();
         Assert.False(drone.GetComponent<Targetable>().isActiveTarget);
+        Assert.InRange(DynamicGI.GetEmissive(glow).r, 0.2f, 0.4f);
+        Engine.Run(0.4f);
         Assert.Equal(Color.black, DynamicGI.GetEmissive(glow));
     }
 
