@@ -19,7 +19,8 @@ public class DamageTests : ArenaTest
             a.characterDefinition.resistance = 0.5f;
             var stagger = Param("Stagger", AnimatorParameter.ParameterTypes.Float, 0.5f);
             stagger.triggerOdds = AnimatorParameter.TriggerOdds.Random;
-            a.GetComponent<LucidAnimator>().hitFrontTriggers.AddRange(new[] { Param("Flinch"), stagger });
+            var hurt = new AnimatorParameter { parameterName = "Hurt", parameterType = AnimatorParameter.ParameterTypes.Bool, boolValue = true };
+            a.GetComponent<LucidAnimator>().hitFrontTriggers.AddRange(new[] { Param("Flinch"), stagger, hurt });
             a.GetComponent<LucidAudio>().hitPainSounds = Sounds();
         });
         int damaged = 0;
@@ -28,7 +29,7 @@ public class DamageTests : ArenaTest
         ActorEvents.eventDamageDealt.Invoke(Hit(30, hero, orc));
         Assert.Equal(80, orc.character.health);
         Assert.Equal(1, damaged);
-        Assert.True(orc.animator.GetBool("Flinch"));
+        Assert.True(orc.animator.GetBool("Flinch") && orc.animator.GetBool("Hurt"));
         Assert.Equal(0.5f, orc.animator.GetFloat("Stagger"));
         Assert.True(orc.audio.IsPlaying);
         Assert.Same(hero, orc.combatant.targetInfo.actor);

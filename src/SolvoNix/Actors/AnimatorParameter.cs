@@ -13,6 +13,7 @@ namespace SolvoNix.Actors
         public string parameterName;
         public ParameterTypes parameterType = ParameterTypes.Trigger;
         public TriggerOdds triggerOdds = TriggerOdds.Certain;
+        public bool boolValue;
         public float floatValue;
         public RangedFloat floatRange;
         public int intValue;

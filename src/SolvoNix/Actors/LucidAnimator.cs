@@ -171,7 +171,7 @@ namespace SolvoNix.Actors
                     break;
 
                 case AnimatorParameter.ParameterTypes.Bool:
-                    SetBool(parameterTrigger.parameterName, bool.Parse(parameterTrigger.parameterName));
+                    SetBool(parameterTrigger.parameterName, parameterTrigger.boolValue);
                     break;
 
                 case AnimatorParameter.ParameterTypes.Float:
