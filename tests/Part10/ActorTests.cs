@@ -28,6 +28,10 @@ public class ActorTests : ArenaTest
         var hero = Hero(new Vector3(0, 0, 8));
         var orc = Orc(Vector3.zero);
         var ally = Orc(new Vector3(3, 0, 0), a => a.transform.rotation = Quaternion.Euler(0, 180, 0));
+        Engine.Frame();
+        orc.gameObject.SetActive(false);
+        Engine.Frame();
+        orc.gameObject.SetActive(true);
         Engine.Run(0.5f);
         Assert.Contains($"{orc.name}: Spotted an enemy, '{hero.name}'!", Engine.log);
         foreach (var a in new[] { orc, ally })
@@ -59,8 +63,14 @@ public class ActorTests : ArenaTest
             a.GetComponent<LucidAudio>().attackSounds = Sounds();
             a.GetComponent<LucidCombatant>().combatAbilities.Add(new LucidCombatant.CombatAbility { ability = bite });
         });
+        var twin = Orc(new Vector3(3, 0, 0), a => a.GetComponent<LucidCombatant>().combatAbilities.Add(new LucidCombatant.CombatAbility { ability = bite }));
+        Engine.Frame();
+        var asset = bite;
+        bite = orc.combatant.abilities[0].ability;
         Assert.True(Engine.RunUntil(() => bite.cooldown > 0, 1));
         Assert.Same(orc, bite.owner);
+        Assert.Same(twin, twin.combatant.abilities[0].ability.owner);
+        Assert.True(asset.owner == null && asset.cooldown == 0);
         Assert.True(orc.GetComponent<Animator>().GetBool("Attack1"));
         Assert.True(orc.audio.IsPlaying);
         Engine.Frame();
@@ -103,6 +113,8 @@ public class ActorTests : ArenaTest
             a.effectTargetPoints.mainHand = a.Child("Hand", new Vector3(0, 0, 0.8f)).transform;
             a.GetComponent<LucidCombatant>().combatAbilities.Add(new LucidCombatant.CombatAbility { ability = firebolt });
         });
+        Engine.Frame();
+        firebolt = orc.combatant.abilities[0].ability;
         Assert.True(Engine.RunUntil(() => firebolt.cooldown > 0, 1));
         Engine.Frame();
         orc.SendMessage("AnimationEventAbilityActivate");
@@ -137,5 +149,47 @@ public class ActorTests : ArenaTest
         orc.combatant.ResetTarget();
         Assert.Null(hero.transform.parent);
         Assert.True(hero.GetComponent<CharacterController>().enabled && hero.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled);
+    }
+
+    [Fact]
+    public void EnergyAndManaSpentBeyondWhatIsLeftStopAtZero()
+    {
+        var data = Asset<ActorCharacterData>("Hero", d => (d.energy, d.maxEnergy, d.mana, d.maxMana) = (0.5f, 10, 0.5f, 10));
+        data.ApplyEnergy(-1);
+        data.ApplyMana(-1);
+        Assert.Equal((0f, 0f), (data.energy, data.mana));
+    }
+
+    [Fact]
+    public void NpcRunsAfterItsTargetWhenItLeavesReachAfterAnAttack()
+    {
+        var hero = Hero(new Vector3(0, 0, 2));
+        var orc = Orc(Vector3.zero, a => a.GetComponent<LucidCombatant>().combatAbilities.Add(new LucidCombatant.CombatAbility { ability = Bite() }));
+        Assert.True(Engine.RunUntil(() => orc.animator.GetBool("Attack1"), 1));
+        Assert.Equal(0, orc.navigator.speed);
+        hero.transform.position = new Vector3(0, 0, 6);
+        Assert.True(Engine.RunUntil(() => orc.navigator.speed > 0, 2));
+    }
+
+    [Fact]
+    public void NpcCountsEachFriendInViewOnceAndStopsActingAtTheLevelsEnd()
+    {
+        var hero = Hero(new Vector3(0, 0, -8));
+        var orc = Orc(Vector3.zero);
+        Orc(new Vector3(0, 0, 5));
+        Engine.Run(1);
+        Assert.Single(orc.combatant.visibleFriendlyActors);
+        GameEvents.eventReachLevelEndGoal.Invoke();
+        hero.transform.position = new Vector3(1, 0, 3);
+        Engine.Run(1);
+        Assert.False(orc.combatant.HasTarget());
+    }
+
+    [Fact]
+    public void NpcWithAnAutoTargetTagTargetsTheActorThatCarriesIt()
+    {
+        var hero = Hero(new Vector3(0, 0, -8));
+        var orc = Orc(Vector3.zero, a => a.GetComponent<LucidCombatant>().autoTargetTag = "Player");
+        Assert.True(Engine.RunUntil(() => orc.combatant.targetInfo.actor == hero, 1));
     }
 }

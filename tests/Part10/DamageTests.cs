@@ -39,6 +39,7 @@ public class DamageTests : ArenaTest
     [Fact]
     public void KilledNpcScoresForItsKillerLeavesACorpseFreezesAndSinksAway()
     {
+        GameDifficulty.instance.currentDifficulty = GameDifficulty.DifficultyLevels.LemonSqueezy;
         var corpse = Engine.Prefab("Corpse");
         var hero = Hero(new Vector3(1, 0, 5));
         var orc = Orc(new Vector3(1, 0, 0), a =>
@@ -52,7 +53,7 @@ public class DamageTests : ArenaTest
         ActorEvents.eventDamageDealt.Invoke(Hit(500, hero, orc));
         Assert.Contains($"Actor Killed(victim:{orc.name}, killer:{hero.name})", Engine.log);
         Assert.Equal(States.Dead, orc.readinessState);
-        Assert.Equal(50, hero.character.score);
+        Assert.Equal(25, hero.character.score);
         Assert.Equal(1, killed);
         Assert.Equal(orc.transform.position, GameObject.Find("Corpse(Clone)").transform.position);
         Assert.True(orc.rigidBody.isKinematic && !orc.GetComponent<Collider>().enabled);
@@ -72,6 +73,8 @@ public class DamageTests : ArenaTest
         int over = 0;
         UnityAction gameOver = () => over++;
         GameEvents.eventGameOver.AddListener(gameOver);
+        Engine.Frame();
+        bite = orc.combatant.abilities[0].ability;
         Assert.True(Engine.RunUntil(() => bite.cooldown > 0, 1));
         ActorEvents.eventDamageDealt.Invoke(Hit(500, orc, hero));
         Assert.Equal(States.Dead, hero.readinessState);

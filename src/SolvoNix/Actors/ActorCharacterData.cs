@@ -190,7 +190,7 @@ namespace SolvoNix.Actors
             {
                 energy = maxEnergy;
             }
-            else if (energy < 0)
+            else if (energy + amount < 0)
             {
                 energy = 0f;
             }
@@ -206,7 +206,7 @@ namespace SolvoNix.Actors
             {
                 mana = maxMana;
             }
-            else if (mana < 0)
+            else if (mana + amount < 0)
             {
                 mana = 0f;
             }
@@ -277,7 +277,7 @@ namespace SolvoNix.Actors
             maxEnergy += levelUps[level].maxEnergy;
             maxMana += levelUps[level].maxMana;
 
-            defense = levelUps[level].maxWealth;
+            defense = levelUps[level].baseDefense;
 
             baseDamage = levelUps[level].baseDamage;
             resistance = levelUps[level].baseResistance;

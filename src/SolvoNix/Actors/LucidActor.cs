@@ -178,13 +178,21 @@ namespace SolvoNix.Actors
 
         private void OnDisable()
         {
-            StopCoroutine(Tick());
+            StopCoroutine("Tick");
+            isTicking = false;
         }
 
         private void OnDestroy()
         {
             StopAllCoroutines();
             CancelInvoke();
+
+            GameEvents.eventReachLevelEndGoal.RemoveListener(OnPlayerCompleteLevel);
+            GameEvents.eventStartNewLevel.RemoveListener(OnStartNewLevel);
+            GameEvents.eventPlayerScoreIncrease.RemoveListener(OnPlayerScoreIncrease);
+
+            ActorEvents.eventDamageDealt.RemoveListener(OnDamageDealt);
+            ActorEvents.eventActorKilled.RemoveListener(OnActorKilled);
         }
 
         private void Start()
@@ -212,9 +220,8 @@ namespace SolvoNix.Actors
                 character.mana = character.maxMana;
                 character.criticalChance *= GameDifficulty.modifiedDifficulty;
                 character.defense *= GameDifficulty.modifiedDifficulty;
-                // The cast applies to the multiplier, not the product: difficulty 1.5 scales
-                // experience by 1, and 2.7 scales it by 2.
-                character.experience *= (int)GameDifficulty.modifiedDifficulty;
+                // The product is truncated: experience 50 at difficulty 0.25 gives 12.
+                character.experience = (int)(character.experience * GameDifficulty.modifiedDifficulty);
                 character.resistance *= GameDifficulty.modifiedDifficulty;
 
                 ActorEvents.eventRegisterNPC.Invoke(this);
@@ -245,7 +252,7 @@ namespace SolvoNix.Actors
                 // The agent is enabled one second after Start. Invoke looks the method up by name,
                 // so renaming EnableNavMeshAgent silently stops this.
                 Invoke("EnableNavMeshAgent", 1f);
-                StartCoroutine(Tick());
+                StartCoroutine("Tick");
             }
         }
 
@@ -263,11 +270,11 @@ namespace SolvoNix.Actors
                 return;
             }
 
-            // Tick clears isTicking only after its loop exits on death, so this restarts the loop
-            // once the actor is no longer Dead.
+            // Tick clears isTicking after its loop exits on death, and OnDisable when it stops the
+            // loop, so this restarts the loop once the actor is no longer Dead or is enabled again.
             if (!isTicking)
             {
-                StartCoroutine(Tick());
+                StartCoroutine("Tick");
             }
 
             UpdateLocalPlayerDistance();
@@ -326,8 +333,7 @@ namespace SolvoNix.Actors
                 if(distanceToLocalPlayer < maxActiveDistance)
                 {
                     // An empty autoTargetTag means targets are found by scanning. Otherwise the
-                    // object tagged "LocalPlayer" is targeted, which is a different tag from the
-                    // "Player" tag used in OnEnable.
+                    // actor on the object tagged autoTargetTag is targeted, once there is one.
                     if (string.IsNullOrEmpty(combatant?.autoTargetTag))
                     {
                         combatant?.ScanForVisibleActors();
@@ -336,8 +342,9 @@ namespace SolvoNix.Actors
                     {
                         if (!combatant?.targetInfo.actor)
                         {
-                            var player = GameObject.FindGameObjectWithTag("LocalPlayer").GetComponent<LucidActor>(); ;
-                            combatant?.SetTarget(new TargetInfo { actor = player, transform = player.transform });
+                            var player = GameObject.FindGameObjectWithTag(combatant.autoTargetTag)?.GetComponent<LucidActor>(); ;
+                            if (player)
+                                combatant?.SetTarget(new TargetInfo { actor = player, transform = player.transform });
                         }
                     }
 

@@ -99,9 +99,9 @@ namespace SolvoNix.Actors
         #region Implementation //////////////////////////////////////////////////////////////////
 
         /// <summary>
-        /// Rebuilds abilities from combatAbilities on every call. The entries are added by
-        /// reference, so the name and owner writes land on the same ability objects referenced from
-        /// combatAbilities, not on copies.
+        /// Rebuilds abilities from combatAbilities on every call. An ability asset is replaced by
+        /// this actor's own copy the first time, so owner and cooldown are never shared between
+        /// actors; the name and owner writes land on that copy.
         /// </summary>
         private void CacheAbilities()
         {
@@ -111,6 +111,8 @@ namespace SolvoNix.Actors
                 // Read before the add so the name written back is the asset's current name.
                 string assetName = combatAbilities[i].ability.name;
 
+                if (combatAbilities[i].ability.owner != actor)
+                    combatAbilities[i].ability = Instantiate(combatAbilities[i].ability);
                 abilities.Add(combatAbilities[i]);
                 ActorAbility clone = abilities[abilities.Count - 1].ability;
                 clone.name = assetName;
@@ -135,6 +137,8 @@ namespace SolvoNix.Actors
             // Cache a list of actors within the view cone.
             if (visibleEnemyActors != null)
                 visibleEnemyActors.Clear();
+            if (visibleFriendlyActors != null)
+                visibleFriendlyActors.Clear();
 
             List<LucidActor> visibleActorsList = new List<LucidActor>();
             visibleActorsList = actor.sensors.ScanForVisibleActors(visibleActorsList);
@@ -353,9 +357,9 @@ namespace SolvoNix.Actors
                     return;                
                 }
             }
-            // Out of range but visible leaves the speed unchanged; only a lost line of sight
-            // forces run speed.
-            if (!canSee)
+            // Out of range but visible leaves a moving actor's speed unchanged; a lost line of
+            // sight, or a stop for an attack, forces run speed.
+            if (!canSee || actor.navigator.speed == 0f)
             {
                 actor.navigator.speed = actor.navigator.runSpeed;
             }
