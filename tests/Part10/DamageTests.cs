@@ -141,8 +141,9 @@ public class DamageTests : ArenaTest
     public void BlastHurtsAndPushesEveryEnemyInItsRadius()
     {
         var hero = Hero(new Vector3(0, 0, -10));
-        var near = Orc(new Vector3(0.8f, 0, 10));
+        var near = Orc(new Vector3(0.8f, 0, 10), a => a.Child("Fin", new Vector3(1, 0, 0)).AddComponent<Collider>());
         var far = Orc(new Vector3(-2, 0, 10));
+        Engine.Build(() => new GameObject("Wall", typeof(Collider)).transform.position = new Vector3(0, 0, 12));
         Engine.Frame();
         var bomb = Engine.Prefab("Bomb", g => g.AddComponent<Collider>().Add<LucidDamageDealer>(d =>
             (d.layerMask, d.damageRadius, d.damageType) = (1, 3, DamageInfo.DamageType.Crushing)));
@@ -195,6 +196,7 @@ public class DamageTests : ArenaTest
         var info = LocalGame.playerManager.playerInfo;
         ActorEvents.eventDamageDealt.Invoke(Hit(500, hero, orc));
         ActorEvents.eventDamageDealt.Invoke(Hit(500, hero, orc));
+        ActorEvents.eventDamageDealtHard.Invoke(Hit(500, hero, orc));
         Engine.Frame();
         Assert.InRange(info.credits - 10000, 1, 2);
         Assert.Equal(info.credits - 10000, info.actionEarnings);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace SolvoNix.Actors
@@ -157,11 +158,13 @@ namespace SolvoNix.Actors
         }
         /// <summary>
         /// Only colliders on layerMask count. Hit colliders of the source actor itself get the
-        /// broadcast message in place of a rolled hit.
+        /// broadcast message in place of a rolled hit. A handler with several colliders in range is
+        /// dealt with once, at the first of them.
         /// </summary>
         public void DealAOEDamage()
         {
             Collider[] hitColliders = Physics.OverlapSphere(transform.position, damageRadius, layerMask);
+            HashSet<LucidDamageHandler> blastedHandlers = new HashSet<LucidDamageHandler>();
 
             for (int i = 0; i < hitColliders.Length; i++)
             {
@@ -174,12 +177,15 @@ namespace SolvoNix.Actors
 
                 // With no source actor, handlers are never rolled against; they only receive the
                 // TakeDamage message.
-                if (colDamageHandler && damageInfo.sourceActor && colDamageHandler != damageInfo.sourceActor.damageHandler)
-                    DealDamageToHandler(colDamageHandler);
-                else if (damageInfo.targetHandler)
-                    damageInfo.targetHandler.BroadcastMessage("TakeDamage", damageInfo, SendMessageOptions.DontRequireReceiver);
-                else
-                    col.BroadcastMessage("TakeDamage", damageInfo, SendMessageOptions.DontRequireReceiver);
+                if (!colDamageHandler || blastedHandlers.Add(colDamageHandler))
+                {
+                    if (colDamageHandler && damageInfo.sourceActor && colDamageHandler != damageInfo.sourceActor.damageHandler)
+                        DealDamageToHandler(colDamageHandler);
+                    else if (colDamageHandler)
+                        colDamageHandler.BroadcastMessage("TakeDamage", damageInfo, SendMessageOptions.DontRequireReceiver);
+                    else
+                        col.BroadcastMessage("TakeDamage", damageInfo, SendMessageOptions.DontRequireReceiver);
+                }
 
                 // Force is applied to every collider in range, whether or not it took damage.
                 ApplyPhysicsForces(hitColliders[i].gameObject);

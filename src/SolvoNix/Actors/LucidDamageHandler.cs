@@ -83,6 +83,10 @@ namespace SolvoNix.Actors
         {
             StopAllCoroutines();
             CancelInvoke();
+
+            ActorEvents.eventDamageDealt.RemoveListener(OnDamageDealt);
+            ActorEvents.eventDamageDealtHard.RemoveListener(TakeDamage);
+            ActorEvents.eventActorKilled.RemoveListener(OnActorKilled);
         }
 
         protected virtual void OnDamageDealt(DamageInfo damageInfo)
@@ -156,9 +160,12 @@ namespace SolvoNix.Actors
                 }
             }
             
-            // Health below 1 counts as a kill, so a fraction such as 0.4 left over still kills.
+            // Health below 1 counts as a kill, so a fraction such as 0.4 left over still kills. An
+            // actor already dead is not killed again.
             if (actor.character.health < 1)
             {
+                if (actor.readinessState == LucidActor.ReadinessStates.Dead)
+                    return;
                 ActorEvents.eventActorKilled.Invoke(actor, damageInfo.sourceActor);
                 Debug.LogFormat("Actor Killed(victim:{0}, killer:{1})", actor?.gameObject?.name, damageInfo?.sourceActor?.gameObject?.name);
             }
