@@ -13,12 +13,12 @@ public class HudTests : ArenaTest
     [Fact]
     public void HealthMeterShowsThePlayersHealthAndEasesItsBar()
     {
-        var hero = Hero();
         TextMeshProUGUI label = null;
         Image bar = null;
+        Canvas hud = null;
         Engine.Build(() =>
         {
-            var meter = new GameObject("Hud").AddComponent<Canvas>().Child("Health").AddComponent<CharacterStatMeter>();
+            var meter = (hud = new GameObject("Hud").AddComponent<Canvas>()).Child("Health").AddComponent<CharacterStatMeter>();
             label = meter.Child("Label").AddComponent<TextMeshProUGUI>();
             bar = meter.Child("Bar").AddComponent<Image>();
             (meter.autoFindPlayer, meter.useWorldSpace, meter.sourceStat) = (true, false, ActorCharacterData.CharacterStats.Health);
@@ -26,10 +26,45 @@ public class HudTests : ArenaTest
             (meter.progressMeterType, meter.progressMeterImage) = (CharacterStatMeter.ProgressMeterType.Image, bar);
         });
         Engine.Frame();
+        var hero = Hero();
+        Engine.Frame();
         hero.character.health = 50;
         Engine.Run(0.3f);
         Assert.Equal("50% (50/100)", label.text);
         Assert.Equal(0.5f, bar.fillAmount);
+        Assert.True(hud.enabled);
+    }
+
+    [Fact]
+    public void WorldSpaceMetersFadeOutOnceAndAnUncappedZeroShowsFull()
+    {
+        var hero = Hero();
+        var fade = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
+        Canvas stat = null, info = null;
+        TextMeshProUGUI label = null;
+        RawImage glow = null;
+        Engine.Build(() =>
+        {
+            (stat = new GameObject("Stat").AddComponent<Canvas>()).Add<CanvasGroup>();
+            var meter = stat.Child("Score").AddComponent<CharacterStatMeter>();
+            (label, glow) = (meter.Child("Label").AddComponent<TextMeshProUGUI>(), meter.Child("Glow").AddComponent<RawImage>());
+            (meter.actor, meter.sourceStat, meter.fadeOutTime, meter.fadeOutCurve) = (hero, ActorCharacterData.CharacterStats.Score, 1, fade);
+            (meter.textFieldType, meter.textMeshProField) = (CharacterStatMeter.TextFieldType.TextMeshPro, label);
+            (meter.progressMeterType, meter.rawMeterImage, meter.reverseEval) = (CharacterStatMeter.ProgressMeterType.RawImage, glow, true);
+            (info = new GameObject("Info").AddComponent<Canvas>()).Add<CanvasGroup>();
+            var kills = info.Child("Kills").AddComponent<PlayerInfoMeter>();
+            (kills.useWorldSpace, kills.fadeOutTime, kills.fadeOutCurve) = (true, 1, fade);
+            var bare = new GameObject("Bare").AddComponent<Canvas>();
+            bare.Child("Health").AddComponent<CharacterStatMeter>().actor = hero;
+            bare.Child("Kills").AddComponent<PlayerInfoMeter>().useWorldSpace = true;
+        });
+        Engine.Frame();
+        (hero.character.health, hero.readinessState) = (50, LucidActor.ReadinessStates.Inactive);
+        Engine.Run(1.2f);
+        Assert.Equal("100% (0/0)", label.text);
+        Assert.Equal(0, glow.color.a);
+        foreach (var c in new[] { stat, info })
+            Assert.True(!c.enabled && c.GetComponent<CanvasGroup>().alpha < 0.05f);
     }
 
     [Fact]

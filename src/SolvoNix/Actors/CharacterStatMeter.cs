@@ -58,6 +58,7 @@ public class CharacterStatMeter : MonoBehaviour
     Canvas canvas;
     CanvasGroup canvasGroup;
     Camera camera;
+    bool? fadingIn;
 
     public enum TextFieldType { None, TextMeshPro, UnityText }
     public enum ProgressMeterType { None, Image, Slider, RawImage }
@@ -66,8 +67,8 @@ public class CharacterStatMeter : MonoBehaviour
     {
         canvas = GetComponentInParent<Canvas>();
 
-        // The canvas stays hidden until an actor is known; fading in turns it back on.
-        if(useLucidActor && !actor)
+        // A world-space canvas stays hidden until an actor is known; fading in turns it back on.
+        if(useLucidActor && !actor && useWorldSpace)
             canvas.enabled = false;
 
         canvasGroup = GetComponentInParent<CanvasGroup>();
@@ -106,9 +107,9 @@ public class CharacterStatMeter : MonoBehaviour
         if (!useLucidActor)
             return;
 
-        // Throws when no PlayerController exists in the scene.
+        // With no PlayerController in the scene the lookups below are tried.
         if (autoFindPlayer)
-            actor = FindObjectOfType<PlayerController>().GetComponent<LucidActor>();
+            actor = FindObjectOfType<PlayerController>()?.GetComponent<LucidActor>();
 
         if (!actor)
             actor = GetComponent<LucidActor>();
@@ -138,10 +139,13 @@ public class CharacterStatMeter : MonoBehaviour
         transform.rotation = Quaternion.LookRotation(transform.position - camera.transform.position);
 
         // Only damaged actors fade, so a meter at full health keeps whatever visibility it last
-        // had.
-        if (actor.character.health < actor.character.maxHealth || !useWorldSpace)
+        // had. A fade starts only when the way it fades changes, stopping the one before.
+        bool fadeIn = actor.readinessState != Actors.LucidActor.ReadinessStates.Inactive;
+        if ((actor.character.health < actor.character.maxHealth || !useWorldSpace) && fadeIn != fadingIn)
         {
-            if (actor.readinessState != Actors.LucidActor.ReadinessStates.Inactive)
+            fadingIn = fadeIn;
+            StopAllCoroutines();
+            if (fadeIn)
                 StartCoroutine(CanvasGroupFadeIn(true, fadeInTime));
             else
                 StartCoroutine(CanvasGroupFadeIn(false, fadeOutTime));
@@ -160,10 +164,11 @@ public class CharacterStatMeter : MonoBehaviour
         {
             if (skipFadin)
             {
-                canvasGroup.alpha = 1;
+                if (canvasGroup)
+                    canvasGroup.alpha = 1;
                 break;
             }
-            else
+            else if (canvasGroup)
                 canvasGroup.alpha = fadeOutCurve.Evaluate(time / fadeTime);
 
             yield return null;
@@ -253,10 +258,9 @@ public class CharacterStatMeter : MonoBehaviour
                 break;
         }
 
-        // A max of 0 means the stat has no ceiling, so it shows as 100%. A current value of 0 with
-        // no ceiling gives 0/0, which is NaN.
+        // A max of 0 means the stat has no ceiling, so it shows as 100%, a current value of 0 too.
         max = max == 0 ? min : max;
-        float percent = min / max;
+        float percent = max == 0 ? 1f : min / max;
 
         // Negative values clamp to zero, but values above the ceiling can go over 100%.
         if (percent < 0)
@@ -280,7 +284,7 @@ public class CharacterStatMeter : MonoBehaviour
 
         // Images and sliders ease toward the percent by meterAnimationSpeed per second, so at
         // about 3.14 a full bar drains in about a third of a second.
-        if (progressMeterImage || progressMeterSlider)
+        if (progressMeterImage || progressMeterSlider || rawMeterImage)
         {
             float value = 0;
 

@@ -58,6 +58,7 @@ namespace SolvoNix.Actors
         private new Camera camera;
 
 		private float currentValue;
+		private bool fadeStarted;
 
         #endregion
 
@@ -103,10 +104,11 @@ namespace SolvoNix.Actors
 		{
 			transform.rotation = Quaternion.LookRotation(transform.position - camera.transform.position);
 
-			if (useWorldSpace)
+			if (useWorldSpace && !fadeStarted)
 			{
-				// Runs every frame while in world space, so a new fade coroutine starts each
-				// frame.
+				// Runs every frame while in world space, so the fade starts on the first frame
+				// only.
+				fadeStarted = true;
 				StartCoroutine(CanvasGroupFadeIn(false, fadeOutTime));
 			}
 		}
@@ -120,10 +122,11 @@ namespace SolvoNix.Actors
 			{
 				if (skipFadin)
 				{
-					canvasGroup.alpha = 1.0f;
+					if (canvasGroup)
+						canvasGroup.alpha = 1.0f;
 					break;
 				}
-				else
+				else if (canvasGroup)
 				{
 					canvasGroup.alpha = fadeOutCurve.Evaluate(time / fadeTime);
 				}
