@@ -173,6 +173,17 @@ public class DamageTests : ArenaTest
     }
 
     [Fact]
+    public void KillZoneKillsAnNpcThatHasNoTarget()
+    {
+        Hero(new Vector3(0, 0, -5));
+        var orc = Orc(Vector3.zero);
+        Engine.Frame();
+        Engine.Build(() => new GameObject("Pit").AddComponent<Collider>().Add<LucidDamageDealer>(d => d.damageType = DamageInfo.DamageType.KillZone));
+        Engine.Frame();
+        Assert.Equal(LucidActor.ReadinessStates.Dead, orc.readinessState);
+    }
+
+    [Fact]
     public void KilledNpcPaysCreditsKillAndScoreShownOnTheMeter()
     {
         TextMeshProUGUI score = null;

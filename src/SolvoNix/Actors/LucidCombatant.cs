@@ -374,7 +374,7 @@ namespace SolvoNix.Actors
                 return;
 
             // Aggro                    Can't be aggro'd off self, causes null reference
-            if (actor.combatant && !actor.combatant.HasTarget())
+            if (actor.combatant && !actor.combatant.HasTarget() && damageInfo.sourceActor)
             {
                 TargetInfo t = new TargetInfo
                 {
