@@ -48,19 +48,19 @@ public class HudTests : ArenaTest
             (stat = new GameObject("Stat").AddComponent<Canvas>()).Add<CanvasGroup>();
             var meter = stat.Child("Score").AddComponent<CharacterStatMeter>();
             (label, glow) = (meter.Child("Label").AddComponent<TextMeshProUGUI>(), meter.Child("Glow").AddComponent<RawImage>());
-            (meter.actor, meter.sourceStat, meter.fadeOutTime, meter.fadeOutCurve) = (hero, ActorCharacterData.CharacterStats.Score, 1, fade);
+            (meter.actor, meter.sourceStat, meter.fadeOutTime, meter.fadeOutCurve) = (hero, ActorCharacterData.CharacterStats.Score, 2, fade);
             (meter.textFieldType, meter.textMeshProField) = (CharacterStatMeter.TextFieldType.TextMeshPro, label);
             (meter.progressMeterType, meter.rawMeterImage, meter.reverseEval) = (CharacterStatMeter.ProgressMeterType.RawImage, glow, true);
             (info = new GameObject("Info").AddComponent<Canvas>()).Add<CanvasGroup>();
             var kills = info.Child("Kills").AddComponent<PlayerInfoMeter>();
-            (kills.useWorldSpace, kills.fadeOutTime, kills.fadeOutCurve) = (true, 1, fade);
+            (kills.useWorldSpace, kills.fadeOutTime, kills.fadeOutCurve) = (true, 2, fade);
             var bare = new GameObject("Bare").AddComponent<Canvas>();
             bare.Child("Health").AddComponent<CharacterStatMeter>().actor = hero;
             bare.Child("Kills").AddComponent<PlayerInfoMeter>().useWorldSpace = true;
         });
         Engine.Frame();
         (hero.character.health, hero.readinessState) = (50, LucidActor.ReadinessStates.Inactive);
-        Engine.Run(1.2f);
+        Engine.Run(2.2f);
         Assert.Equal("100% (0/0)", label.text);
         Assert.Equal(0, glow.color.a);
         foreach (var c in new[] { stat, info })

@@ -172,9 +172,7 @@ public class CharacterStatMeter : MonoBehaviour
                 canvasGroup.alpha = fadeOutCurve.Evaluate(time / fadeTime);
 
             yield return null;
-            // Time is already scaled by fadeTime and is divided again at evaluation, so the fade
-            // does not last fadeTime seconds unless fadeTime is 1.
-            time += Time.deltaTime / fadeTime;
+            time += Time.deltaTime;
         }
 
         if (!skipFadin)

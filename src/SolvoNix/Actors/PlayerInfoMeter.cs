@@ -133,9 +133,7 @@ namespace SolvoNix.Actors
 
 				yield return null;
 
-				// time is divided by fadeTime twice, so the fade lasts about fadeTime squared
-				// seconds, e.g. 2 s takes about 4 s.
-				time += Time.deltaTime / fadeTime;
+				time += Time.deltaTime;
 			}
 
 			if (!skipFadin)
