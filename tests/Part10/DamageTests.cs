@@ -19,7 +19,8 @@ public class DamageTests : ArenaTest
             a.characterDefinition.resistance = 0.5f;
             var stagger = Param("Stagger", AnimatorParameter.ParameterTypes.Float, 0.5f);
             stagger.triggerOdds = AnimatorParameter.TriggerOdds.Random;
-            a.GetComponent<LucidAnimator>().hitFrontTriggers.AddRange(new[] { Param("Flinch"), stagger });
+            var hurt = new AnimatorParameter { parameterName = "Hurt", parameterType = AnimatorParameter.ParameterTypes.Bool, boolValue = true };
+            a.GetComponent<LucidAnimator>().hitFrontTriggers.AddRange(new[] { Param("Flinch"), stagger, hurt });
             a.GetComponent<LucidAudio>().hitPainSounds = Sounds();
         });
         int damaged = 0;
@@ -28,7 +29,7 @@ public class DamageTests : ArenaTest
         ActorEvents.eventDamageDealt.Invoke(Hit(30, hero, orc));
         Assert.Equal(80, orc.character.health);
         Assert.Equal(1, damaged);
-        Assert.True(orc.animator.GetBool("Flinch"));
+        Assert.True(orc.animator.GetBool("Flinch") && orc.animator.GetBool("Hurt"));
         Assert.Equal(0.5f, orc.animator.GetFloat("Stagger"));
         Assert.True(orc.audio.IsPlaying);
         Assert.Same(hero, orc.combatant.targetInfo.actor);
@@ -38,6 +39,7 @@ public class DamageTests : ArenaTest
     [Fact]
     public void KilledNpcScoresForItsKillerLeavesACorpseFreezesAndSinksAway()
     {
+        GameDifficulty.instance.currentDifficulty = GameDifficulty.DifficultyLevels.LemonSqueezy;
         var corpse = Engine.Prefab("Corpse");
         var hero = Hero(new Vector3(1, 0, 5));
         var orc = Orc(new Vector3(1, 0, 0), a =>
@@ -51,7 +53,7 @@ public class DamageTests : ArenaTest
         ActorEvents.eventDamageDealt.Invoke(Hit(500, hero, orc));
         Assert.Contains($"Actor Killed(victim:{orc.name}, killer:{hero.name})", Engine.log);
         Assert.Equal(States.Dead, orc.readinessState);
-        Assert.Equal(50, hero.character.score);
+        Assert.Equal(25, hero.character.score);
         Assert.Equal(1, killed);
         Assert.Equal(orc.transform.position, GameObject.Find("Corpse(Clone)").transform.position);
         Assert.True(orc.rigidBody.isKinematic && !orc.GetComponent<Collider>().enabled);
@@ -71,6 +73,8 @@ public class DamageTests : ArenaTest
         int over = 0;
         UnityAction gameOver = () => over++;
         GameEvents.eventGameOver.AddListener(gameOver);
+        Engine.Frame();
+        bite = orc.combatant.abilities[0].ability;
         Assert.True(Engine.RunUntil(() => bite.cooldown > 0, 1));
         ActorEvents.eventDamageDealt.Invoke(Hit(500, orc, hero));
         Assert.Equal(States.Dead, hero.readinessState);
@@ -137,8 +141,9 @@ public class DamageTests : ArenaTest
     public void BlastHurtsAndPushesEveryEnemyInItsRadius()
     {
         var hero = Hero(new Vector3(0, 0, -10));
-        var near = Orc(new Vector3(0.8f, 0, 10));
+        var near = Orc(new Vector3(0.8f, 0, 10), a => a.Child("Fin", new Vector3(1, 0, 0)).AddComponent<Collider>());
         var far = Orc(new Vector3(-2, 0, 10));
+        Engine.Build(() => new GameObject("Wall", typeof(Collider)).transform.position = new Vector3(0, 0, 12));
         Engine.Frame();
         var bomb = Engine.Prefab("Bomb", g => g.AddComponent<Collider>().Add<LucidDamageDealer>(d =>
             (d.layerMask, d.damageRadius, d.damageType) = (1, 3, DamageInfo.DamageType.Crushing)));
@@ -168,6 +173,17 @@ public class DamageTests : ArenaTest
     }
 
     [Fact]
+    public void KillZoneKillsAnNpcThatHasNoTarget()
+    {
+        Hero(new Vector3(0, 0, -5));
+        var orc = Orc(Vector3.zero);
+        Engine.Frame();
+        Engine.Build(() => new GameObject("Pit").AddComponent<Collider>().Add<LucidDamageDealer>(d => d.damageType = DamageInfo.DamageType.KillZone));
+        Engine.Frame();
+        Assert.Equal(LucidActor.ReadinessStates.Dead, orc.readinessState);
+    }
+
+    [Fact]
     public void KilledNpcPaysCreditsKillAndScoreShownOnTheMeter()
     {
         TextMeshProUGUI score = null;
@@ -191,6 +207,7 @@ public class DamageTests : ArenaTest
         var info = LocalGame.playerManager.playerInfo;
         ActorEvents.eventDamageDealt.Invoke(Hit(500, hero, orc));
         ActorEvents.eventDamageDealt.Invoke(Hit(500, hero, orc));
+        ActorEvents.eventDamageDealtHard.Invoke(Hit(500, hero, orc));
         Engine.Frame();
         Assert.InRange(info.credits - 10000, 1, 2);
         Assert.Equal(info.credits - 10000, info.actionEarnings);
