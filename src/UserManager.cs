@@ -226,7 +226,7 @@ public class UserManager : SocialManagerScene
         if (CombuManager.localUser.userName.ToLower() != "guest")
         {
             PlayerPrefs.SetString("PlayerName", LoginUsername.text);
-            PlayerPrefs.SetString("PlayerAuth", LoginPassword.text);
+            PlayerPrefs.SetString("PlayerAuth", AutoLoginToggle.isOn ? LoginPassword.text : "");
         }
 
         LocalGame.playerManager.playerInfo.LoadPlayerData();
@@ -255,6 +255,7 @@ public class UserManager : SocialManagerScene
             yield return new WaitForSecondsRealtime(.335f);
             
             PlayerPrefs.SetString("UseAutoLogin", false.ToString());
+            PlayerPrefs.SetString("PlayerAuth", "");
             UserLogout();
         }
     }

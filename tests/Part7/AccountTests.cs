@@ -8,11 +8,11 @@ using Xunit;
 public class AccountTests : Part7Test
 {
     [Fact]
-    public void LoginWithNameAndPasswordOpensTheMenuAndRemembersTheLogin()
+    public void LoginWithNameAndPasswordOpensTheMenuAndRemembersTheNameButNotThePassword()
     {
         LogIn();
         Assert.Equal("alice", CombuManager.localUser.userName);
-        Assert.Equal(("alice", "pw"), (PlayerPrefs.GetString("PlayerName"), PlayerPrefs.GetString("PlayerAuth")));
+        Assert.Equal(("alice", ""), (PlayerPrefs.GetString("PlayerName"), PlayerPrefs.GetString("PlayerAuth")));
         Assert.False(Users.loginPanel.activeSelf);
         NoErrors();
     }
@@ -30,7 +30,7 @@ public class AccountTests : Part7Test
     }
 
     [Fact]
-    public void SavedLoginSignsInByItselfOnTheNextStart()
+    public void SavedLoginSignsInByItselfOnTheNextStartUntilALogout()
     {
         CombuServer.SeedAccount("alice", "pw", "");
         BootToLogin();
@@ -44,6 +44,11 @@ public class AccountTests : Part7Test
         Assert.True(InScene("Menu"));
         Assert.Equal("alice", CombuManager.localUser.userName);
         Assert.Equal("alice", Users.autoLoginName.text);
+        Click("MyAccount");
+        Click("accountPanel/Logout");
+        Answer("Yes");
+        Assert.True(InScene("Login"));
+        Assert.Equal(("alice", ""), (PlayerPrefs.GetString("PlayerName"), PlayerPrefs.GetString("PlayerAuth")));
     }
 
     [Fact]
