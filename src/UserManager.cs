@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Combu;
 using DG.Tweening;
 using SolvoNix;
@@ -260,19 +261,19 @@ public class UserManager : SocialManagerScene
         }
     }
 
-    public bool ChangeUserPassword(string newPassword)
+    public Task<bool> ChangeUserPassword(string newPassword)
     {
-        var result = false;
+        var result = new TaskCompletionSource<bool>();
         CombuManager.localUser.ChangePassword(newPassword, delegate (bool success, string error) {
                 if(success) {
-                    result = true;                                                
+                    result.SetResult(true);                                                
                 } else {
-                    result = false;
+                    result.SetResult(false);
                     MessageDialogManager.Instance.NewMessageDialog("ERROR!", $"The password for your account could not be updated!\n\nDETAILS: {error}");
                 } 
              });
 
-        return result;
+        return result.Task;
 
     }
     public void UpdatePlayerAccountInfo() 
@@ -316,23 +317,23 @@ public class UserManager : SocialManagerScene
         ChangePasswordUsername.text = LoginUsername.text;
     }
     
-    public bool DoesUserExist(string userName, string passWord)
+    public Task<bool> DoesUserExist(string userName, string passWord)
     {
-        var result = false;
+        var result = new TaskCompletionSource<bool>();
         User.Exists(userName, emailAddress,
             (userExists, err) =>
             {
                 if (userExists)
                 {
-                    result = true;
+                    result.SetResult(true);
                 }
                 else
                 {
-                    result = false;
+                    result.SetResult(false);
                 }
             });
 
-        return result;
+        return result.Task;
     }
     public void SetAutoToggle() 
     {

@@ -151,6 +151,15 @@ public class AccountTests : Part7Test
     }
 
     [Fact]
+    public void APasswordChangeAndAnAccountLookUpGiveTheServersAnswer()
+    {
+        LogIn();
+        var (changed, exists) = (Users.ChangeUserPassword("pw2"), Users.DoesUserExist("alice", "pw2"));
+        Assert.True(Engine.RunUntil(() => changed.IsCompleted && exists.IsCompleted, 1f));
+        Assert.True(changed.Result && exists.Result);
+    }
+
+    [Fact]
     public void AccountEditWithMismatchedPasswordsIsRefused()
     {
         LogIn();
