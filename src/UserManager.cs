@@ -130,7 +130,7 @@ public class UserManager : SocialManagerScene
         
         // turn off mobile screen dimming
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        LocalGame.userManager.eventLeaderboardLoaded.AddListener(OnEventLeaderboardLoaded);
+        eventLeaderboardLoaded.AddListener(OnEventLeaderboardLoaded);
     }
     // Start is called before the first frame update
     void Start()
