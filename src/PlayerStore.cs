@@ -28,9 +28,8 @@ public class PlayerStore : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
-        // Listeners are still added on a duplicate that is being destroyed, and they are never
-        // removed here.
         GameEvents.eventPlayerCharacterDataLoaded.AddListener(OnPlayerCharacterDataLoaded);
         GameEvents.eventShowInventoryCanvas.AddListener(OnShowInventoryCanvas);
         GameEvents.eventInGamePurchase.AddListener(OnInGamePurchase);
@@ -52,6 +51,9 @@ public class PlayerStore : MonoBehaviour
     {
         // Every store destroyed, including a rejected duplicate, asks for player data to be saved.
         GameEvents.eventSavePlayerData.Invoke();
+        GameEvents.eventPlayerCharacterDataLoaded.RemoveListener(OnPlayerCharacterDataLoaded);
+        GameEvents.eventShowInventoryCanvas.RemoveListener(OnShowInventoryCanvas);
+        GameEvents.eventInGamePurchase.RemoveListener(OnInGamePurchase);
     }
 
     void OnPlayerCharacterDataLoaded(SolvoNix.Actors.ActorCharacterData characterDefinition)
