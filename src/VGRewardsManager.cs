@@ -40,8 +40,6 @@ public class VGRewardsManager : MonoBehaviour
 
 	private void Awake()
 	{
-		// A second copy destroys itself but still subscribes below, so the event reaches the
-		// destroyed object as well.
 		if (!instance)
 		{
 			instance = this;
@@ -49,6 +47,7 @@ public class VGRewardsManager : MonoBehaviour
 		else
 		{
 			Destroy(gameObject);
+			return;
 		}
 
 		GameEvents.eventStartNewGame.AddListener(OnEventNewGameStarted);
