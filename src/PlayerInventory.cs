@@ -249,7 +249,7 @@ public class PlayerInventory : MonoBehaviour
 
         for (int i = 0; i < values.Length; i += 2)
         {
-            int.Parse(values[i]);
+            int tempIndex = int.Parse(values[i]);
             int tempQuantity = int.Parse(values[i + 1]);
 
             // Add item to player inventory
@@ -259,9 +259,9 @@ public class PlayerInventory : MonoBehaviour
                 {
                     InventoryItemData itemData = playerStore.storeInventoryItems[j];
 
-                    if (i == j)
+                    if (tempIndex == j)
                     {
-                        playerInventoryItems[playerInventoryItems.Count - 1].quantity = tempQuantity;
+                        AddItemToInventory(itemData, tempQuantity);
                         break;
                     }
                 }

@@ -41,6 +41,16 @@ public class InventoryTests : ShopTest
     }
 
     [Fact]
+    public void ALegacyBackupAddsTheStoresItemAtEachSavedIndexWithItsQuantity()
+    {
+        Combu.CombuServer.SeedAccount("Guest", "guest", "", new Dictionary<string, object> { ["playerInventoryString"] = "1*1*0*20" });
+        Store();
+        var inventory = LocalGame.playerManager.inventory;
+        Assert.True(inventory.LoadPlayerInventory_LEGACY());
+        Assert.Equal((20, 1), (inventory.GetInventoryEntry("Torpedoes").quantity, inventory.GetInventoryEntry("Torpedo Launcher").quantity));
+    }
+
+    [Fact]
     public void UsingAnItemTellsTheGameThenWaitsHalfASecondOfRealTime()
     {
         Menu();
