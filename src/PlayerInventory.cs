@@ -150,7 +150,7 @@ public class PlayerInventory : MonoBehaviour
 
     public string SerializeInventoryList(List<InventoryItemData> list)
     {
-        return JsonUtility.ToJson(list);
+        return JsonHelper.ToJson(list.ToArray());
     }
 
     public void SavePlayerInventory()

@@ -49,7 +49,9 @@ namespace UnityEngine
         };
 
         public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
+        // The engine writes an object of the value's own serialised fields: an array, a list or a
+        // primitive at the top has none, so it gives "{}".
+        public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : obj is System.Collections.IEnumerable || obj.GetType().IsPrimitive ? "{}" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 
         public static object FromJson(string json, Type type)

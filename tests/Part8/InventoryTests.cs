@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using SolvoNix;
 using SolvoNix.Actors;
@@ -48,6 +49,14 @@ public class InventoryTests : ShopTest
         var inventory = LocalGame.playerManager.inventory;
         Assert.True(inventory.LoadPlayerInventory_LEGACY());
         Assert.Equal((20, 1), (inventory.GetInventoryEntry("Torpedoes").quantity, inventory.GetInventoryEntry("Torpedo Launcher").quantity));
+    }
+
+    [Fact]
+    public void TheStoresItemListIsWrittenWithEachItem()
+    {
+        Store();
+        var json = LocalGame.playerManager.inventory.SerializeInventoryList(LocalGame.playerStore.storeInventoryItems);
+        Assert.Equal(2, Newtonsoft.Json.Linq.JObject.Parse(json)["Items"].Count());
     }
 
     [Fact]
