@@ -198,7 +198,7 @@ public class PlayerInventory : MonoBehaviour
             return true;
         }
 
-        PlayerInventory loadedInventory = new PlayerInventory();
+        SavedInventory loadedInventory = new SavedInventory();
 
         // Only serialized fields are filled, so playerInventoryItems arrives from the JSON.
         JsonUtility.FromJsonOverwrite(json, loadedInventory);
@@ -269,5 +269,15 @@ public class PlayerInventory : MonoBehaviour
         }
 
         return true;
+    }
+
+    /// <summary>
+    /// The saved entries, read into a plain object: a component made with new has no engine
+    /// object for JsonUtility to fill.
+    /// </summary>
+    [System.Serializable]
+    class SavedInventory
+    {
+        public List<InventoryEntry> playerInventoryItems = new List<InventoryEntry>();
     }
 }
