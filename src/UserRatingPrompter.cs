@@ -64,8 +64,8 @@ public class UserRatingPrompter : MonoBehaviour
     }
 
     /// <summary>
-    /// Checks run in order: reviewing always suppresses the prompt, then the round trigger, then
-    /// the feedback wait, then every multiple of the trigger round.
+    /// Checks run in order: reviewing always suppresses the prompt, then the round trigger before
+    /// any choice, then the feedback wait, then every multiple of the trigger round.
     /// </summary>
     bool ShouldDisplayRateUsPrompt()
     {
@@ -75,8 +75,8 @@ public class UserRatingPrompter : MonoBehaviour
             return false;
         }
 
-        //if we have not opted out, display the prompt after the trigger round count is reached (10 for example)
-        if(!hasOptedOutOfFeedback && LocalGame.playerManager.playerInfo.currentRound >= roundCountTrigger)
+        //if we have not opted out or chosen yet, display the prompt after the trigger round count is reached (10 for example)
+        if(!hasOptedOutOfFeedback && string.IsNullOrEmpty(dateOfLastFeedBackOption) && LocalGame.playerManager.playerInfo.currentRound >= roundCountTrigger)
         {
             return true;
         }

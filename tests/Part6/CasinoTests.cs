@@ -201,6 +201,8 @@ public class CasinoTests : CasinoTestBase
         Click("NoThanks", Find<UserRatingPrompter>().rateUsStartPanel.transform);
         var today = System.DateTime.Now;
         Assert.Equal((false, today.Year + "-" + today.Month + "-" + today.Day), (info.hasOptedOutOfFeedback, info.dateOfLastFeedBackOption));
+        NewGame();
+        Assert.False(PromptAfterARunOf(11));
     }
 
     [Fact]
