@@ -62,8 +62,7 @@ public class LocalizationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Words of three characters or fewer are left out of the result altogether, not just left
-    /// uncapitalized.
+    /// Words of three characters or fewer are kept as they are, uncapitalized.
     /// </summary>
     public string ToTitleCase(string value, bool ignoreAllCaps)
     {
@@ -74,14 +73,14 @@ public class LocalizationManager : MonoBehaviour
         int i = 0;
         foreach (string s in split)
         {
-            if (s.Length > 3)
+            if (s.Length > 0)
             {
                 setToCap = true;
                 string endBinding = s.Substring(s.Length - 1, 1);
 
                 // Words that start with "[" or end with "]" keep their case, as do words already
                 // in upper case.
-                if (s.Substring(0, 1) != "[" && endBinding != "]" && !ignoreAllCaps && s != s.ToUpper())
+                if (s.Length > 3 && s.Substring(0, 1) != "[" && endBinding != "]" && !ignoreAllCaps && s != s.ToUpper())
                 {
                     foreach (char c in s)
                     {
@@ -100,8 +99,8 @@ public class LocalizationManager : MonoBehaviour
                     newString += s;
                 }
 
-                // A space follows every kept word except the last one; if the last word is
-                // dropped, the result keeps a trailing space.
+                // A space follows every word except the last one; empty words, from repeated
+                // spaces, are dropped, and an empty last word leaves a trailing space.
                 if (i < split.Length - 1)
                 {
                     newString += " ";
@@ -115,7 +114,7 @@ public class LocalizationManager : MonoBehaviour
 
    
         
-        // Null when every word is three characters or fewer.
+        // Null when the value holds only spaces.
         return newString;
     }
 

@@ -72,10 +72,11 @@ public class RatingAndLanguageTests : Part7Test
     }
 
     [Fact]
-    public void TermsAreLookedUpAndAnUnknownOneIsNull()
+    public void TermsAreLookedUpTitleCasedOnRequestAndAnUnknownOneIsNull()
     {
         BootToLogin();
         Assert.Equal("Do you want to log out?", LocalizationManager.Instance.GetLocalizedText("msg_logout"));
+        Assert.Equal("Do you Want to log Out?", LocalizationManager.Instance.GetLocalizedText("msg_logout", true, true, false));
         Assert.Null(LocalizationManager.Instance.GetLocalizedText("no_such_term"));
         var second = Make<LocalizationManager>();
         Engine.Frame();
