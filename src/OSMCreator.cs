@@ -137,8 +137,8 @@ public class OSMCreator : MonoBehaviour
     public void RandomLocationMessage()
     {
 
-        // With 1920 wide and 75%, the random x from -960 to 960 is clamped to 240 through 720.
-        int x = (int)Mathf.Clamp(Random.Range(-centerScreen, centerScreen), centerScreen - (centerScreen * (HorizontalArea * 0.01f)), centerScreen * (HorizontalArea * 0.01f));
+        // With 1920 wide and 75%, the random x lies evenly from -720 to 720.
+        int x = (int)Mathf.Clamp(Random.Range(-centerScreen, centerScreen) * (HorizontalArea * 0.01f), -(centerScreen * (HorizontalArea * 0.01f)), centerScreen * (HorizontalArea * 0.01f));
 
         CreateMessage(new Vector2(x, 0));
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using SolvoNix;
 using TMPro;
 using UnityEngine;
@@ -80,7 +81,10 @@ public class MessageTests : TestBase
         Assert.Equal(new Vector2(1, 96), ((RectTransform)text.transform).sizeDelta);
         Assert.NotNull(text.GetComponent<OnScreenMessage>());
 
-        creator.RandomLocationMessage();
-        Assert.InRange(panel.transform.GetChild(1).localPosition.x + 480, 240, 720);
+        Random.InitState(7);
+        for (int i = 0; i < 20; i++) creator.RandomLocationMessage();
+        var xs = Enumerable.Range(1, 20).Select(i => panel.transform.GetChild(i).localPosition.x + 480).ToList();
+        Assert.All(xs, x => Assert.InRange(x, -720, 720));
+        Assert.True(xs.Min() < -360 && xs.Max() > 360);
     }
 }
