@@ -137,8 +137,9 @@ public class OSMCreator : MonoBehaviour
     public void RandomLocationMessage()
     {
 
-        // With 1920 wide and 75%, the random x lies evenly from -720 to 720.
-        int x = (int)Mathf.Clamp(Random.Range(-centerScreen, centerScreen) * (HorizontalArea * 0.01f), -(centerScreen * (HorizontalArea * 0.01f)), centerScreen * (HorizontalArea * 0.01f));
+        // CreateMessage shifts x left by a quarter of the width, so with 1920 wide and 75% the
+        // message lies evenly from -720 to 720.
+        int x = (int)(centerScreen * 0.5f + Mathf.Clamp(Random.Range(-centerScreen, centerScreen) * (HorizontalArea * 0.01f), -(centerScreen * (HorizontalArea * 0.01f)), centerScreen * (HorizontalArea * 0.01f)));
 
         CreateMessage(new Vector2(x, 0));
     }

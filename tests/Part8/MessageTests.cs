@@ -83,7 +83,7 @@ public class MessageTests : TestBase
 
         Random.InitState(7);
         for (int i = 0; i < 20; i++) creator.RandomLocationMessage();
-        var xs = Enumerable.Range(1, 20).Select(i => panel.transform.GetChild(i).localPosition.x + 480).ToList();
+        var xs = Enumerable.Range(1, 20).Select(i => panel.transform.GetChild(i).localPosition.x).ToList();
         Assert.All(xs, x => Assert.InRange(x, -720, 720));
         Assert.True(xs.Min() < -360 && xs.Max() > 360);
     }
