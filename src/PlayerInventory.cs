@@ -150,7 +150,7 @@ public class PlayerInventory : MonoBehaviour
 
     public string SerializeInventoryList(List<InventoryItemData> list)
     {
-        return JsonUtility.ToJson(list);
+        return JsonHelper.ToJson(list.ToArray());
     }
 
     public void SavePlayerInventory()
@@ -198,7 +198,7 @@ public class PlayerInventory : MonoBehaviour
             return true;
         }
 
-        PlayerInventory loadedInventory = new PlayerInventory();
+        SavedInventory loadedInventory = new SavedInventory();
 
         // Only serialized fields are filled, so playerInventoryItems arrives from the JSON.
         JsonUtility.FromJsonOverwrite(json, loadedInventory);
@@ -249,7 +249,7 @@ public class PlayerInventory : MonoBehaviour
 
         for (int i = 0; i < values.Length; i += 2)
         {
-            int.Parse(values[i]);
+            int tempIndex = int.Parse(values[i]);
             int tempQuantity = int.Parse(values[i + 1]);
 
             // Add item to player inventory
@@ -259,9 +259,9 @@ public class PlayerInventory : MonoBehaviour
                 {
                     InventoryItemData itemData = playerStore.storeInventoryItems[j];
 
-                    if (i == j)
+                    if (tempIndex == j)
                     {
-                        playerInventoryItems[playerInventoryItems.Count - 1].quantity = tempQuantity;
+                        AddItemToInventory(itemData, tempQuantity);
                         break;
                     }
                 }
@@ -269,5 +269,15 @@ public class PlayerInventory : MonoBehaviour
         }
 
         return true;
+    }
+
+    /// <summary>
+    /// The saved entries, read into a plain object: a component made with new has no engine
+    /// object for JsonUtility to fill.
+    /// </summary>
+    [System.Serializable]
+    class SavedInventory
+    {
+        public List<InventoryEntry> playerInventoryItems = new List<InventoryEntry>();
     }
 }

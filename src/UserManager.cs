@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Combu;
 using DG.Tweening;
 using SolvoNix;
@@ -129,7 +130,7 @@ public class UserManager : SocialManagerScene
         
         // turn off mobile screen dimming
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        LocalGame.userManager.eventLeaderboardLoaded.AddListener(OnEventLeaderboardLoaded);
+        eventLeaderboardLoaded.AddListener(OnEventLeaderboardLoaded);
     }
     // Start is called before the first frame update
     void Start()
@@ -226,7 +227,7 @@ public class UserManager : SocialManagerScene
         if (CombuManager.localUser.userName.ToLower() != "guest")
         {
             PlayerPrefs.SetString("PlayerName", LoginUsername.text);
-            PlayerPrefs.SetString("PlayerAuth", LoginPassword.text);
+            PlayerPrefs.SetString("PlayerAuth", AutoLoginToggle.isOn ? LoginPassword.text : "");
         }
 
         LocalGame.playerManager.playerInfo.LoadPlayerData();
@@ -255,23 +256,24 @@ public class UserManager : SocialManagerScene
             yield return new WaitForSecondsRealtime(.335f);
             
             PlayerPrefs.SetString("UseAutoLogin", false.ToString());
+            PlayerPrefs.SetString("PlayerAuth", "");
             UserLogout();
         }
     }
 
-    public bool ChangeUserPassword(string newPassword)
+    public Task<bool> ChangeUserPassword(string newPassword)
     {
-        var result = false;
+        var result = new TaskCompletionSource<bool>();
         CombuManager.localUser.ChangePassword(newPassword, delegate (bool success, string error) {
                 if(success) {
-                    result = true;                                                
+                    result.SetResult(true);                                                
                 } else {
-                    result = false;
+                    result.SetResult(false);
                     MessageDialogManager.Instance.NewMessageDialog("ERROR!", $"The password for your account could not be updated!\n\nDETAILS: {error}");
                 } 
              });
 
-        return result;
+        return result.Task;
 
     }
     public void UpdatePlayerAccountInfo() 
@@ -315,23 +317,23 @@ public class UserManager : SocialManagerScene
         ChangePasswordUsername.text = LoginUsername.text;
     }
     
-    public bool DoesUserExist(string userName, string passWord)
+    public Task<bool> DoesUserExist(string userName, string passWord)
     {
-        var result = false;
+        var result = new TaskCompletionSource<bool>();
         User.Exists(userName, emailAddress,
             (userExists, err) =>
             {
                 if (userExists)
                 {
-                    result = true;
+                    result.SetResult(true);
                 }
                 else
                 {
-                    result = false;
+                    result.SetResult(false);
                 }
             });
 
-        return result;
+        return result.Task;
     }
     public void SetAutoToggle() 
     {

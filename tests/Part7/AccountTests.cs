@@ -8,11 +8,11 @@ using Xunit;
 public class AccountTests : Part7Test
 {
     [Fact]
-    public void LoginWithNameAndPasswordOpensTheMenuAndRemembersTheLogin()
+    public void LoginWithNameAndPasswordOpensTheMenuAndRemembersTheNameButNotThePassword()
     {
         LogIn();
         Assert.Equal("alice", CombuManager.localUser.userName);
-        Assert.Equal(("alice", "pw"), (PlayerPrefs.GetString("PlayerName"), PlayerPrefs.GetString("PlayerAuth")));
+        Assert.Equal(("alice", ""), (PlayerPrefs.GetString("PlayerName"), PlayerPrefs.GetString("PlayerAuth")));
         Assert.False(Users.loginPanel.activeSelf);
         NoErrors();
     }
@@ -30,7 +30,7 @@ public class AccountTests : Part7Test
     }
 
     [Fact]
-    public void SavedLoginSignsInByItselfOnTheNextStart()
+    public void SavedLoginSignsInByItselfOnTheNextStartUntilALogout()
     {
         CombuServer.SeedAccount("alice", "pw", "");
         BootToLogin();
@@ -44,6 +44,11 @@ public class AccountTests : Part7Test
         Assert.True(InScene("Menu"));
         Assert.Equal("alice", CombuManager.localUser.userName);
         Assert.Equal("alice", Users.autoLoginName.text);
+        Click("MyAccount");
+        Click("accountPanel/Logout");
+        Answer("Yes");
+        Assert.True(InScene("Login"));
+        Assert.Equal(("alice", ""), (PlayerPrefs.GetString("PlayerName"), PlayerPrefs.GetString("PlayerAuth")));
     }
 
     [Fact]
@@ -143,6 +148,15 @@ public class AccountTests : Part7Test
         Assert.Equal("Account 'alice' has been updated.\n", Dialog().MessageBody.text);
         LogOutAndIn("alice", "pw2");
         Assert.Equal(("ace@example.com", "Ace", "Ace"), (CombuManager.localUser.email, CombuManager.localUser.customData["screenName"], LocalGame.playerManager.playerInfo.screenName));
+    }
+
+    [Fact]
+    public void APasswordChangeAndAnAccountLookUpGiveTheServersAnswer()
+    {
+        LogIn();
+        var (changed, exists) = (Users.ChangeUserPassword("pw2"), Users.DoesUserExist("alice", "pw2"));
+        Assert.True(Engine.RunUntil(() => changed.IsCompleted && exists.IsCompleted, 1f));
+        Assert.True(changed.Result && exists.Result);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using SolvoNix;
 using SolvoNix.Actors;
@@ -38,6 +39,24 @@ public class InventoryTests : ShopTest
         Restart();
         Store();
         Assert.Equal(("10/30", credits), (ButtonOf("Torpedoes").quantityValue.text, LocalGame.playerManager.playerInfo.credits));
+    }
+
+    [Fact]
+    public void ALegacyBackupAddsTheStoresItemAtEachSavedIndexWithItsQuantity()
+    {
+        Combu.CombuServer.SeedAccount("Guest", "guest", "", new Dictionary<string, object> { ["playerInventoryString"] = "1*1*0*20" });
+        Store();
+        var inventory = LocalGame.playerManager.inventory;
+        Assert.True(inventory.LoadPlayerInventory_LEGACY());
+        Assert.Equal((20, 1), (inventory.GetInventoryEntry("Torpedoes").quantity, inventory.GetInventoryEntry("Torpedo Launcher").quantity));
+    }
+
+    [Fact]
+    public void TheStoresItemListIsWrittenWithEachItem()
+    {
+        Store();
+        var json = LocalGame.playerManager.inventory.SerializeInventoryList(LocalGame.playerStore.storeInventoryItems);
+        Assert.Equal(2, Newtonsoft.Json.Linq.JObject.Parse(json)["Items"].Count());
     }
 
     [Fact]
