@@ -64,13 +64,13 @@ public class UserRatingPrompter : MonoBehaviour
     }
 
     /// <summary>
-    /// Checks run in order: reviewing always suppresses the prompt, then the round trigger before
-    /// any choice, then the feedback wait, then every multiple of the trigger round.
+    /// Checks run in order: reviewing or opting out always suppresses the prompt, then the round
+    /// trigger before any choice, then the feedback wait, then every multiple of the trigger round.
     /// </summary>
     bool ShouldDisplayRateUsPrompt()
     {
-        //has opted to review
-        if(hasOptedToReview)
+        //has opted to review, or out of feedback
+        if(hasOptedToReview || hasOptedOutOfFeedback)
         {
             return false;
         }

@@ -31,10 +31,10 @@ public class RatingAndLanguageTests : Part7Test
     /// Signs alice in, her account's last rate-us choice made six weeks ago, so the prompt opens as
     /// the menu starts.
     /// </summary>
-    static UserRatingPrompter PromptedAfterTheWait()
+    static UserRatingPrompter PromptedAfterTheWait(bool optedOut = false)
     {
         var past = DateTime.Now.AddDays(-42);
-        CombuServer.SeedAccount("alice", "pw", "", new Dictionary<string, object> { ["dateOfLastFeedBackOption"] = past.Year + "-" + past.Month + "-" + past.Day });
+        CombuServer.SeedAccount("alice", "pw", "", new Dictionary<string, object> { ["dateOfLastFeedBackOption"] = past.Year + "-" + past.Month + "-" + past.Day, ["hasOptedOutOfFeedback"] = optedOut });
         LogIn();
         return Prompter();
     }
@@ -69,6 +69,12 @@ public class RatingAndLanguageTests : Part7Test
         prompter.CheckForRateUsPrompt();
         Assert.False(prompter.rateUsStartPanel.activeSelf);
         Assert.True(Saved<bool>("hasOptedOutOfFeedback"));
+    }
+
+    [Fact]
+    public void AnAccountThatOptedOutIsNotPromptedWhenTheWaitIsOver()
+    {
+        Assert.False(PromptedAfterTheWait(optedOut: true).rateUsStartPanel.activeSelf);
     }
 
     [Fact]
