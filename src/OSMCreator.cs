@@ -139,7 +139,7 @@ public class OSMCreator : MonoBehaviour
 
         // CreateMessage shifts x left by a quarter of the width, so with 1920 wide and 75% the
         // message lies evenly from -720 to 720.
-        int x = (int)(centerScreen * 0.5f + Mathf.Clamp(Random.Range(-centerScreen, centerScreen) * (HorizontalArea * 0.01f), -(centerScreen * (HorizontalArea * 0.01f)), centerScreen * (HorizontalArea * 0.01f)));
+        int x = (int)(centerScreen * 0.5f + Random.Range(-centerScreen, centerScreen) * (HorizontalArea * 0.01f));
 
         CreateMessage(new Vector2(x, 0));
     }

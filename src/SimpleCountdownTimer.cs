@@ -159,8 +159,8 @@ public class SimpleCountdownTimer : MonoBehaviour
 
     public void EnableGameObject(float delay)
     {
-        // Invoked rather than a coroutine, which can neither start on nor outlive an inactive object.
-        Invoke("EnableSelf", delay);
+        // Invoke, unlike a coroutine, also runs while this object is inactive.
+        Invoke(nameof(EnableSelf), delay);
     }
 
     public void DisableGameObject(float delay)

@@ -139,7 +139,7 @@ namespace SolvoNix {
 
         public void EnableGameObject(float delay) {
             // Invoke, unlike a coroutine, also runs while this object is inactive.
-            Invoke(nameof(EnableGameObjectNow), delay);
+            Invoke(nameof(EnableSelf), delay);
         }
 
         public void DisableGameObject(float delay) {
@@ -164,7 +164,7 @@ namespace SolvoNix {
             gameObject.SetActive(value);
         }
 
-        void EnableGameObjectNow() {
+        void EnableSelf() {
             gameObject.SetActive(true);
         }
     }
