@@ -9,7 +9,7 @@ public class StartTests : TestBase
     public void BootSceneLoadsWithItsCameraKeptAcrossLoads()
     {
         Scenes.Declare();
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(Scenes.Boot);
         Engine.Frame();
         Assert.Equal("Boot", SceneManager.GetActiveScene().name);
         Assert.Equal("DontDestroyOnLoad", Camera.main.gameObject.scene.name);
