@@ -6,11 +6,11 @@ public class SetActive : MonoBehaviour
     /// <summary>
     /// True, so the first call shows obj.
     /// </summary>
-    private bool flag = true;
+    private bool showNext = true;
     public void ActivateObject()
     {
         // Ignores obj's current active state.
-        obj.SetActive(flag);
-        flag = !flag;
+        obj.SetActive(showNext);
+        showNext = !showNext;
     }
 }
