@@ -537,8 +537,8 @@ namespace UnityEngine
             if (original is ScriptableObject so)
             {
                 var copy = (ScriptableObject)ScriptableObject.CreateInstance(so.GetType());
-                var map0 = new Dictionary<object, object> { [so] = copy };
-                CopyFields(so, copy, so.GetType(), map0);
+                var assetMap = new Dictionary<object, object> { [so] = copy };
+                CopyFields(so, copy, so.GetType(), assetMap);
                 copy.name = so.name + "(Clone)";
                 return copy;
             }

@@ -55,8 +55,7 @@ namespace UnityEngine
             }
             else
             {
-                bool was = activeInHierarchy;
-                if (was) Engine.Deactivate(this);
+                if (activeInHierarchy) Engine.Deactivate(this);
                 m_ActiveSelf = false;
             }
         }
