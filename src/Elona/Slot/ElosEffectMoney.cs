@@ -29,7 +29,7 @@ namespace Elona.Slot
 			// or negative amounts stay at 60.
 			int fontSize = Mathf.Clamp(60 + amount / 5, 60, 150);
 			this.textAmount.fontSize = fontSize;
-			this.textHint.fontSize = (int)((float)fontSize * 0.7f);
+			this.textHint.fontSize = (int)(fontSize * 0.7f);
 			return this;
 		}
 

@@ -66,7 +66,7 @@ namespace BranoTia.SubmarineSlots.Components
 
 			if (_valueMask != null)
 			{
-				var percent = (((float)_currentValue / (float)_maxValue));
+				var percent = (float)_currentValue / _maxValue;
 				_valueMask.fillAmount = percent;
 			}
 		}
@@ -81,7 +81,7 @@ namespace BranoTia.SubmarineSlots.Components
 
 			if (_valueMask != null)
 			{
-				var percent = ( ( (float)_currentValue / (float)_maxValue));
+				var percent = (float)_currentValue / _maxValue;
 				return _valueMask.DOFillAmount( percent, _animateTime ).ToPromise();
 			}
 
