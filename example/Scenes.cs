@@ -332,7 +332,7 @@ namespace Example
 
             var newGame = Ui<Button>("NewGame", panel.transform);
             var button = newGame.gameObject.AddComponent<NewGameButton>();
-            button.loadSceneIndex = 5;
+            button.loadSceneIndex = SubmarineScenes.LevelSelect;
             newGame.onClick.AddListener(button.OnClick);
 
             var play = Ui<MainMenuPlayButton>("Play", panel.transform);

@@ -39,14 +39,14 @@ public class MenuTests : Part7Test
     [Fact]
     public void AMenuSceneStartedWithoutALoaderMakesOneAndThePlayerManagerAndShowsTheMenu()
     {
-        Engine.AddScene(4, "Menu", () =>
+        Engine.AddScene(Example.Scenes.Menu, "Menu", () =>
         {
             var ui = new GameObject("UIManager").AddComponent<UIManager>();
             ui.sceneLoaderPrefab = Engine.Prefab("SceneLoader", g => g.AddComponent<SceneLoader>().loadingCanvas = g.AddComponent<Canvas>());
             ui.playerManagerPrefab = Engine.Prefab("PlayerManager", Example.Scenes.PlayerManagerParts);
             ui.mainMenuPrefab = Example.Scenes.MainMenuPrefab();
         });
-        SceneManager.LoadScene(4);
+        SceneManager.LoadScene(Example.Scenes.Menu);
         Engine.Frame();
         NoErrors();
         Assert.True(SceneLoader.instance && LocalGame.playerManager && LocalGame.uiManager.mainMenu);
@@ -132,10 +132,10 @@ public class MenuTests : Part7Test
     public void NewGameHidesTheMenuAndLoadsTheLevelSelect()
     {
         var ui = ToMenu();
-        Engine.AddScene(5, "LevelSelect", () => { });
+        Engine.AddScene(Example.SubmarineScenes.LevelSelect, "LevelSelect", () => { });
         Find<Button>("NewGame").onClick.Invoke();
         Assert.False(ui.mainMenu.gameObject.activeSelf);
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 5, 2f));
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == Example.SubmarineScenes.LevelSelect, 2f));
     }
 
     [Fact]
