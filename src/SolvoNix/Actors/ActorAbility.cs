@@ -152,8 +152,7 @@ namespace SolvoNix.Actors
             // Closure time is distance over launch velocity, e.g. 30 units at 300 gives 0.1, which
             // leads the target by 0.05 times its velocity.
             float closureTime = (targetPosition - owner.transform.position).magnitude / projectile.velocity;
-            Vector3 futureTargetPos = targetPosition + closureTime * targetVelocity;
-            return futureTargetPos;
+            return targetPosition + closureTime * targetVelocity;
         }
         /// <summary>
         /// An empty animationTriggers list throws on return, after both coroutines have already

@@ -342,7 +342,7 @@ namespace SolvoNix.Actors
                     {
                         if (!combatant?.targetInfo.actor)
                         {
-                            var player = GameObject.FindGameObjectWithTag(combatant.autoTargetTag)?.GetComponent<LucidActor>(); ;
+                            var player = GameObject.FindGameObjectWithTag(combatant.autoTargetTag)?.GetComponent<LucidActor>();
                             if (player)
                                 combatant?.SetTarget(new TargetInfo { actor = player, transform = player.transform });
                         }
@@ -366,8 +366,7 @@ namespace SolvoNix.Actors
 
                     if (HaveActiveTarget())
                     {
-                        ReadinessStates stateReference = readinessState;
-                        switch (stateReference)
+                        switch (readinessState)
                         {
                             case ReadinessStates.Distracted:
                                 break;
@@ -452,7 +451,7 @@ namespace SolvoNix.Actors
                     {
                         // Aggro runs at runSpeed unless an "Interact"-tagged state is playing on
                         // layer 0, in which case it stops.
-                        moveSpeed = !animator.IsCurrentStateTag("Interact", 0) ? moveSpeed = navigator != null ? navigator.runSpeed : 0f : 0;
+                        moveSpeed = !animator.IsCurrentStateTag("Interact", 0) ? navigator != null ? navigator.runSpeed : 0f : 0;
                     }
 
                     // Triggers fire only when the speed changes, so they are not re-sent every

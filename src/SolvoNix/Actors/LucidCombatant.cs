@@ -393,8 +393,7 @@ namespace SolvoNix.Actors
         {
             foreach (CombatAbility combatAbility in abilities.ToArray())
             {
-                ActorAbility a = combatAbility.ability;
-                if (a.cooldown <= 0f)
+                if (combatAbility.ability.cooldown <= 0f)
                 {
                     return combatAbility.ability;
                 }

@@ -28,7 +28,7 @@ namespace SolvoNix.Actors
 
         private void Awake()
         {
-            defaultLayer = (LayerMask)LayerMask.NameToLayer("Default");
+            defaultLayer = LayerMask.NameToLayer("Default");
             actor = GetComponent<LucidActor>();
         }
 
@@ -79,7 +79,7 @@ namespace SolvoNix.Actors
                 // The Default layer is always added so scenery can block the view.
                 ignoreLayer = ignoreLayer | LayerMask.GetMask("Default");
 
-                if (Physics.Raycast(visualMidpoint.position, direction, out RaycastHit hitInfo, (float)viewRadius, ignoreLayer))
+                if (Physics.Raycast(visualMidpoint.position, direction, out RaycastHit hitInfo, viewRadius, ignoreLayer))
                 {
                     // Counts as seen if the first thing hit has the target's tag, so any object
                     // with the same tag also passes.
@@ -103,7 +103,7 @@ namespace SolvoNix.Actors
             }
 
             visibleActors.Clear();
-            Collider[] colliders = Physics.OverlapSphere(visualMidpoint.position, (float)viewRadius, actorLayers);
+            Collider[] colliders = Physics.OverlapSphere(visualMidpoint.position, viewRadius, actorLayers);
             foreach (Collider collider in colliders)
             {
                 LucidActor source = collider.GetComponent<LucidActor>();

@@ -186,7 +186,7 @@ namespace SolvoNix.Actors
 
 			string combined;
 			// N0 rounds and groups the digits, e.g. 12345.6 gives "12,346" in an English culture.
-			combined = combined = string.Format("{0}", currentValue.ToString("N0"));
+			combined = string.Format("{0}", currentValue.ToString("N0"));
 
 			if (textFieldType == TextFieldType.TextMeshPro)
             {
