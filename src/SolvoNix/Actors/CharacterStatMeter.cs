@@ -178,87 +178,84 @@ public class CharacterStatMeter : MonoBehaviour
         if (!skipFadin)
             canvas.enabled = false;
     }
-    /// <summary>
-    /// Despite the name, min holds the current value and max the ceiling.
-    /// </summary>
     void UpdateMeters()
     {
-        float min = 0;
+        float current = 0;
         float max = 0;
 
         switch (sourceStat)
         {
             case ActorCharacterData.CharacterStats.Armor:
-                min = actor.character.armor;
+                current = actor.character.armor;
                 max = actor.character.maxArmor;
                 break;
             case ActorCharacterData.CharacterStats.CritChance:
-                min = actor.character.criticalChance;
+                current = actor.character.criticalChance;
                 max = 100f;
                 break;
             case ActorCharacterData.CharacterStats.CritMultiplier:
-                min = actor.character.criticalMultiplier;
+                current = actor.character.criticalMultiplier;
                 max = actor.character.maxEnergy;
                 break;
             case ActorCharacterData.CharacterStats.Damage:
-                min = actor.character.baseDamage;
+                current = actor.character.baseDamage;
                 max = 0;
                 break;
             case ActorCharacterData.CharacterStats.Defense:
-                min = actor.character.defense;
+                current = actor.character.defense;
                 max = 100f;
                 break;
             case ActorCharacterData.CharacterStats.Encumbrance:
-                min = actor.character.encumbrance;
+                current = actor.character.encumbrance;
                 max = 0;
                 break;
             case ActorCharacterData.CharacterStats.Energy:
-                min = actor.character.energy;
+                current = actor.character.energy;
                 max = actor.character.maxEnergy;
                 break;
             case ActorCharacterData.CharacterStats.Experience:
-                min = actor.character.experience;
+                current = actor.character.experience;
                 max = 0;
                 break;
             case ActorCharacterData.CharacterStats.ExtraLives:
-                min = actor.character.extraLives;
+                current = actor.character.extraLives;
                 max = 0;
                 break;
             case ActorCharacterData.CharacterStats.Health:
-                min = actor.character.health;
+                current = actor.character.health;
                 max = actor.character.maxHealth;
                 break;
             case ActorCharacterData.CharacterStats.Level:
-                min = actor.character.level;
+                current = actor.character.level;
                 max = actor.character.maxLevel;
                 break;
             case ActorCharacterData.CharacterStats.Mana:
-                min = actor.character.mana;
+                current = actor.character.mana;
                 max = actor.character.maxMana;
                 break;
             case ActorCharacterData.CharacterStats.PremiumCurrency:
                 if (useLucidActor)
-                    min = actor.character.premiumCurrency;
+                    current = actor.character.premiumCurrency;
                 else
-                    min = LocalGame.playerManager.playerInfo.credits;
+                    current = LocalGame.playerManager.playerInfo.credits;
                 max = int.MaxValue;
                 break;
             case ActorCharacterData.CharacterStats.Resistance:
-                min = actor.character.resistance;
+                current = actor.character.resistance;
                 max = 100f;
                 break;
             case ActorCharacterData.CharacterStats.Score:
                 if (useLucidActor)
-                    min = actor.character.score;
+                    current = actor.character.score;
                 else
-                    min = LocalGame.playerManager.playerInfo.score;
+                    current = LocalGame.playerManager.playerInfo.score;
                 max = 0;
                 break;
         }
 
         // A max of 0 means the stat has no ceiling, so it shows as 100%, a current value of 0 too.
-        max = max == 0 ? min : max;
-        float percent = max == 0 ? 1f : min / max;
+        max = max == 0 ? current : max;
+        float percent = max == 0 ? 1f : current / max;
 
         // Negative values clamp to zero, but values above the ceiling can go over 100%.
         if (percent < 0)
@@ -267,13 +264,13 @@ public class CharacterStatMeter : MonoBehaviour
         string labelValue = null;
 
         if (displayPercentage && displayMinMaxValues)
-            labelValue = string.Format("{0}{1}({2})", string.Format("{0}%", ((int)(percent * 100)).ToString("N0")), (useTwoLines ? "\n\r" : " "), string.Format("{0}/{1}", min.ToString("N0"), max.ToString("N0")));
+            labelValue = string.Format("{0}{1}({2})", string.Format("{0}%", ((int)(percent * 100)).ToString("N0")), (useTwoLines ? "\n\r" : " "), string.Format("{0}/{1}", current.ToString("N0"), max.ToString("N0")));
         else if (displayPercentage)
             labelValue = string.Format("{0}%", ((int)(percent * 100)).ToString("N0"));
         else if (displayMinMaxValues)
-            labelValue = string.Format("{0}/{1}", min.ToString("N0"), max.ToString("N0"));
+            labelValue = string.Format("{0}/{1}", current.ToString("N0"), max.ToString("N0"));
         else if (displayValue)
-            labelValue = string.Format("{0}", min.ToString("N0"));
+            labelValue = string.Format("{0}", current.ToString("N0"));
 
         if (textFieldType == TextFieldType.TextMeshPro)
             textMeshProField.text = labelValue;

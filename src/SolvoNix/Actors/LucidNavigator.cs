@@ -150,19 +150,19 @@ namespace SolvoNix.Actors
 
             // With no path this faces the target itself. Otherwise it faces the next corner,
             // raised by 0.5.
-            Vector3 direction = actor.activeTargetInfo.transform.position;
+            Vector3 lookPosition = actor.activeTargetInfo.transform.position;
 
             // Offset to center of mass.
             if (navMeshAgent.path.corners.Length == 1)
             {
-                direction = navMeshAgent.path.corners[0] + new Vector3(0f, 0.5f, 0f);
+                lookPosition = navMeshAgent.path.corners[0] + new Vector3(0f, 0.5f, 0f);
             }
             else if (navMeshAgent.path.corners.Length > 1)
             {
-                direction = navMeshAgent.path.corners[1] + new Vector3(0f, 0.5f, 0f);
+                lookPosition = navMeshAgent.path.corners[1] + new Vector3(0f, 0.5f, 0f);
             }
            
-            TurnTowardsPosition(direction);
+            TurnTowardsPosition(lookPosition);
         }
 
         public void SetTarget(TargetInfo targetInfo)

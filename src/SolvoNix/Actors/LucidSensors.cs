@@ -65,21 +65,21 @@ namespace SolvoNix.Actors
             // Compares against 0.8 of viewAngle, e.g. 110 gives 88 degrees from forward.
             if (Vector3.Angle(visualMidpoint.forward, direction) < (viewAngle * 0.8f))
             {
-                LayerMask ignoreLayer;
+                LayerMask raycastLayers;
                 if (excludeOwnLayer)
                 {
                     // Removes this object's own layer so the ray does not hit its own collider.
-                    ignoreLayer = layerMask & ~(1 << gameObject.layer);
+                    raycastLayers = layerMask & ~(1 << gameObject.layer);
                 }
                 else
                 {
-                    ignoreLayer = layerMask;
+                    raycastLayers = layerMask;
                 }
 
                 // The Default layer is always added so scenery can block the view.
-                ignoreLayer = ignoreLayer | LayerMask.GetMask("Default");
+                raycastLayers = raycastLayers | LayerMask.GetMask("Default");
 
-                if (Physics.Raycast(visualMidpoint.position, direction, out RaycastHit hitInfo, viewRadius, ignoreLayer))
+                if (Physics.Raycast(visualMidpoint.position, direction, out RaycastHit hitInfo, viewRadius, raycastLayers))
                 {
                     // Counts as seen if the first thing hit has the target's tag, so any object
                     // with the same tag also passes.
