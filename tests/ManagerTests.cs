@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class KnotTests : TestBase
+public class ManagerTests : TestBase
 {
     [Fact]
     public void BootShowsTheSplashThenLoadsTheLoginScene()
