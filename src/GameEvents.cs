@@ -79,7 +79,7 @@ public class GameEvents
     public static EventDespawnPrivacyPolicy eventDespawnPrivacyPolicy = new EventDespawnPrivacyPolicy();
     public static EventDespawnMainMenu eventDespawnMainMenu = new EventDespawnMainMenu();
     public static EventDespawnIAPCanvas eventDespawnIAPCanvas = new EventDespawnIAPCanvas();
-    public static EventSpawnAdCanvas eventDespawnAdCanvas = new EventSpawnAdCanvas();
+    public static EventDespawnAdCanvas eventDespawnAdCanvas = new EventDespawnAdCanvas();
     public static EventDespawnSummaryScreen eventDespawnSummaryScreen = new EventDespawnSummaryScreen();
     public static EventSpawnOSM eventSpawnOSM = new EventSpawnOSM();
     public static EventSpawnGameOverScreen eventSpawnGameOverScreen = new EventSpawnGameOverScreen();

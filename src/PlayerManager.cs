@@ -204,10 +204,10 @@ public class PlayerManager : MonoBehaviour
             pokerBet = ActiveToggle(toggleGroup);
     }
 
-    private void CacheSlotsBet(ToggleGroup toggleGroup, TMP_Dropdown tMP_Dropdown)
+    private void CacheSlotsBet(ToggleGroup toggleGroup, TMP_Dropdown paylinesDropdown)
     {
         slotBetIndex = ActiveToggle(toggleGroup);
-        paylinesIndex = tMP_Dropdown.value;
+        paylinesIndex = paylinesDropdown.value;
     }
 
     /// <summary>

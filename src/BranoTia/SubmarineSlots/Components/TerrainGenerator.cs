@@ -56,7 +56,7 @@ namespace BranoTia.SubmarineSlots.Components
 			if (!_isSetup || _tracker == null)
 				return;
 
-			var lastTracker = _terrainQueue.Peek();
+			var lastTerrain = _terrainQueue.Peek();
 
 			// is the end within ahead distance of tracker
 			var distNext = Vector3.Distance(_first.position, _tracker.position);
@@ -66,11 +66,11 @@ namespace BranoTia.SubmarineSlots.Components
 			}
 
 			// is the tracker behind it and beyond behindDistance
-			var isBehind = _tracker.InverseTransformPoint(lastTracker.position).z < 0;
-			var distLast = Vector3.Distance(lastTracker.position, _tracker.position);
+			var isBehind = _tracker.InverseTransformPoint(lastTerrain.position).z < 0;
+			var distLast = Vector3.Distance(lastTerrain.position, _tracker.position);
 			if(isBehind && distLast > _behindDistance + _length)
 			{
-				Destroy(lastTracker.gameObject);
+				Destroy(lastTerrain.gameObject);
 				_terrainQueue.Dequeue();
 			}
 		}
