@@ -1,7 +1,5 @@
 using UnityEngine;
 using I2.Loc;
-using System.Diagnostics;
-using System.Reflection;
 
 /// <summary>
 /// Keeps one instance across scene loads and wraps I2 term lookups.
@@ -35,17 +33,6 @@ public class LocalizationManager : MonoBehaviour
 
         if (string.IsNullOrEmpty(result))
         {
-            // The caller's frame, line and type are gathered but not used; the method still
-            // returns null.
-            StackFrame frame = new StackFrame(1);
-
-            var method = frame.GetMethod();
-
-            var lineNumber = new StackTrace(true).GetFrame(0).GetFileLineNumber();
-
-
-            string type = method.ReflectedType.Name;
-
             return null;
         }
         else

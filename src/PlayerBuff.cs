@@ -42,7 +42,7 @@ public class PlayerBuff : MonoBehaviour
     private void Update()
     {
         // Duration 10 with 4 seconds left gives 0.4; at 0 remaining the fill ends empty.
-        float fillAmount = (float)(timeRemaining / duration);
+        float fillAmount = timeRemaining / duration;
 
         if(timeIndicator.fillAmount != fillAmount)
         {

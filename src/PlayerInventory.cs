@@ -139,12 +139,6 @@ public class PlayerInventory : MonoBehaviour
 
     public string SerializeInventory()
     {
-        Newtonsoft.Json.JsonSerializerSettings settings = new Newtonsoft.Json.JsonSerializerSettings();
-        settings.MissingMemberHandling = Newtonsoft.Json.MissingMemberHandling.Ignore;
-        settings.ReferenceLoopHandling = Newtonsoft.Json.ReferenceLoopHandling.Ignore;
-
-        // Unity's JsonUtility writes the output, so the Newtonsoft settings above have no effect
-        // on it.
         return JsonUtility.ToJson(this);
     }
 
