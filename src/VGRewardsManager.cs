@@ -73,7 +73,7 @@ public class VGRewardsManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// No rewards server is named, so the account is the record: it gets the starter bonus.
+	/// The account is the rewards record: registering gives it the starter bonus.
 	/// </summary>
 	public void RegisterNewPlayer(string username, string password, string email)
 	{
