@@ -1,4 +1,4 @@
-// Shared set-up for Part 5's tests: the start run to the level select and into a level, clicks by name.
+// Shared set-up for the submarine game's tests: the start run to the level select and into a level, clicks by name.
 using System;
 using System.Reflection;
 using System.Threading;

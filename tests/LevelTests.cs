@@ -20,7 +20,7 @@ public class LevelTests : SubmarineTestBase
         PlayLevel(s => { s.LifetimeCredits = 100; s.LastLevelSelected = 1; });
         Assert.True(Until(() => started == 1, 2f));
         Assert.Equal("Level", Scene);
-        Assert.False(SceneManager.GetSceneByBuildIndex(5).isLoaded);
+        Assert.False(SceneManager.GetSceneByBuildIndex(Example.SubmarineScenes.LevelSelect).isLoaded);
         Assert.Equal("Reef", GameManager.CurrentLevel.Name);
         Assert.Equal(1, GameManager.CurrentLevelIndex);
         Assert.Contains("Playing level Reef", Engine.log);
@@ -213,7 +213,7 @@ public class LevelTests : SubmarineTestBase
         Enemy(200f).GetComponent<DamageReceiver>().Die(null);
         Click("Pause");
         Click("_mainMenuButton");
-        Assert.True(Until(() => Scene == "LevelSelect" && !SceneManager.GetSceneByBuildIndex(6).isLoaded));
+        Assert.True(Until(() => Scene == "LevelSelect" && !SceneManager.GetSceneByBuildIndex(Example.SubmarineScenes.Level).isLoaded));
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(GameManager.CurrentLevel);
         Assert.True(CFCursor.visible);
