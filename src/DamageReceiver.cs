@@ -80,9 +80,7 @@ public class DamageReceiver : MonoBehaviour
 		float h = health;
 		float m = maxHealth;
 		// Float division: 30 of 40 health gives a 0.75 fill.
-		float fillAmt = h / m;
-
-		healthMeterImage.fillAmount = fillAmt;
+		healthMeterImage.fillAmount = h / m;
 	}
 
 	public void AdjustHealth(HealthInfo healthInfo)

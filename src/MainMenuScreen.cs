@@ -88,9 +88,9 @@ public class MainMenuScreen : MonoBehaviour {
         var dirty = false;
         for (var i = 0; i < _levelButtons.Count; i++) {
             LevelButton lvlButton = _levelButtons[i];
-            var locked = lvlButton.Unlocked;
+            var wasUnlocked = lvlButton.Unlocked;
             lvlButton.UpdateLocked(save.LifetimeCredits);
-            if (locked != lvlButton.Unlocked) {
+            if (wasUnlocked != lvlButton.Unlocked) {
                 save.LevelUnlocked[i] = true;
                 dirty = true;
             }

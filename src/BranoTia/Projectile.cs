@@ -86,8 +86,8 @@ namespace BranoTia {
 			// Check if the position of the Tracer is the same as end position
 			if (transform.position == tracerEndPos) {
 				// Instantiate the Impact prefab at end position
-				GameObject impactPrefab = Instantiate (stoneImpactPrefab) as GameObject;
-				impactPrefab.transform.position = tracerEndPos;
+				GameObject impact = Instantiate (stoneImpactPrefab);
+				impact.transform.position = tracerEndPos;
 
 				// Destroy the tracer
 				Destroy (gameObject);

@@ -83,7 +83,7 @@ namespace BranoTia.SubmarineSlots.Components
 			{
 				_lockedGroup.ShowInstant();
 				_activeGroup.HideInstant();
-				_unlockMeter.fillAmount = (float)current / (float)Level.UnlockCost;
+				_unlockMeter.fillAmount = (float)current / Level.UnlockCost;
 				_loadingLabel.text = $"{current} / {Level.UnlockCost}";
 			} else {
 				_lockedGroup.HideInstant();
@@ -101,8 +101,7 @@ namespace BranoTia.SubmarineSlots.Components
 			var isLocked = current < Level.UnlockCost;
 			if(isLocked)
 			{
-				var percent = (float)current / (float)Level.UnlockCost;
-				_unlockMeter.DOFillAmount( percent, 0.5f );
+				_unlockMeter.DOFillAmount( (float)current / Level.UnlockCost, 0.5f );
 				_loadingLabel.text = $"{current} / {Level.UnlockCost}";
 				_lockedGroup.Show( 0.5f );
 				_activeGroup.Hide( 0.5f );

@@ -34,8 +34,7 @@ namespace BranoTia.SubmarineSlots.Components
 
 		private void Start()
 		{
-			var manager = SubSaveDataManager.instance;
-			manager.OnPlayerDataChanged += UpdateUI;
+			SubSaveDataManager.instance.OnPlayerDataChanged += UpdateUI;
 			OnShow();
 		}
 
