@@ -5,9 +5,8 @@ public class CasinoGameDisplay : MonoBehaviour
 {
 
 	void Start () {
-		int casinoDisplay = GetComponent<Camera>().targetDisplay;
 		// targetDisplay must be the index of a connected display, or this throws.
-		Display.displays[casinoDisplay].Activate();
+		Display.displays[GetComponent<Camera>().targetDisplay].Activate();
 	}
 
 }

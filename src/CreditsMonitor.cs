@@ -45,7 +45,7 @@ public class CreditsMonitor : MonoBehaviour
                 int winnings = value - lastValue;
 
                 GameObject instantiatedObject = Instantiate(gainsFlyTextPrefab,
-                LocalGame.osmMachine.targetCanvas.transform) as GameObject;
+                LocalGame.osmMachine.targetCanvas.transform);
 
                 // N0 adds group separators, so 12345 shows as 12,345 in an English culture.
                 instantiatedObject.GetComponent<OnScreenMessage>().
