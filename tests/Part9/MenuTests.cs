@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuTests : Part7Test
+public class MenuTests : LoginSceneTest
 {
     static UIManager ToMenu()
     {

@@ -3,7 +3,7 @@ using Combu;
 using UnityEngine;
 using Xunit;
 
-public class CommunityTests : Part7Test
+public class CommunityTests : LoginSceneTest
 {
     [Fact]
     public void NewsListsTheServersNewsWithTheirDates()

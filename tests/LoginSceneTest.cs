@@ -1,4 +1,4 @@
-// Shared set-up for Part 7's tests: the start's login scene, its buttons and dialogs, a signed-in player.
+// Shared set-up of the tests that begin at the login scene of the start: its buttons and dialogs, a signed-in player.
 using System.Linq;
 using Combu;
 using UnityEngine;
@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public abstract class Part7Test : TestBase
+public abstract class LoginSceneTest : TestBase
 {
     protected static UserManager Users => LocalGame.userManager;
 

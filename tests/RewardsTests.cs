@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-public class RewardsTests : Part7Test
+public class RewardsTests : LoginSceneTest
 {
     static VGRewardsUIController Screen => UnityEngine.Object.FindObjectOfType<VGRewardsUIController>();
     static PlayerManager Player => LocalGame.playerManager;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class RatingAndLanguageTests : Part7Test
+public class RatingAndLanguageTests : LoginSceneTest
 {
     /// <summary>The rate-us prompter as the menu holds it once the player is in, its choices loaded.</summary>
     static UserRatingPrompter Prompter() => UnityEngine.Object.FindObjectOfType<UserRatingPrompter>();

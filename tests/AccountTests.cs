@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class AccountTests : Part7Test
+public class AccountTests : LoginSceneTest
 {
     [Fact]
     public void LoginWithNameAndPasswordOpensTheMenuAndRemembersTheNameButNotThePassword()
