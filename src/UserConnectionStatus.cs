@@ -30,6 +30,6 @@ public class UserConnectionStatus : MonoBehaviour
 
     void OnEventUserLoginFail(string error)
     {
-        (statusText).text = error;
+        statusText.text = error;
     }
 }
