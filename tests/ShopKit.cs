@@ -1,4 +1,4 @@
-// Part 8's shared set-up: the menu reached as the player reaches it, its buttons pressed and the
+// Shared set-up of the shop's tests: the menu reached as the player reaches it, its buttons pressed and the
 // store's item buttons clicked.
 using SolvoNix;
 using UnityEngine;
