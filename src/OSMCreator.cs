@@ -123,9 +123,7 @@ public class OSMCreator : MonoBehaviour
         rect.localPosition = new Vector2(msgPos.x - (centerScreen * 0.5f), msgPos.y);
         rect.sizeDelta = new Vector2(width, height);
 
-        string t = null;
-        t = message.text;
-        g.name = t;
+        g.name = message.text;
         // OnScreenMessage is added last, after the text and layout are fully set.
         g.AddComponent<OnScreenMessage>();
 
