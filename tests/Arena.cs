@@ -1,4 +1,4 @@
-// Part 10's shared set-up: an arena with the difficulty and a main camera, actors rigged as their prefabs are, assets and prefabs.
+// Shared set-up of the actor, combat and targeting tests: an arena with the difficulty and a main camera, actors rigged as their prefabs are, assets and prefabs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
