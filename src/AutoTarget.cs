@@ -321,8 +321,7 @@ public class AutoTarget : MonoBehaviour
 
     void UpdateReticleColor()
     {
-        int value = UnityEngine.Random.Range(1, reticleColors.Length);
-        currentColorIndex = value;
+        currentColorIndex = UnityEngine.Random.Range(1, reticleColors.Length);
 
         foreach(SpriteRenderer sp in targetReticle?.GetComponentsInChildren<SpriteRenderer>())
         {
