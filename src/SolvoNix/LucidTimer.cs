@@ -68,7 +68,7 @@ namespace SolvoNix {
             // With 10 s and 5 ticks, tickDelta is 2, so ticks fire at 2, 4, 6 and 8 s elapsed.
             // Counting from 1 to below ticksOverTime gives ticksOverTime - 1 ticks, and time-up
             // stands in for the last.
-            float tickDelta = timer.maxSeconds / (float)ticksOverTime;
+            float tickDelta = timer.maxSeconds / ticksOverTime;
             int ticksCount = 1;
 
             while (timer.secondsRemaining > 0) {
