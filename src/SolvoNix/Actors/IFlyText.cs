@@ -35,7 +35,7 @@ namespace SolvoNix.Actors
             totalDamage += damageInfo.damage;
 
             // convert the damage to a string with the number separated
-            text = "-" + (totalDamage).ToString("N0"); ;
+            text = "-" + totalDamage.ToString("N0");
 
             // if may be able to spawn fly text
             if (canSpawn)
